@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// Fades pain and open-mouth faces in and out over a shared _currentFace.
+/// </summary>
+public class PainFacesController : MonoBehaviour {
+
+    public static PainFacesController Instance;
+
+    public float TweenTime;
+    public float FreezeTime;
+
+    private int _currentAnimalId;
+
+    private UISprite _currentFace;
+
+
+    public void Start()
+    {
+        // Instance is set in Start, so callers before that see null.
+        Instance = this;
+    }
+
+    /// <summary>
+    /// Fades the face in, holds it for FreezeTime, then fades it out.
+    /// </summary>
+    public void ChangeFace(GameObject painFace)
+    {
+       _currentFace = painFace.GetComponent<UISprite>();
+       
+        LeanTween.value(_currentFace.gameObject, (float val) => 
+        {
+            _currentFace.alpha = val;
+
+        }, 0, 1, TweenTime).onComplete+= () =>
+         {
+                // ChangeFaceBack fades whatever _currentFace holds then, which a later call may
+                // have replaced.
+                Invoke("ChangeFaceBack", FreezeTime);
+         };
+    }
+   
+    /// <summary>
+    /// true fades the open-mouth face in; false fades it out from full alpha.
+    /// </summary>
+    public void OpenMouth(bool on)
+    {
+            GameObject face = HealingProcess.Instance.GetCurrentOpenMouthFace();
+
+            _currentFace = face.GetComponent<UISprite>();
+
+            if(on)
+            LeanTween.value(_currentFace.gameObject,(float val) => 
+            {
+                _currentFace.alpha = val;
+
+            }, 0, 1, TweenTime);
+
+            else
+
+                LeanTween.value(_currentFace.gameObject, (float val) =>
+                {
+                    _currentFace.alpha = val;
+
+                }, 1, 0, TweenTime);
+          
+    }
+
+    private void ChangeFaceBack()
+    {
+       
+        LeanTween.value(_currentFace.gameObject, (float val) => 
+        {
+            _currentFace.alpha = val;
+
+        }, 1, 0, TweenTime);
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// A brushing spot that counts swipes until it is done, then shows stars and resets for reuse.
+/// </summary>
+public class ToothBrushWound : MonoBehaviour
+{
+    private float _woundProgres;
+    private bool _swiped;
+
+    public void Swipe(Transform stomach, int woundIndex, float swipeAmount)
+    {
+        _woundProgres += swipeAmount;
+        // Progress adds up across swipes. With swipeAmount 0.1 it takes 10 swipes, and 0.98 leaves
+        // some room for float error. _swiped stops a second TakeCare while the stars play.
+        if (_woundProgres >= 0.98 && !_swiped)
+        {
+            HealingProcess.Instance.TakeCare(woundIndex,stomach);  
+            var starsObj = NGUITools.AddChild(HealingProcess.Instance.OrigCareParent ,HealingProcess.Instance.StarsAnimation);
+            starsObj.transform.position = stomach.position;
+            StartCoroutine(DestroyStars(starsObj));
+
+            _swiped = true;
+            
+        }
+    }
+
+    private IEnumerator DestroyStars(GameObject stars)
+    {
+        yield return new WaitForSeconds(HealingProcess.Instance.StarsAnimTime);
+        Destroy(stars);
+        // After the stars, the spot is hidden and its progress is cleared, so it can be brushed
+        // again later.
+        NGUITools.SetActive(gameObject, false);
+        _swiped = false;
+        _woundProgres = 0f;
+    }
+    
+}
