@@ -20,7 +20,8 @@ public class CSVParser : ScriptableObject
         _file = Resources.Load(PathToFile, typeof(TextAsset)) as TextAsset;
         TextReader reader = new StringReader(_file.text);
 
-        var csvReader = new CsvHelper.CsvReader(reader);
+        var csvReader = new CsvHelper.CsvReader(reader, new CsvHelper.Configuration.Configuration { Delimiter = "," });
+        csvReader.Read(); csvReader.ReadHeader(); // row 1 is the header
         while (csvReader.Read())
         {
             // Only columns 2, 3 and 4 are read, each becoming Steps[0..2]; each cell holds
@@ -33,7 +34,7 @@ public class CSVParser : ScriptableObject
                 {
                     // Row is offset by 2 so the first data row lands in PredefinedIlls[0]; a
                     // non-integer item makes int.Parse throw.
-                    PredefinedIlls[csvReader.Row - 2].Steps[i - 2].ills[j] = int.Parse(items[j]);
+                    PredefinedIlls[csvReader.Context.Row - 2].Steps[i - 2].ills[j] = int.Parse(items[j]);
                 }
             }
         }

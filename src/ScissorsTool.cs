@@ -1,4 +1,3 @@
-using CosmicCore;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using CosmicCore;
 using UnityEngine;
 
 /// <summary>
