@@ -22,9 +22,9 @@ public class AppmetricaLogEvent : MonoBehaviour
     /// <summary>
     /// Logs the event of 2 steps only. Just Event -> Step2
     /// </summary>
-    public static void Log2StepsEvent(string step1, string step2Name, string data)
+    public static void Log2StepsEvent(string step1, string step2Name, string data = "")
     {
-        // Log2StepsEvent("a", "b", "c") reports event "a" with { b: "c" }.
+        // Log2StepsEvent("a", "b", "c") reports event "a" with { b: "c" }; ("a", "b") gives { b: "" }.
         Hashtable events = new Hashtable();
         events.Add(step2Name, data);
         AppMetrica.Instance.ReportEvent(step1, events);

@@ -93,7 +93,7 @@ public class BandAidTool : BaseTool
         //Check if band aid tool has been used for scenario education
         if (ScenarioScript.Instance.IsScenario)
         {
-            if (ScenarioScript.Instance.Step == ScenarioStep.Band)
+            if (ScenarioScript.Instance.Step == ScenarioScript.ScenarioStep.Start)
             {
                 ScenarioEducationScript.IsBlocked = true;
             }

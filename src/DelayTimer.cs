@@ -97,9 +97,9 @@ public class DelayTimer : MonoBehaviour
         NormalLabel.gameObject.SetActive(!isTimer);
         TimerLabel.gameObject.SetActive(isTimer);
 
-        // A price of 0 gives Idle, any other price gives IdleTime.
+        // A price of 0 gives Play, any other price gives Bought (the coin price).
         ButtonUpdater.AnimalStatus normalSharedState = AnimalRotation.Instance.AnimalPrices[AnimalRotation.Instance.CurrentAnimalId] == 0 ?
-            ButtonUpdater.AnimalStatus.Idle : ButtonUpdater.AnimalStatus.IdleTime;
+            ButtonUpdater.AnimalStatus.Play : ButtonUpdater.AnimalStatus.Bought;
 
         ButtonUpdater.AnimalStatus currentStatus = UniButton.GetCurrentStatus();
         // A stale Timer status is replaced so hiding the timer never leaves the button stuck in
@@ -141,8 +141,8 @@ public class DelayTimer : MonoBehaviour
 
             ButtonUpdater.AnimalStatus normalSharedState =
                 AnimalRotation.Instance.AnimalPrices[AnimalRotation.Instance.CurrentAnimalId] > 0
-                    ? ButtonUpdater.AnimalStatus.IdleTime
-                    : ButtonUpdater.AnimalStatus.Idle;
+                    ? ButtonUpdater.AnimalStatus.Bought
+                    : ButtonUpdater.AnimalStatus.Play;
 
             UniButton.SetStatus(normalSharedState);
 
