@@ -57,13 +57,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			System.Reflection.MethodInfo m = Messages.Find(GetType(), methodName);
+			Messages m = Messages.Find(GetType(), methodName);
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Messages.Call(m, this, null) is IEnumerator routine ? StartRoutine(routine, methodName) : null;
+			return m.Call(this, null) is IEnumerator routine ? StartRoutine(routine, methodName) : null;
 		}
 
 		Coroutine StartRoutine(IEnumerator routine, string methodName)
@@ -307,6 +307,11 @@ namespace UnityEngine
 			if (!more || co.m_Done)
 			{
 				co.m_Done = true;
+				// A routine waiting on this one goes on at once.
+				if (!more)
+					foreach (Coroutine waiting in s_Coroutines.ToArray())
+						if (waiting.m_Nested == co && !waiting.m_Done)
+							Advance(waiting);
 				return;
 			}
 			object current = co.m_Routine.Current;
@@ -391,14 +396,14 @@ namespace UnityEngine
 						i.Next += i.Rate;
 					else
 						i.Cancelled = true;
-					System.Reflection.MethodInfo m = Messages.Find(i.Owner.GetType(), i.Name);
+					Messages m = Messages.Find(i.Owner.GetType(), i.Name);
 					if (m == null)
 					{
 						Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Name + " couldn't be called.");
 						i.Cancelled = true;
 					}
 					else
-						Messages.Call(m, i.Owner, null);
+						m.Call(i.Owner, null);
 				}
 			s_Invokes.RemoveAll(i => i.Cancelled);
 		}

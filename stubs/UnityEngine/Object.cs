@@ -491,40 +491,48 @@ namespace UnityEngine
 	}
 
 	/// <summary>Message methods by name: any access modifier, declared on the type or a base type, 0 or 1 parameter.</summary>
-	internal static class Messages
+	internal sealed class Messages
 	{
-		static readonly Dictionary<(Type, string), MethodInfo> s_Cache = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string), Messages> s_Cache = new Dictionary<(Type, string), Messages>();
 
-		internal static MethodInfo Find(Type type, string name)
+		readonly MethodInfo m_Method;
+		readonly bool m_HasArg;
+
+		Messages(MethodInfo method)
 		{
-			if (s_Cache.TryGetValue((type, name), out MethodInfo found))
+			m_Method = method;
+			m_HasArg = method.GetParameters().Length == 1;
+		}
+
+		internal static Messages Find(Type type, string name)
+		{
+			if (s_Cache.TryGetValue((type, name), out Messages found))
 				return found;
-			for (Type t = type; t != null && found == null; t = t.BaseType)
+			MethodInfo method = null;
+			for (Type t = type; t != null && method == null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length == 0))
-						found = m;
-			s_Cache[(type, name)] = found;
-			return found;
+					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1 && (method == null || m.GetParameters().Length == 0))
+						method = m;
+			return s_Cache[(type, name)] = method == null ? null : new Messages(method);
 		}
 
 		/// <summary>Calls the message if the target has it; a returned IEnumerator runs as a coroutine. False when none.</summary>
 		internal static bool Send(object target, string name, object arg)
 		{
-			MethodInfo m = Find(target.GetType(), name);
+			Messages m = Find(target.GetType(), name);
 			if (m == null)
 				return false;
-			object result = Call(m, target, arg);
-			if (result is IEnumerator routine && target is MonoBehaviour mb)
+			if (m.Call(target, arg) is IEnumerator routine && target is MonoBehaviour mb)
 				mb.StartCoroutine(routine);
 			return true;
 		}
 
 		/// <summary>Exceptions thrown by game code are logged and recorded, and the engine goes on.</summary>
-		internal static object Call(MethodInfo m, object target, object arg)
+		internal object Call(object target, object arg)
 		{
 			try
 			{
-				return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+				return m_Method.Invoke(target, m_HasArg ? new[] { arg } : null);
 			}
 			catch (TargetInvocationException e)
 			{

@@ -116,31 +116,42 @@ namespace UnityEngine
 		/// overlap, where one is a trigger and one side has a Rigidbody2D.</summary>
 		internal static void Simulate(float deltaTime)
 		{
+			bool bodies = false;
 			foreach (Component c in EngineHost.s_Components.ToArray())
-				if (c is Rigidbody2D body && !c.m_Destroyed && c.m_GameObject.m_Live && body.velocity != Vector2.zero)
+				if (c is Rigidbody2D body && !c.m_Destroyed && c.m_GameObject.m_Live)
+				{
+					bodies = true;
 					body.transform.position += (Vector3)(body.velocity * deltaTime);
+				}
+			if (!bodies)
+			{
+				s_Touching.Clear();
+				return;
+			}
 			List<Collider2D> colliders = Colliders();
 			var touching = new HashSet<long>();
 			var entered = new List<(Collider2D, Collider2D)>();
-			bool[] hasBody = colliders.ConvertAll(c => c.GetComponentInParent<Rigidbody2D>() != null).ToArray();
-			for (int i = 0; i < colliders.Count; i++)
+			int n = colliders.Count;
+			bool[] hasBody = new bool[n], hasBox = new bool[n];
+			Vector2[] min = new Vector2[n], max = new Vector2[n];
+			for (int i = 0; i < n; i++)
 			{
-				Collider2D a = colliders[i];
-				if (!a.GetBox(out Vector2 amin, out Vector2 amax))
-					continue;
-				for (int j = i + 1; j < colliders.Count; j++)
-				{
-					Collider2D b = colliders[j];
-					if (!(a.isTrigger || b.isTrigger) || !hasBody[i] && !hasBody[j])
-						continue;
-					if (!b.GetBox(out Vector2 bmin, out Vector2 bmax) || !Overlap(amin, amax, bmin, bmax))
-						continue;
-					long key = (long)a.m_Id << 32 | (uint)b.m_Id;
-					touching.Add(key);
-					if (!s_Touching.Contains(key))
-						entered.Add((a, b));
-				}
+				hasBody[i] = colliders[i].GetComponentInParent<Rigidbody2D>() != null;
+				hasBox[i] = colliders[i].GetBox(out min[i], out max[i]);
 			}
+			for (int i = 0; i < n; i++)
+				if (hasBody[i] && hasBox[i])
+					for (int j = 0; j < n; j++)
+					{
+						if (j == i || hasBody[j] && j < i || !hasBox[j] || !(colliders[i].isTrigger || colliders[j].isTrigger)
+							|| !Overlap(min[i], max[i], min[j], max[j]))
+							continue;
+						Collider2D a = colliders[Math.Min(i, j)], b = colliders[Math.Max(i, j)];
+						long key = (long)a.m_Id << 32 | (uint)b.m_Id;
+						touching.Add(key);
+						if (!s_Touching.Contains(key))
+							entered.Add((a, b));
+					}
 			s_Touching = touching;
 			foreach ((Collider2D a, Collider2D b) in entered)
 			{
