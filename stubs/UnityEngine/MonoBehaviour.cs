@@ -345,8 +345,11 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
 			{
-				if (co.m_Done)
+				if (co.m_Done || co.m_Owner.m_Destroyed)
+				{
+					co.m_Done = true;
 					continue;
+				}
 				bool ready = co.m_Wait switch
 				{
 					Coroutine.Wait.Frame => phase == Coroutine.Wait.Frame && s_Frame >= co.m_ResumeFrame,
@@ -392,6 +395,11 @@ namespace UnityEngine
 			foreach (Invocation i in s_Invokes.ToArray())
 				while (!i.Cancelled && Time.s_Time + Epsilon >= i.Next)
 				{
+					if (i.Owner.m_Destroyed)
+					{
+						i.Cancelled = true;
+						break;
+					}
 					if (i.Rate > 0f)
 						i.Next += i.Rate;
 					else
