@@ -31,9 +31,10 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A clip already playing on its source is left alone unless restart is set, so a caller may ask
-	/// for it every frame; any other sound replaces what the source plays, unless onlyIfQuiet is set
-	/// and the source is busy. volume scales the source's own volume for this sound.
+	/// voice picks VoiceSource over SfxSource. A clip already playing on its source is left alone
+	/// unless restart is set, so a caller may ask for it every frame; any other sound replaces what the
+	/// source plays, unless onlyIfQuiet is set and the source is busy. Every caller passes volume 1: the
+	/// source's own volume, which the player sets, is used as it is.
 	/// </summary>
 	public void PlaySound(string id, bool voice = false, bool restart = false, bool onlyIfQuiet = false, float volume = 1f)
 	{
