@@ -1,0 +1,25 @@
+// Stands in for NGUI's UISlider and UIInput: the value each holds (nothing is drawn or typed).
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+	[SerializeField] float mValue = 1f;
+
+	/// <summary>The slider's position, 0 to 1.</summary>
+	public float value
+	{
+		get { return mValue; }
+		set { mValue = value < 0f ? 0f : value > 1f ? 1f : value; }
+	}
+}
+
+public class UIInput : MonoBehaviour
+{
+	[SerializeField] string mValue = "";
+
+	public string value
+	{
+		get { return mValue; }
+		set { mValue = value ?? ""; }
+	}
+}
