@@ -57,7 +57,7 @@ public static class LeanTween
 		mTweens.RemoveAll(d => ReferenceEquals(d.target, gameObject));
 	}
 
-	public static bool isTweening(GameObject gameObject = null)
+	public static bool isTweening(GameObject gameObject)
 	{
 		return mTweens.Exists(d => ReferenceEquals(d.target, gameObject));
 	}

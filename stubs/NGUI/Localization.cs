@@ -22,10 +22,15 @@ public static class Localization
 		};
 	}
 
+	/// <summary>Setting it reads the table again at the next Get.</summary>
 	public static string language
 	{
 		get { return mLanguage; }
-		set { mLanguage = value; }
+		set
+		{
+			mLanguage = value;
+			mTable = null;
+		}
 	}
 
 	public static string Get(string key)

@@ -1,7 +1,7 @@
 // Stands in for NGUI's UIDragDropItem, the base of the game's tools. UICamera sends it OnPress, OnDragStart
 // and OnDrag; a drag (started by the pointer's drag or by the game's own OnDragDropStart call) moves the item
-// with the pointer, and ends with OnDragDropRelease: called by the game itself, by StopDragging, or here once
-// the pointer that held the item is up, with the object under the pointer as the surface.
+// with the pointer, and ends with OnDragDropRelease: called by the game itself, by StopDragging, or here in the
+// first Update after the press ended, with the object under the pointer as the surface.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -28,10 +28,10 @@ public class UIDragDropItem : MonoBehaviour
 		mDragging = false;
 	}
 
-	/// <summary>Releases a drag that is still on after the pointer holding the item went up.</summary>
+	/// <summary>Releases a drag that is still on after the press ended.</summary>
 	protected virtual void Update()
 	{
-		if (mDragging && !UICamera.IsPressed(gameObject)) StopDragging(UICamera.ObjectUnderPointer(gameObject));
+		if (mDragging && !mPressed) StopDragging(UICamera.ObjectUnderPointer(gameObject));
 	}
 
 	/// <summary>Records the press; the game starts the drag itself (OnDragDropStart) or the pointer's drag does.</summary>
