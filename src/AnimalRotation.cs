@@ -87,8 +87,12 @@ public class AnimalRotation : MonoBehaviour
 	{
 		CurrentAnimalId = animalId;
 		AnimalName.text = Localization.Get(AnimalNames[animalId]);
+		var status = GetStatus(animalId);
+		// Set before CheckTimer, which gives the button's status back to it when no timer runs, and
+		// again after it, so that a cured animal shows Healthy rather than Timer while it rests.
+		DelayTimer.Instance.UniButton.SetStatus(status);
 		if (animalId < PlayerPrefsConstants.ANIMAL_AMOUNT) DelayTimer.Instance.CheckTimer(animalId);
-		DelayTimer.Instance.UniButton.SetStatus(GetStatus(animalId));
+		DelayTimer.Instance.UniButton.SetStatus(status);
 		IllIconsContoller.Instance.UpdateIcons();
 	}
 
