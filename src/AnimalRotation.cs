@@ -60,8 +60,9 @@ public class AnimalRotation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits a frame, so the carousel has centred the current animal, and refreshes it; after a round
-	/// the carousel moves on to the next animal. The greeting comes SoundDelayOnEnable seconds later.
+	/// Waits a frame, so that the carousel's own OnEnable (and at launch every Start) has run, and
+	/// refreshes the current animal; after a round the carousel moves on to the next animal. The
+	/// greeting comes SoundDelayOnEnable seconds later.
 	/// </summary>
 	private IEnumerator OnHomeScreen()
 	{
