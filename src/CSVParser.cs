@@ -20,7 +20,7 @@ public class CSVParser : ScriptableObject
         _file = Resources.Load(PathToFile, typeof(TextAsset)) as TextAsset;
         TextReader reader = new StringReader(_file.text);
 
-        var csvReader = new CsvHelper.CsvReader(reader, new CsvHelper.Configuration.Configuration { Delimiter = "," });
+        var csvReader = new CsvHelper.CsvReader(reader);
         csvReader.Read(); csvReader.ReadHeader(); // row 1 is the header
         while (csvReader.Read())
         {
