@@ -71,7 +71,6 @@ public class MainIABScript : MonoBehaviour
 		}
 
 		IABPanelScript.Instance.HideLoader();
-		AppmetricaLogEvent.Log3StepsEvent("In-app", product, "purchased", PurchSource.ToString());
 		return true;
 	}
 }
