@@ -110,9 +110,9 @@ public class AnimalTimings : MonoBehaviour
     {
         if (AnimalDelaysData.Count(x => x.BlockedByTimer) > 0)
         {
-            // Starts from the first blocked animal; Index only changes when a strictly sooner one
-            // turns up, so a stale Index remains if that first animal is the nearest.
-            var time = AnimalDelaysData.First(x => x.BlockedByTimer).UnblockTime - DateTime.Now;
+            // Starts above any wait, so the first blocked animal always sets Index and only a
+            // strictly sooner one replaces it.
+            var time = TimeSpan.MaxValue;
             for (var i = 0; i < AnimalDelaysData.Length; i++)
             {
                 var a = AnimalDelaysData[i];

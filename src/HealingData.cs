@@ -164,10 +164,10 @@ public class HealingData : MonoBehaviour
         for (var i = 0; i < 4; i++)
         {
             var randIllIndex = UnityEngine.Random.Range(0, 15);
-            // The array starts filled with 0, so index 0 counts as already taken and is never
-            // picked.
-            if (Array.IndexOf(diffNumbers, randIllIndex) >= 0)
-                while (Array.IndexOf(diffNumbers, randIllIndex) >= 0)
+            // Only the filled prefix 0..i-1 is searched, so the zeros in the unfilled part don't
+            // count as taken.
+            if (Array.IndexOf(diffNumbers, randIllIndex, 0, i) >= 0)
+                while (Array.IndexOf(diffNumbers, randIllIndex, 0, i) >= 0)
                     randIllIndex = UnityEngine.Random.Range(0, 15);
             diffNumbers[i] = randIllIndex;
         }
