@@ -9,8 +9,8 @@ public class WashClothIssue : MonoBehaviour
 {
     public float SwipeAmount;
     /// <summary>
-    /// The foam array holds three entries, but each foam burst writes three more at _index. A
-    /// second burst would go past the end of the array.
+    /// Each foam burst grows the array by three and writes three more at _index, so the shower
+    /// fades every foam of the spot.
     /// </summary>
     public FoamScript[] Foam = new FoamScript[3];
 
@@ -33,6 +33,7 @@ public class WashClothIssue : MonoBehaviour
         // it hits depends on the SwipeAmount step size.
         if (_widget.alpha % 0.3f < 0.01 && _widget.alpha > 0.1f && !_swiped)
         {
+            System.Array.Resize(ref Foam, _index + 3);
             for (int i = 0; i < 3; i++)
             {
                 Foam[_index] = FoamController.Instance.CreateFoamForShower(issue.position ,issue.gameObject);
