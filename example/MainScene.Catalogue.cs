@@ -89,13 +89,17 @@ public partial class MainScene
 	}
 
 	/// <summary>Adds an ill to HealingData.IllData: its steps in order, each a step name (for analytics) and the
-	/// healing problem that treats it; with diagnostic set, step 0 is the diagnosis. sprite is its icon, at least
-	/// 6 characters ("ill_" and two letters). Returns its index. To give animal k this ill on its first visit,
-	/// put the index in Csv.PredefinedIlls[k].Steps[0].ills during setup.</summary>
+	/// healing problem that treats it. Step 0 of an ill is its diagnosis (the code spawns step-0 tools only for
+	/// diagnostic ills, and the treatment of the others from step 1): with diagnostic set the first step given is
+	/// the diagnosis; without, step 0 is left empty and the ill starts at step 1. sprite is its icon, at least 6
+	/// characters ("ill_" and two letters). Returns its index. To give animal k this ill on its first visit, put
+	/// the index in Csv.PredefinedIlls[k].Steps[0].ills during setup.</summary>
 	public int AddIll(string name, string sprite, bool diagnostic, params (string step, int problem)[] steps)
 	{
 		var illSteps = Array.ConvertAll(steps, s => new HealingData.Ill.IllStep { StepName = s.step, WoundAndToolIndex = s.problem });
-		HealingData.IllData = Make.Append(HealingData.IllData, new HealingData.Ill(name, illSteps, 0, diagnostic, sprite));
+		if (!diagnostic)
+			illSteps = Make.Prepend(new HealingData.Ill.IllStep { StepName = "", WoundAndToolIndex = -1 }, illSteps);
+		HealingData.IllData = Make.Append(HealingData.IllData, new HealingData.Ill(name, illSteps, diagnostic ? 0 : 1, diagnostic, sprite));
 		return HealingData.IllData.Length - 1;
 	}
 
@@ -151,7 +155,6 @@ public partial class MainScene
 		// appears; its spots only hold places until then, so that the caring screen's check finds it work.
 		CombTool cb = NewTool<CombTool>("comb", "Hair");
 		cb.Collider = cb.GetComponent<BoxCollider2D>();
-		cb.FakeTag = "Hair";
 		cb.PositionThreshold = 5f;
 		Grab(ref cb.GrabOffset, ref cb.TweenTime);
 		for (int i = 0; i < HairSpots.Length; i++)

@@ -4,9 +4,10 @@
 // Awake; the managers come first in the hierarchy, in the order their Awakes need (GameData before
 // HealingData, IllIconsContoller before HealingData, ToolsPositions before the tools...), as the game's
 // script execution order has them.
+//   MainScene.Load(setup) loads it as the game does (LoadScene("Main")) and steps the frame that builds it;
 //   MainScene.Register(setup) makes it the scene that SceneManager.LoadScene("Main") builds;
 //   MainScene.Build(setup) builds it at once. setup runs before the activation (to add problems or ills,
-//   or change inspector values). MainScene.Current is the scene built last.
+//   or change inspector values). MainScene.Current is the scene built last (null after EngineHost.Reset).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,6 +66,21 @@ public partial class MainScene
 	public UIButton PresentsHomeButton;
 	public ScreenTransitionAnimation Transition;
 	public GameObject OptionsPanel, IAPanel, PanelParent;
+
+	static MainScene()
+	{
+		EngineHost.OnReset += () => Current = null;
+	}
+
+	/// <summary>Loads the scene as the game does, SceneManager.LoadScene("Main"), and steps the frame that builds
+	/// it (Awake, OnEnable, Start); returns it.</summary>
+	public static MainScene Load(Action<MainScene> setup = null)
+	{
+		Register(setup);
+		SceneManager.LoadScene("Main");
+		Player.Step();
+		return Current;
+	}
 
 	public static void Register(Action<MainScene> setup = null)
 	{
@@ -229,7 +245,7 @@ public partial class MainScene
 		IllIcons.MainMenuFillingSprites = Make.Sprites(IllIcons.MainMenuIllsObject.transform, "Filling", 4, true);
 		IABPanel.IAPButton = Make.Button("StoreButton", h, new Vector3(-800f, 450f), IABPanel, "OpenStore").gameObject;
 		IABPanel.FullVersionOnScroll = Make.Object("FullVersionSlot", Scroll.transform, new Vector3(400f * n, 0f));
-		IABPanel.Banner = Make.Object("FullVersionBanner", h);
+		IABPanel.Banner = Make.Object("Banner", h);
 	}
 
 	void BuildHealing(Transform r)

@@ -102,4 +102,12 @@ public static class Make
 		longer[longer.Length - 1] = item;
 		return longer;
 	}
+
+	public static T[] Prepend<T>(T item, T[] array)
+	{
+		var longer = new T[array.Length + 1];
+		array.CopyTo(longer, 1);
+		longer[0] = item;
+		return longer;
+	}
 }

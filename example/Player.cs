@@ -12,6 +12,11 @@ public static class Player
 	public static Vector3 Pointer;
 	public static float FrameTime = 1f / 60f;
 
+	static Player()
+	{
+		EngineHost.OnReset += () => OnFrame = null;
+	}
+
 	public static void Step()
 	{
 		EngineHost.Step(FrameTime);

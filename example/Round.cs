@@ -11,7 +11,6 @@ using System.Linq;
 using Analytics;
 using AppodealAds.Unity.Api;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class Round
 {
@@ -27,13 +26,10 @@ public static class Round
 		}
 		SeedReturningPlayer();
 		UnityEngine.Random.seed = 7;
-		MainScene.Register();
-		SceneManager.LoadScene("Main");
-		var report = new Report(log);
-		Player.OnFrame = report.Frame;
+		Player.OnFrame = new Report(log).Frame;
 		try
 		{
-			return Play(log);
+			return Play(log, MainScene.Load());
 		}
 		finally
 		{
@@ -50,10 +46,9 @@ public static class Round
 		PlayerPrefsX.SetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP, new int[PlayerPrefsConstants.ANIMAL_AMOUNT]);
 	}
 
-	static bool Play(TextWriter log)
+	static bool Play(TextWriter log, MainScene s)
 	{
 		Player.Wait(1f);
-		MainScene s = MainScene.Current;
 		HealingProcess hp = s.HealingProcess;
 		Home(log, s);
 		Line(log, "press play");
@@ -107,7 +102,7 @@ public static class Round
 	}
 
 	/// <summary>Uses every tool that has wounds left on them, until over() or a minute has passed.</summary>
-	static bool Treat(Func<GameObject[]> tools, Func<bool> over, TextWriter log)
+	public static bool Treat(Func<GameObject[]> tools, Func<bool> over, TextWriter log)
 	{
 		double end = Time.time + 60f;
 		while (!over() && Time.time < end)
@@ -131,7 +126,7 @@ public static class Round
 
 	/// <summary>Brings the tool's working part onto the wound; a band-aid is dropped there, the other tools are
 	/// held and rubbed there until the wound is done.</summary>
-	static void Use(BaseTool tool, Transform wound, int slot, TextWriter log)
+	public static void Use(BaseTool tool, Transform wound, int slot, TextWriter log)
 	{
 		Transform aim = tool is ThermometrTool th ? th.FakeTransform : tool is CareEarStickTool es ? es.FakeTransform
 			: tool is BandAidTool ba ? ba.WorkingZoneTransform : tool.transform;
