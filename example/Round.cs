@@ -85,7 +85,7 @@ public static class Round
 		Home(log, s);
 		var rest = s.AnimalTimings.AnimalDelaysData[hp.AnimalId];
 		Line(log, rest.AnimalName + (rest.BlockedByTimer ? " rests for " + Math.Round((rest.UnblockTime - DateTime.Now).TotalMinutes) + " min" : " is not resting"));
-		return s.Screens().Count(go => go.activeSelf) == 1 && s.HomeScreen.gameObject.activeSelf;
+		return s.Screens().Count(go => go.activeInHierarchy) == 1 && s.HomeScreen.gameObject.activeSelf;
 	}
 
 	static void Line(TextWriter log, string text) { log.WriteLine("{0,7:0.00}s {1}", Time.time, text); }
@@ -131,7 +131,7 @@ public static class Round
 		Transform aim = tool is ThermometrTool th ? th.FakeTransform : tool is CareEarStickTool es ? es.FakeTransform
 			: tool is BandAidTool ba ? ba.WorkingZoneTransform : tool.transform;
 		Func<bool> done = () => Array.IndexOf(HealingProcess.Instance.Wounds[slot].Wounds, wound) < 0;
-		string toolName = tool.name, woundName = wound.name;
+		string toolName = tool.name.Replace("(Clone)", ""), woundName = wound.name.Replace("(Clone)", "");
 		Player.Drag(tool.gameObject, wound.position, aim);
 		if (!(tool is BandAidTool))
 			Player.Rub(done, 8f);
