@@ -1,7 +1,8 @@
 // Stands in for NGUI's UIDragDropItem, the base of the game's tools. UICamera sends it OnPress, OnDragStart
 // and OnDrag; a drag (started by the pointer's drag or by the game's own OnDragDropStart call) moves the item
 // with the pointer, and ends with OnDragDropRelease: called by the game itself, by StopDragging, or here in the
-// first Update after the press ended, with the object under the pointer as the surface.
+// first Update after the press ended, with the object under the pointer as the surface; the release turns the
+// item's collider back on.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -71,9 +72,11 @@ public class UIDragDropItem : MonoBehaviour
 		OnDragDropRelease(go);
 	}
 
-	/// <summary>The item was dropped on surface (whatever the caller names).</summary>
+	/// <summary>The item was dropped on surface (whatever the caller names); its collider is on again, so it can be
+	/// picked up again (the game's tools turn it off after this when they are done).</summary>
 	protected virtual void OnDragDropRelease(GameObject surface)
 	{
 		mDragging = false;
+		if (mCollider2D != null) mCollider2D.enabled = true;
 	}
 }
