@@ -186,6 +186,8 @@ public partial class MainScene
 		AnimalRotation.BannerObjects = new[] { Make.Object("BannerPlace", h, new Vector3(0f, 500f)) };
 		AnimalRotation.SmallAnimalsLoader = SmallAnimals;
 		AnimalRotation.SoundDelayOnEnable = 1f;
+		AnimalRotation.GetCoinsPanel = Make.Prefab("Panels/GetCoins");
+		AnimalRotation.GetCoinsPanel.AddComponent<GetCoinsPanelScript>().Label = Make.Add<UILabel>("Label", AnimalRotation.GetCoinsPanel.transform);
 
 		// The carousel: one small animal per slot, 400 pixels apart; the strip moves so the chosen one is at x = 0.
 		GameObject catcher = Make.Widget<UIWidget>("SwipeCatcher", h, new Vector3(0f, 100f), 1920, 500).gameObject;
