@@ -23,8 +23,8 @@ public class HealingData : MonoBehaviour
     public void Awake()
     {
         Instance = this;
-        // Runs once on an existing install, wiping the saved healing state; the flag stops it from
-        // running again.
+        // Runs once on an install that had run before the flag existed, wiping the saved healing
+        // state; the flag, set on the first run too, stops it from running again.
         if (!GameData.Instance.IsAppFirstRun &&
             PlayerPrefs.GetInt("healing_data_clear_flag", 0) == 0)
         {
@@ -34,9 +34,9 @@ public class HealingData : MonoBehaviour
                 PlayerPrefs.DeleteKey(CURRENT_STEPS + i);
                 PlayerPrefs.DeleteKey(ANIMAL_STEP + i);
             }
-
-            PlayerPrefs.SetInt("healing_data_clear_flag", 1);
         }
+
+        PlayerPrefs.SetInt("healing_data_clear_flag", 1);
 
         // Existing installs start at healing round 3, which means random illnesses instead of
         // predefined ones.
