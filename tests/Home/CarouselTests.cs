@@ -26,6 +26,14 @@ public class CarouselTests
 			flyIn.duration = 0.5f;
 			flyIn.enabled = false;
 			cards.AddComponent<UIAnimalsMove>().Tweener = flyIn;
+			// The full-version card, the carousel's last slot (id ANIMAL_AMOUNT).
+			m.Scroll.X = Make.Append(m.Scroll.X, -5200f);
+			m.Scroll.Connection = Make.Append(m.Scroll.Connection, 13);
+			m.AnimalRotation.AnimalNames = Make.Append(m.AnimalRotation.AnimalNames, "full_version");
+			var select = m.IABPanel.FullVersionOnScroll.AddComponent<AutoSelect>();
+			(select.Data, select.AnimalId, select.Transform) = (m.Scroll, 13, select.transform);
+			select.Tex = select.gameObject.AddComponent<UITexture>();
+			select.CheckSprite = Make.Add<UISprite>("Check", select.transform);
 		});
 		Assert.InRange(flyIn.transform.localPosition.y, 101f, 899f);
 		Player.Wait(0.6f);
@@ -49,7 +57,14 @@ public class CarouselTests
 
 		Swipe(s, 300f);
 		Swipe(s, 300f);
+		Assert.Equal(13, s.AnimalRotation.CurrentAnimalId);
+		Assert.Equal(ButtonUpdater.AnimalStatus.Buy, s.ButtonUpdater.GetCurrentStatus());
+		Assert.True(s.ButtonUpdater.PurchaseStateIcons.activeSelf);
+		Assert.True(s.ButtonUpdater.ButtonAnimation.isPlaying);
+
+		Swipe(s, 300f);
 		Assert.Equal(12, s.AnimalRotation.CurrentAnimalId);
+		Assert.False(s.ButtonUpdater.PurchaseStateIcons.activeSelf);
 		Assert.Equal((250, 200), (card.width, card.height));
 		Assert.Equal(ButtonUpdater.AnimalStatus.Bought, s.ButtonUpdater.GetCurrentStatus());
 		Assert.Equal("6 000", s.ButtonUpdater.ButtonLabel[4].GetComponent<UILabel>().text);
@@ -63,10 +78,10 @@ public class CarouselTests
 		Player.Wait(0.1f);
 		Player.Click(s.Scroll.SwipeCatcher);
 		Player.Wait(2f);
-		Assert.InRange(s.Scroll.transform.localPosition.x, -4700f, -100f);
+		Assert.InRange(s.Scroll.transform.localPosition.x, -5100f, -4900f);
 		Player.Wait(1.5f);
-		Assert.Equal(0f, s.Scroll.transform.localPosition.x);
-		Assert.Equal(0, s.AnimalRotation.CurrentAnimalId);
+		Assert.Equal(-5200f, s.Scroll.transform.localPosition.x);
+		Assert.Equal(13, s.AnimalRotation.CurrentAnimalId);
 		Assert.Empty(EngineHost.Errors);
 	}
 }
