@@ -1,6 +1,7 @@
 // Healing tools at work (tests of jobs D and E): a fresh Main scene for a returning player where each problem,
 // added by its function through MainScene.AddProblem, is the one step of its own ill, those ills the animal's
-// first visit; the animal is picked and frames run until the healing screen is up with the aid bag closed.
+// first visit; the animal is picked and frames run until the healing screen is up, and the aid bag, asking a
+// look for each tool that has some, is given the first (free) look until it closes.
 using System;
 using System.Collections;
 using System.Linq;
@@ -8,6 +9,9 @@ using UnityEngine;
 
 public static class ToolScene
 {
+	/// <summary>A place away from every target (below the tools, left of the animal), to release a tool at.</summary>
+	public static readonly Vector3 Away = new Vector3(-450f, -420f);
+
 	/// <summary>Problem i gets tool slot i; with diagnostic set the ills are diagnoses (a round of diagnosis tools).</summary>
 	public static MainScene Start(int animal, bool diagnostic, params Func<MainScene, int>[] problems)
 	{
@@ -20,7 +24,9 @@ public static class ToolScene
 			return m.AddIll(name, "ill_" + name, diagnostic, (name, p));
 		}));
 		s.HealingProcess.ChooseAnimal(animal);
-		Player.WaitFor(() => s.HealingScreen.gameObject.activeSelf && !s.AidBag.gameObject.activeSelf && s.Idle);
+		Player.WaitFor(() => s.HealingScreen.gameObject.activeSelf && s.Idle);
+		for (int i = 0; i < 4 && !Player.WaitFor(() => !s.AidBag.gameObject.activeSelf, 1.5f); i++)
+			Player.Click(s.AidBag.AidBagTools[0].gameObject);
 		return s;
 	}
 
@@ -39,5 +45,12 @@ public static class ToolScene
 	public static bool Completed(string step)
 	{
 		return AppMetrica.Events.Any(e => e.Name == "Mechanics" && e.Parameters[step] is Hashtable h && h.ContainsKey("completed"));
+	}
+
+	/// <summary>A picked-up tool rises 30 pixels in 0.1 s (its GrabOffset and TweenTime).</summary>
+	public static void Lift(dynamic tool)
+	{
+		tool.GrabOffset = new Vector3(0f, 30f);
+		tool.TweenTime = 0.1f;
 	}
 }
