@@ -116,7 +116,7 @@ public class CottonTool : BaseTool
         HealingProcess.Instance.HomeButtonBlocker = true;
         _isReturn = true;
         Collider.enabled = false;
-        Deactivate();
+        TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
         if (ScenarioScript.Instance.IsScenario)
         {
             if (ScenarioScript.Instance.Step == ScenarioScript.ScenarioStep.Step2)
