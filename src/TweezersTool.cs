@@ -54,9 +54,11 @@ public class TweezersTool : BaseTool
 			// Touching the tray with nothing held does nothing.
 			if (!_splinter) return;
 			Tray.DropSplinter(_splinter);
-			HealingProcess.Instance.HealWound(WoundHealIndex, _splinter);
-			// Cleared so the release code doesn't put a dropped splinter back on the wound.
+			var splinter = _splinter;
+			// Cleared before healing: the last heal stops the drag (OnDeactivate), and the release code
+			// would put a splinter still held back on the wound.
 			_splinter = null;
+			HealingProcess.Instance.HealWound(WoundHealIndex, splinter);
 			Tray.Close();
 		}
 	}
