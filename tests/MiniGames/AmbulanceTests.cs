@@ -7,7 +7,7 @@ using static MiniGameScenes;
 
 public class AmbulanceTests
 {
-	static int Lane(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
+	static int LaneOf(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
 
 	// M2: a free run: dodge, take a coin, lose four lives, see the record, restart, exit to the list.
 	[Fact]
@@ -26,7 +26,7 @@ public class AmbulanceTests
 		Assert.Equal(0, s.LivesLost(s.Game.Lifes));
 		Assert.Contains(AppMetrica.Events, e => e.Name == "Games" && e.Parameters.ContainsKey("Play_ambulance"));
 		Assert.InRange(s.Border.transform.localPosition.y, 0f, 1080f);
-		s.SteerTo(Lane(s.OnRoad("Coin")[0]));
+		s.SteerTo(LaneOf(s.OnRoad("Coin")[0]));
 		RunTo(4.4f);
 		Assert.Equal("25", s.Coins.Label.text);
 		Assert.Equal(25, PlayerPrefs.GetInt(PlayerPrefsConstants.COINS_COUNTER));
@@ -64,6 +64,135 @@ public class AmbulanceTests
 		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
 		Assert.Equal(2, Appodeal.ShownAds.Count);
 		Assert.True(Select);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// M3: the story ride: no coins, a finish line, the ambulance drives off and the full bar returns to Main.
+	[Fact]
+	public void StoryRideHasNoCoinsAndReturnsToMainAtTheFinish()
+	{
+		EngineHost.Reset();
+		var s = Enter(true);
+		Assert.True(s.Objects.TransitionModeUI.activeSelf);
+		Assert.False(s.Objects.MiniGameUI.activeSelf);
+		Click(s.Right.gameObject);
+		RunTo(1f);
+		Assert.Equal(8f, s.Objects.ObstacleCreationInterval);
+		Assert.Equal(Speed - 0.2f, s.Objects.Speed);
+		RunTo(7f);
+		Assert.NotNull(s.Objects.transform.Find("Finish(Clone)"));
+		RunTo(8f);
+		Assert.Equal(0f, s.Objects.Speed);
+		Click(s.Left.gameObject);
+		RunTo(9f);
+		Assert.Empty(s.OnRoad("Obstacle"));
+		Assert.Equal(2, s.CarLane);
+		Assert.True(s.Ambulance.Player.localPosition.y > CarY);
+		Assert.Empty(s.OnRoad("Coin"));
+		Assert.Equal(0, s.LivesLost(s.Game.TransitionSprites));
+		Assert.DoesNotContain(AppMetrica.Events, e => e.Name == "Games");
+
+		RunTo(10f);
+		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
+		RunTo(10.7f);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.True(AnimalRotation.IsFromMiniGame);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// M2 rule: a press moves one lane with a tilt that rights itself; presses at the edges are ignored.
+	[Fact]
+	public void LanePressesAreIgnoredAtTheEdges()
+	{
+		EngineHost.Reset();
+		var s = Enter(false);
+		Transform car = s.Ambulance.Player;
+		Click(s.Left.gameObject);
+		Assert.Equal(6f, car.localEulerAngles.z, 3);
+		EngineHost.Run(0.3f);
+		Assert.Equal(new Vector3(-Lane, CarY), car.localPosition);
+		Assert.Equal(0f, car.localEulerAngles.z, 3);
+		Click(s.Left.gameObject);
+		Assert.Equal(0f, car.localEulerAngles.z, 3);
+		s.SteerTo(2);
+		Click(s.Right.gameObject);
+		EngineHost.Run(0.3f);
+		Assert.Equal(new Vector3(Lane, CarY), car.localPosition);
+		Assert.Equal(0f, car.localEulerAngles.z, 3);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// M2 rule: while the lane ahead is blocked the tip points to a free lane, until the seventh obstacle.
+	[Fact]
+	public void TipPointsToAFreeLaneUntilTheSeventhObstacle()
+	{
+		EngineHost.Reset();
+		var s = Enter(false, m =>
+		{
+			m.Obstacle.transform.localPosition = new Vector3(-Lane, 600);
+			m.Objects.ObstacleCreationInterval = 0.5f;
+		});
+		GameObject tip = s.Ambulance.Tip.gameObject;
+		RunTo(1.2f);
+		Assert.False(tip.activeSelf);
+		Click(s.Left.gameObject);
+		Assert.Equal("ambulance_turnonobstacle", s.Sound.SfxSource.clip.name);
+		EngineHost.Step();
+		Assert.True(tip.activeSelf);
+		Assert.Equal(-1f, s.Ambulance.Tip.localScale.x);
+		Click(s.Right.gameObject);
+		EngineHost.Step();
+		Assert.False(tip.activeSelf);
+		RunTo(3.6f);
+		Click(s.Left.gameObject);
+		EngineHost.Step();
+		Assert.NotEmpty(s.OnRoad("Obstacle"));
+		Assert.False(tip.activeSelf);
+	}
+
+	// M2 rules: a run short of the record keeps it without stars; a second restart is ignored; a coin speeds up a slow road.
+	[Fact]
+	public void ShortRunKeepsTheRecordAndASecondRestartIsIgnored()
+	{
+		EngineHost.Reset();
+		PlayerPrefs.SetInt(PlayerPrefsConstants.AMBULANCE_RECORD, 1000);
+		var s = Enter(false, m => m.Objects.ObstacleCreationInterval = 1f);
+		RunTo(6f);
+		Assert.True(s.Game.GameOverPanel.activeSelf);
+		Assert.Equal("1000", s.Game.GameOverRecordLabel.text);
+		Assert.False(s.Game.Stars.activeSelf);
+		Assert.Equal(1000, PlayerPrefs.GetInt(PlayerPrefsConstants.AMBULANCE_RECORD));
+
+		s.Game.RestartGame();
+		s.Game.RestartGame();
+		Assert.Single(Appodeal.ShownAds);
+		EngineHost.Step();
+		Assert.Equal(0.71f, s.Objects.Speed, 3);
+		EngineHost.Run(1f);
+		Assert.Equal(3, s.Objects.CurrentDistance);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// M3 rule: four lives lost in the story ride show the lose pop-up and stop the ride, with no record.
+	[Fact]
+	public void StoryRideShowsTheLosePopupAfterFourLives()
+	{
+		EngineHost.Reset();
+		var s = Enter(true, m =>
+		{
+			m.Objects.ObstacleCreationInterval = 0.5f;
+			m.Objects.FinishSpawnTime = 30f;
+		});
+		RunTo(6.5f);
+		Assert.True(s.Game.LosePopup.activeSelf);
+		Assert.False(s.Game.GameOverPanel.activeSelf);
+		Assert.Equal(4, s.LivesLost(s.Game.TransitionSprites));
+		float bar = s.Objects.ProgressBar.fillAmount;
+		EngineHost.Run(2f);
+		Assert.Empty(s.OnRoad("Obstacle"));
+		Assert.Equal(bar, s.Objects.ProgressBar.fillAmount);
+		Assert.False(PlayerPrefs.HasKey(PlayerPrefsConstants.AMBULANCE_RECORD));
+		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
 		Assert.Empty(EngineHost.Errors);
 	}
 }
