@@ -9,6 +9,30 @@ public class AmbulanceTests
 {
 	static int LaneOf(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
 
+	// M1: the list opens a mini-game by index through the fade, and its Home button goes to Main.
+	[Fact]
+	public void ListOpensAMiniGameThroughTheFadeOrGoesHome()
+	{
+		EngineHost.Reset();
+		Register();
+		Load("MinigameSelect");
+		Assert.Contains(AppMetrica.Events, e => e.Name == "Games" && e.Parameters.ContainsKey("Open_Games"));
+		Select.LoadMinigame(1);
+		EngineHost.Run(Fade / 2);
+		Assert.InRange(Select.Effect.GetComponent<UISprite>().alpha, 0.3f, 0.7f);
+		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
+		EngineHost.Run(Fade / 2 + 0.05f);
+		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
+		Assert.Equal("MiniGame:Opened1", Analytics.Flurry.Events.Single().Name);
+		Assert.True(Current.Objects);
+
+		Load("MinigameSelect");
+		Click(Select.transform.parent.Find("Home").gameObject);
+		EngineHost.Run(Fade + 0.05f);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// M2: a free run: dodge, take a coin, lose four lives, see the record, restart, exit to the list.
 	[Fact]
 	public void FreeRunEndsAfterFourLivesWithItsRecordThenRestartsAndExits()

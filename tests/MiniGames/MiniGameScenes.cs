@@ -48,7 +48,8 @@ public class MiniGameScenes
 		EngineHost.Run(time - Time.time);
 	}
 
-	static GameObject Root(string name)
+	/// <summary>An inactive scene root with a UIRoot and a UICamera.</summary>
+	public static GameObject Root(string name)
 	{
 		GameObject root = Obj(name, null);
 		root.SetActive(false);
