@@ -27,7 +27,7 @@ public class AmbulanceTests
 		Assert.True(Current.Objects);
 
 		Load("MinigameSelect");
-		Click(Select.transform.parent.Find("Home").gameObject);
+		Player.Click(Select.transform.parent.Find("Home").gameObject);
 		EngineHost.Run(Fade + 0.05f);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 		Assert.Empty(EngineHost.Errors);
@@ -44,7 +44,7 @@ public class AmbulanceTests
 		Assert.False(s.Objects.TransitionModeUI.activeSelf);
 		Assert.Equal("15", s.Coins.Label.text);
 
-		Click(s.Right.gameObject);
+		Player.Click(s.Right.gameObject);
 		RunTo(2.7f);
 		Assert.Equal(2, s.CarLane);
 		Assert.Equal(0, s.LivesLost(s.Game.Lifes));
@@ -74,7 +74,7 @@ public class AmbulanceTests
 		Assert.Equal(distance, s.Objects.CurrentDistance);
 		Assert.Empty(s.OnRoad("Obstacle"));
 
-		Click(s.Restart.gameObject);
+		Player.Click(s.Restart.gameObject);
 		Assert.False(s.Game.GameOverPanel.activeSelf);
 		Assert.Equal(0, s.LivesLost(s.Game.Lifes));
 		Assert.Equal(0, s.Game.CoinsEarnedCounter);
@@ -82,7 +82,7 @@ public class AmbulanceTests
 		EngineHost.Run(1f);
 		Assert.InRange(s.Objects.CurrentDistance, 1, 3);
 
-		Click(s.Exit.gameObject);
+		Player.Click(s.Exit.gameObject);
 		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
 		EngineHost.Run(Fade + 0.05f);
 		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
@@ -99,7 +99,7 @@ public class AmbulanceTests
 		var s = Enter(true);
 		Assert.True(s.Objects.TransitionModeUI.activeSelf);
 		Assert.False(s.Objects.MiniGameUI.activeSelf);
-		Click(s.Right.gameObject);
+		Player.Click(s.Right.gameObject);
 		RunTo(1f);
 		Assert.Equal(8f, s.Objects.ObstacleCreationInterval);
 		Assert.Equal(Speed - 0.2f, s.Objects.Speed);
@@ -107,7 +107,7 @@ public class AmbulanceTests
 		Assert.NotNull(s.Objects.transform.Find("Finish(Clone)"));
 		RunTo(8f);
 		Assert.Equal(0f, s.Objects.Speed);
-		Click(s.Left.gameObject);
+		Player.Click(s.Left.gameObject);
 		RunTo(9f);
 		Assert.Empty(s.OnRoad("Obstacle"));
 		Assert.Equal(2, s.CarLane);
@@ -131,15 +131,15 @@ public class AmbulanceTests
 		EngineHost.Reset();
 		var s = Enter(false);
 		Transform car = s.Ambulance.Player;
-		Click(s.Left.gameObject);
+		Player.Click(s.Left.gameObject);
 		Assert.Equal(6f, car.localEulerAngles.z, 3);
 		EngineHost.Run(0.3f);
 		Assert.Equal(new Vector3(-Lane, CarY), car.localPosition);
 		Assert.Equal(0f, car.localEulerAngles.z, 3);
-		Click(s.Left.gameObject);
+		Player.Click(s.Left.gameObject);
 		Assert.Equal(0f, car.localEulerAngles.z, 3);
 		s.SteerTo(2);
-		Click(s.Right.gameObject);
+		Player.Click(s.Right.gameObject);
 		EngineHost.Run(0.3f);
 		Assert.Equal(new Vector3(Lane, CarY), car.localPosition);
 		Assert.Equal(0f, car.localEulerAngles.z, 3);
@@ -159,16 +159,16 @@ public class AmbulanceTests
 		GameObject tip = s.Ambulance.Tip.gameObject;
 		RunTo(1.2f);
 		Assert.False(tip.activeSelf);
-		Click(s.Left.gameObject);
+		Player.Click(s.Left.gameObject);
 		Assert.Equal("ambulance_turnonobstacle", s.Sound.SfxSource.clip.name);
 		EngineHost.Step();
 		Assert.True(tip.activeSelf);
 		Assert.Equal(-1f, s.Ambulance.Tip.localScale.x);
-		Click(s.Right.gameObject);
+		Player.Click(s.Right.gameObject);
 		EngineHost.Step();
 		Assert.False(tip.activeSelf);
 		RunTo(3.6f);
-		Click(s.Left.gameObject);
+		Player.Click(s.Left.gameObject);
 		EngineHost.Step();
 		Assert.NotEmpty(s.OnRoad("Obstacle"));
 		Assert.False(tip.activeSelf);

@@ -10,8 +10,8 @@ public class EffectsTests
 	{
 		EngineHost.Reset();
 		GameObject root = Root("Bubbles");
-		BubleController spawner = Add<BubleController>("Spawner", root.transform);
-		spawner.SpawnParent = Obj("Parent", root.transform).transform;
+		BubleController spawner = Make.Add<BubleController>("Spawner", root.transform);
+		spawner.SpawnParent = Make.Object("Parent", root.transform).transform;
 		spawner.SpawnInterval = 1f;
 		spawner.Buble = Prefab("Buble", 0, 0, "Untagged", 100, 100);
 		BubleScript buble = spawner.Buble.AddComponent<BubleScript>();
@@ -43,8 +43,8 @@ public class EffectsTests
 	public void SnowFallsAndIsClearedWhenDisabled()
 	{
 		EngineHost.Reset();
-		Snow snow = Add<Snow>("Snow", Root("Snow").transform);
-		snow.SnowParent = Obj("Flakes", snow.transform);
+		Snow snow = Make.Add<Snow>("Snow", Root("Snow").transform);
+		snow.SnowParent = Make.Object("Flakes", snow.transform);
 		snow.SnowPrefab = Prefab("Flake", 0, 0, null, 0, 0);
 		snow.Snow1SpriteName = "snow1";
 		snow.Snow2SpriteName = "snow2";
@@ -73,18 +73,18 @@ public class EffectsTests
 	{
 		EngineHost.Reset();
 		GameObject root = Root("Helpers");
-		SoundManager sound = Add<SoundManager>("Sound", root.transform);
+		SoundManager sound = Make.Add<SoundManager>("Sound", root.transform);
 		sound.SfxSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.MusicSource = sound.VoiceSource = sound.SfxSource;
-		Add<OnEnableSound>("Bell", root.transform).Id = "bell";
-		DelayedExit exit = Add<DelayedExit>("Exit", root.transform);
+		Make.Add<OnEnableSound>("Bell", root.transform).Id = "bell";
+		DelayedExit exit = Make.Add<DelayedExit>("Exit", root.transform);
 		exit.Delay = 1f;
-		Add<DestroyIn>("In", root.transform).Time = 1f;
-		DestroyOnSeconds slide = Add<DestroyOnSeconds>("Slide", root.transform, 300, 300);
+		Make.Add<DestroyIn>("In", root.transform).Time = 1f;
+		DestroyOnSeconds slide = Make.Add<DestroyOnSeconds>("Slide", root.transform, new Vector3(300, 300));
 		slide.SecondsBeforeDestroy = 1;
 		slide.TweenTime = 0.5f;
 		slide.transform.localRotation = Quaternion.Euler(0, 0, 30);
-		Deactivate deactivate = Add<Deactivate>("Deactivate", root.transform);
+		Deactivate deactivate = Make.Add<Deactivate>("Deactivate", root.transform);
 		root.SetActive(true);
 		Assert.Equal("bell", sound.SfxSource.clip.name);
 		sound.SfxSource.clip = null;

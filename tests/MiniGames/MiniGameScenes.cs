@@ -1,5 +1,5 @@
 // The mini-game scenes as the editor would hold them (MinigameSelect and the ambulance scene Minigame1), built
-// inactive with their inspector fields set, then activated; and a few tiny helpers to make objects and click.
+// inactive with their inspector fields set, then activated; and a prefab helper.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,16 +51,16 @@ public class MiniGameScenes
 	/// <summary>An inactive scene root with a UIRoot and a UICamera.</summary>
 	public static GameObject Root(string name)
 	{
-		GameObject root = Obj(name, null);
+		GameObject root = Make.Object(name, null);
 		root.SetActive(false);
 		root.AddComponent<UIRoot>();
-		Obj("Camera", root.transform).AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		Make.Add<UICamera>("Camera", root.transform);
 		return root;
 	}
 
 	static SceneTransitionEffect Effect(Transform parent)
 	{
-		SceneTransitionEffect effect = Add<SceneTransitionEffect>("Fade", parent);
+		SceneTransitionEffect effect = Make.Add<SceneTransitionEffect>("Fade", parent);
 		effect.gameObject.AddComponent<UISprite>().alpha = 0f;
 		effect.Alpha = effect.gameObject.AddComponent<TweenAlpha>();
 		effect.Alpha.from = 0f;
@@ -72,9 +72,9 @@ public class MiniGameScenes
 	static MinigameSelectScript BuildSelect()
 	{
 		GameObject root = Root("MinigameSelect");
-		MinigameSelectScript select = Add<MinigameSelectScript>("Select", root.transform);
+		MinigameSelectScript select = Make.Add<MinigameSelectScript>("Select", root.transform);
 		select.Effect = Effect(root.transform);
-		Button("Home", root.transform, -800, 400, select, "HomeButtonClick");
+		Make.Button("Home", root.transform, new Vector3(-800, 400), select, "HomeButtonClick");
 		root.SetActive(true);
 		return select;
 	}
@@ -84,14 +84,14 @@ public class MiniGameScenes
 		var s = new MiniGameScenes();
 		GameObject root = Root("Minigame1");
 		Transform r = root.transform;
-		s.Sound = Add<SoundManager>("Sound", r);
-		s.Sound.SfxSource = Add<AudioSource>("Sfx", r);
-		s.Sound.VoiceSource = Add<AudioSource>("Voice", r);
-		s.Sound.MusicSource = Add<AudioSource>("Music", r);
-		Add<AdvertismentScript>("Ads", r);
+		s.Sound = Make.Add<SoundManager>("Sound", r);
+		s.Sound.SfxSource = Make.Add<AudioSource>("Sfx", r);
+		s.Sound.VoiceSource = Make.Add<AudioSource>("Voice", r);
+		s.Sound.MusicSource = Make.Add<AudioSource>("Music", r);
+		Make.Add<AdvertismentScript>("Ads", r);
 		SceneTransitionEffect effect = Effect(r);
 
-		ObjectsController o = s.Objects = Add<ObjectsController>("Road", r);
+		ObjectsController o = s.Objects = Make.Add<ObjectsController>("Road", r);
 		o.Effect = effect;
 		o.Speed = Speed;
 		o.DistanceIncreaseRate = 0.5f;
@@ -100,7 +100,7 @@ public class MiniGameScenes
 		o.CoinGenerationInterval = 4f;
 		o.BottomTreshold = -700f;
 		o.FinishSpawnTime = 6f;
-		o.ObstacleParent = Obj("Obstacles", o.transform);
+		o.ObstacleParent = Make.Object("Obstacles", o.transform);
 		s.Obstacle = Prefab("Obstacle", 0, 600, "Obstacle", 150, 100);
 		s.Coin = Prefab("Coin", 0, 1400, "Coin", 100, 100);
 		s.Finish = Prefab("Finish", 0, 600, null, 0, 0);
@@ -109,17 +109,15 @@ public class MiniGameScenes
 		o.CoinPrefab = s.Coin;
 		o.FinishPrefab = s.Finish;
 
-		GameObject free = o.MiniGameUI = Obj("MiniGameUI", r);
-		GameObject story = o.TransitionModeUI = Obj("TransitionModeUI", r);
-		free.SetActive(false);
-		story.SetActive(false);
-		o.Distance = Add<UILabel>("Distance", r);
-		o.ProgressBar = Add<UISprite>("Progress", story.transform);
+		GameObject free = o.MiniGameUI = Make.Hidden("MiniGameUI", r);
+		GameObject story = o.TransitionModeUI = Make.Hidden("TransitionModeUI", r);
+		o.Distance = Make.Add<UILabel>("Distance", r);
+		o.ProgressBar = Make.Add<UISprite>("Progress", story.transform);
 		o.ProgressBar.fillAmount = 0f;
-		o.ProgressCar = Obj("ProgressCar", story.transform).transform;
+		o.ProgressCar = Make.Object("ProgressCar", story.transform).transform;
 
-		AmbulanceController a = s.Ambulance = o.Ambulance = Add<AmbulanceController>("Ambulance", r);
-		a.Player = Obj("Car", a.transform, 0, CarY).transform;
+		AmbulanceController a = s.Ambulance = o.Ambulance = Make.Add<AmbulanceController>("Ambulance", r);
+		a.Player = Make.Object("Car", a.transform, new Vector3(0, CarY)).transform;
 		a.PlayerSprite = a.Player.gameObject.AddComponent<UISprite>();
 		(a.PlayerCollider = a.Player.gameObject.AddComponent<BoxCollider2D>()).size = new Vector2(150, 200);
 		a.PlayerPositions = new Transform[3];
@@ -127,59 +125,55 @@ public class MiniGameScenes
 		a.FakeCollider2Ds = new BoxCollider2D[3];
 		for (int i = 0; i < 3; i++)
 		{
-			a.PlayerPositions[i] = Obj("Lane" + i, a.transform, (i - 1) * Lane, CarY).transform;
-			a.FakeCollider2Ds[i] = Add<BoxCollider2D>("Probe" + i, a.transform, (i - 1) * Lane, 100);
+			a.PlayerPositions[i] = Make.Object("Lane" + i, a.transform, new Vector3((i - 1) * Lane, CarY)).transform;
+			a.FakeCollider2Ds[i] = Make.Add<BoxCollider2D>("Probe" + i, a.transform, new Vector3((i - 1) * Lane, 100));
 			a.FakeCollider2Ds[i].size = new Vector2(150, 400);
 			a.FakeTransforms[i] = a.FakeCollider2Ds[i].transform;
 		}
-		a.Tip = Obj("Tip", a.transform, 0, -100).transform;
+		a.Tip = Make.Object("Tip", a.transform, new Vector3(0, -100)).transform;
 		a.TargetTag = "Obstacle";
 		a.CoinTag = "Coin";
 		a.TweenTime = 0.2f;
-		s.Left = Button("Left", r, -700, -400, a, "MoveLeft");
-		s.Right = Button("Right", r, 700, -400, a, "MoveRight");
+		s.Left = Make.Button("Left", r, new Vector3(-700, -400), a, "MoveLeft");
+		s.Right = Make.Button("Right", r, new Vector3(700, -400), a, "MoveRight");
 
-		SimpleCoinsContoller c = s.Coins = a.CoinsContoller = Add<SimpleCoinsContoller>("Coins", free.transform);
+		SimpleCoinsContoller c = s.Coins = a.CoinsContoller = Make.Add<SimpleCoinsContoller>("Coins", free.transform);
 		c.Label = c.gameObject.AddComponent<UILabel>();
 		c.GiftingCoins = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			c.GiftingCoins[i] = Obj("Gift" + i, c.transform);
+			c.GiftingCoins[i] = Make.Hidden("Gift" + i, c.transform);
 			c.GiftingCoins[i].AddComponent<Animation>();
-			c.GiftingCoins[i].SetActive(false);
 		}
 
-		GameController g = s.Game = a.GameControl = Add<GameController>("Game", r);
+		GameController g = s.Game = a.GameControl = Make.Add<GameController>("Game", r);
 		g.Effect = effect;
 		g.ProgressBar = o.ProgressBar;
 		g.LifeEnabledSpriteName = "heart_on";
 		g.LifeDisabledSpriteName = "heart_off";
-		g.LifesParent = Obj("Lifes", free.transform);
-		g.LifesTransitionParent = Obj("Lifes", story.transform);
+		g.LifesParent = Make.Object("Lifes", free.transform);
+		g.LifesTransitionParent = Make.Object("Lifes", story.transform);
 		g.Lifes = new UISprite[4];
 		g.TransitionSprites = new UISprite[4];
 		for (int i = 0; i < 4; i++)
 		{
-			(g.Lifes[i] = Add<UISprite>("Life" + i, g.LifesParent.transform, 600 + 80 * i, 450)).spriteName = "heart_on";
-			(g.TransitionSprites[i] = Add<UISprite>("Life" + i, g.LifesTransitionParent.transform, 600 + 80 * i, 450)).spriteName = "heart_on";
+			(g.Lifes[i] = Make.Add<UISprite>("Life" + i, g.LifesParent.transform, new Vector3(600 + 80 * i, 450))).spriteName = "heart_on";
+			(g.TransitionSprites[i] = Make.Add<UISprite>("Life" + i, g.LifesTransitionParent.transform, new Vector3(600 + 80 * i, 450))).spriteName = "heart_on";
 		}
 		g.LifeDecreasePrefab = EngineHost.NewPrefab("LifeDecrease");
 		g.LifeDecreasePrefab.AddComponent<UISprite>();
 		g.LifeDecreasePrefab.AddComponent<TweenAlpha>().enabled = false;
 		g.LifeDecreasePrefab.AddComponent<TweenPosition>().enabled = false;
-		g.GameOverPanel = Obj("GameOver", free.transform);
-		g.GameOverRecordLabel = Add<UILabel>("Record", g.GameOverPanel.transform);
-		g.GameOverDistance = Add<UILabel>("Distance", g.GameOverPanel.transform);
-		g.CoinsEarned = Add<UILabel>("CoinsEarned", g.GameOverPanel.transform);
-		g.Stars = Obj("Stars", g.GameOverPanel.transform);
-		g.Stars.SetActive(false);
-		s.Restart = Button("Restart", g.GameOverPanel.transform, -600, 200, g, "RestartGame");
-		s.Exit = Button("Exit", free.transform, -800, 400, g, "Exit");
-		g.GameOverPanel.SetActive(false);
-		g.LosePopup = Obj("LosePopup", story.transform);
-		g.LosePopup.SetActive(false);
+		g.GameOverPanel = Make.Hidden("GameOver", free.transform);
+		g.GameOverRecordLabel = Make.Add<UILabel>("Record", g.GameOverPanel.transform);
+		g.GameOverDistance = Make.Add<UILabel>("Distance", g.GameOverPanel.transform);
+		g.CoinsEarned = Make.Add<UILabel>("CoinsEarned", g.GameOverPanel.transform);
+		g.Stars = Make.Hidden("Stars", g.GameOverPanel.transform);
+		s.Restart = Make.Button("Restart", g.GameOverPanel.transform, new Vector3(-600, 200), g, "RestartGame");
+		s.Exit = Make.Button("Exit", free.transform, new Vector3(-800, 400), g, "Exit");
+		g.LosePopup = Make.Hidden("LosePopup", story.transform);
 
-		s.Border = Add<BorderMover>("Border", r, -900, 0);
+		s.Border = Make.Add<BorderMover>("Border", r, new Vector3(-900, 0));
 		s.Border.Border = s.Border.transform;
 		s.Border.TopPoint = new Vector3(-900, 1080);
 		s.Border.BottomPoint = new Vector3(-900, -1080);
@@ -208,24 +202,9 @@ public class MiniGameScenes
 	{
 		while (CarLane != lane)
 		{
-			Click((CarLane < lane ? Right : Left).gameObject);
+			Player.Click((CarLane < lane ? Right : Left).gameObject);
 			EngineHost.Run(0.2f);
 		}
-	}
-
-	// Tiny helpers.
-
-	public static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent, false);
-		go.transform.localPosition = new Vector3(x, y);
-		return go;
-	}
-
-	public static T Add<T>(string name, Transform parent, float x = 0, float y = 0) where T : Component
-	{
-		return Obj(name, parent, x, y).AddComponent<T>();
 	}
 
 	/// <summary>A prefab at that local position, with a tag and a collider of that size when a tag is given.</summary>
@@ -238,25 +217,5 @@ public class MiniGameScenes
 		go.tag = tag;
 		go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
 		return go;
-	}
-
-	/// <summary>A 200x100 button whose click calls the method of target.</summary>
-	public static UIButton Button(string name, Transform parent, float x, float y, MonoBehaviour target, string method)
-	{
-		UISprite sprite = Add<UISprite>(name, parent, x, y);
-		sprite.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(200, 100);
-		UIButton button = sprite.gameObject.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(target, method));
-		return button;
-	}
-
-	/// <summary>A tap with the pointer on the object: pressed for one frame, then released.</summary>
-	public static void Click(GameObject go)
-	{
-		Vector3 p = go.transform.position + new Vector3(Screen.width / 2f, Screen.height / 2f);
-		Input.SetPointer(p, true);
-		EngineHost.Step();
-		Input.SetPointer(p, false);
-		EngineHost.Step();
 	}
 }
