@@ -9,6 +9,33 @@ public class AmbulanceTests
 {
 	static int LaneOf(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
 
+	// B6: a healthy animal's overlay leads to the mini-games; its close button only closes it.
+	[Fact]
+	public void HealthyFadeLeadsToTheMiniGames()
+	{
+		EngineHost.Reset();
+		Register();
+		MainScene main = MainScene.Load();
+		Player.Wait(1f);
+		OnHealthyFade fade = HealthyFade(main);
+		Player.Click(fade.transform.Find("Close").gameObject);
+		Assert.False(fade);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+
+		Player.Click(HealthyFade(main).gameObject);
+		Player.Step();
+		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
+		Assert.True(Select);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	static OnHealthyFade HealthyFade(MainScene main)
+	{
+		OnHealthyFade fade = Make.Widget<UISprite>("HealthyFade", main.HomeScreen.transform, Vector3.zero, 1920, 1080, 25).gameObject.AddComponent<OnHealthyFade>();
+		Make.Button("Close", fade.transform, new Vector3(850, 450), fade, "OnFadeClick");
+		return fade;
+	}
+
 	// M1: the list opens a mini-game by index through the fade, and its Home button goes to Main.
 	[Fact]
 	public void ListOpensAMiniGameThroughTheFadeOrGoesHome()
@@ -26,10 +53,11 @@ public class AmbulanceTests
 		Assert.Equal("MiniGame:Opened1", Analytics.Flurry.Events.Single().Name);
 		Assert.True(Current.Objects);
 
+		MainScene.Register();
 		Load("MinigameSelect");
 		Player.Click(Select.transform.parent.Find("Home").gameObject);
 		EngineHost.Run(Fade + 0.05f);
-		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.True(MainScene.Current.AnimalRotation);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -96,6 +124,7 @@ public class AmbulanceTests
 	public void StoryRideHasNoCoinsAndReturnsToMainAtTheFinish()
 	{
 		EngineHost.Reset();
+		MainScene.Register();
 		var s = Enter(true);
 		Assert.True(s.Objects.TransitionModeUI.activeSelf);
 		Assert.False(s.Objects.MiniGameUI.activeSelf);
@@ -118,9 +147,12 @@ public class AmbulanceTests
 
 		RunTo(10f);
 		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
-		RunTo(10.7f);
-		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.False(AnimalRotation.IsFromMiniGame);
+		RunTo(10.5f);
 		Assert.True(AnimalRotation.IsFromMiniGame);
+		RunTo(10.7f);
+		Assert.True(MainScene.Current.AnimalRotation);
+		Assert.False(AnimalRotation.IsFromMiniGame || AnimalRotation.IsTransitionMode);
 		Assert.Empty(EngineHost.Errors);
 	}
 

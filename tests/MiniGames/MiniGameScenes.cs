@@ -19,6 +19,16 @@ public class MiniGameScenes
 	public UIButton Left, Right, Restart, Exit;
 	public GameObject Obstacle, Coin, Finish;
 
+	static MiniGameScenes()
+	{
+		EngineHost.OnReset += () =>
+		{
+			Current = null;
+			Select = null;
+			AnimalRotation.IsTransitionMode = AnimalRotation.IsFromMiniGame = false;
+		};
+	}
+
 	/// <summary>Registers both scenes; setup runs on each new ambulance scene before it is activated.</summary>
 	public static void Register(Action<MiniGameScenes> setup = null)
 	{
@@ -30,7 +40,6 @@ public class MiniGameScenes
 	public static MiniGameScenes Enter(bool story, Action<MiniGameScenes> setup = null)
 	{
 		AnimalRotation.IsTransitionMode = story;
-		AnimalRotation.IsFromMiniGame = false;
 		Register(setup);
 		Load("Minigame1");
 		return Current;
