@@ -137,6 +137,7 @@ public class AmbulanceTests
 		RunTo(8f);
 		Assert.Equal(0f, s.Objects.Speed);
 		Player.Click(s.Left.gameObject);
+		Assert.Equal(0f, s.Ambulance.Player.localEulerAngles.z, 3);
 		RunTo(9f);
 		Assert.Empty(s.OnRoad("Obstacle"));
 		Assert.Equal(2, s.CarLane);
