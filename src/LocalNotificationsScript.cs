@@ -53,6 +53,7 @@ public class LocalNotificationsScript : MonoBehaviour
     public string[] AllHealeadPushTexts;
 
     private ILocalNotificationService _serviceImpl;
+    private LocalNotification _healingBrake;
 
 
     public void Awake()
@@ -188,13 +189,13 @@ public class LocalNotificationsScript : MonoBehaviour
                     healingBrake.ScheduleFromDelay(push.DelayTime);
 
                     _triggerTime[Array.IndexOf(Pushes, push)] = Convert.ToString(DateTime.Now + TimeSpan.FromSeconds(push.DelayTime));
-                    _serviceImpl.ScheduleNotification(healingBrake);
+                    _serviceImpl.ScheduleNotification(_healingBrake = healingBrake);
                 }
                 else
                 {
                     // The trigger time recorded at pause stays stored, so CheckCurrentPushes can
                     // still match it.
-                    _serviceImpl.CancelNotification(healingBrake);
+                    _serviceImpl.CancelNotification(_healingBrake);
                 }
             }
     }
