@@ -44,6 +44,7 @@ public partial class MainScene
 	public PainFacesController PainFaces;
 	public FoamController Foam;
 	public FlurryInit FlurryInit;
+	public ArtVoteManager ArtVote;
 	public FirebaseManager Firebase;
 	public AndroidBackButtonFunc BackButton;
 	// Home screen.
@@ -135,6 +136,7 @@ public partial class MainScene
 		PainFaces = Make.Add<PainFacesController>("PainFaces", m);
 		Foam = Make.Add<FoamController>("Foam", m);
 		FlurryInit = Make.Add<FlurryInit>("Flurry", m);
+		ArtVote = Make.Add<ArtVoteManager>("ArtVote", m);
 		Firebase = Make.Add<FirebaseManager>("Firebase", m);
 		BackButton = Make.Add<AndroidBackButtonFunc>("BackButton", m);
 
@@ -246,6 +248,8 @@ public partial class MainScene
 		IABPanel.IAPButton = Make.Button("StoreButton", h, new Vector3(-800f, 450f), IABPanel, "OpenStore").gameObject;
 		IABPanel.FullVersionOnScroll = Make.Object("FullVersionSlot", Scroll.transform, new Vector3(400f * n, 0f));
 		IABPanel.Banner = Make.Object("Banner", h);
+		ArtVote.Promo = Make.Hidden("Promo", h, new Vector3(800f, -400f));
+		ArtVote.Header = Make.Add<UILabel>("Header", ArtVote.Promo.transform);
 	}
 
 	void BuildHealing(Transform r)
