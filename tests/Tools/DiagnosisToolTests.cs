@@ -138,6 +138,7 @@ public class DiagnosisToolTests
 		var t = ToolScene.Tool<TonometerTool>();
 		Player.Click(t.gameObject);
 		var pump = t.CurrentTonometerPrefab.GetComponent<TonometerScript>();
+		// The bulb's inspector link: Instantiate keeps no UnityEvent listeners here, so it is made on the copy.
 		pump.PressButton.OnPressEvent.AddListener(pump.OnPressTap);
 		Assert.False(s.ToolsPositions.ToolParent.activeSelf);
 		for (int i = 0; i < 4; i++)
