@@ -186,6 +186,8 @@ public partial class MainScene
 		AnimalRotation.BannerObjects = new[] { Make.Object("BannerPlace", h, new Vector3(0f, 500f)) };
 		AnimalRotation.SmallAnimalsLoader = SmallAnimals;
 		AnimalRotation.SoundDelayOnEnable = 1f;
+		AnimalRotation.GetCoinsPanel = Make.Prefab("Panels/GetCoins");
+		AnimalRotation.GetCoinsPanel.AddComponent<GetCoinsPanelScript>().Label = Make.Add<UILabel>("Label", AnimalRotation.GetCoinsPanel.transform);
 
 		// The carousel: one small animal per slot, 400 pixels apart; the strip moves so the chosen one is at x = 0.
 		GameObject catcher = Make.Widget<UIWidget>("SwipeCatcher", h, new Vector3(0f, 100f), 1920, 500).gameObject;
@@ -277,11 +279,18 @@ public partial class MainScene
 		Transform ab = AidBag.transform;
 		AidBag.ToolPanel = toolPanel;
 		AidBag.AidBagTools = new UISprite[4];
+		// A look is tapped, or dragged into the bag (the zone tagged "AidBagZone").
 		for (int i = 0; i < 4; i++)
 		{
-			int look = i;
-			AidBag.AidBagTools[i] = Make.EventButton("Tool" + i, ab, new Vector3(-450f + 300f * i, 0f), () => AidBag.OnAidBagFulfil(look)).GetComponent<UISprite>();
+			AidBagToolScript look = Make.Widget<UISprite>("Tool" + i, ab, new Vector3(-450f + 300f * i, 0f), 200, 100, 30).gameObject.AddComponent<AidBagToolScript>();
+			look.Sprite = AidBag.AidBagTools[i] = look.GetComponent<UISprite>();
+			look.WorkingZoneTransform = look.transform;
+			look.WorkingZoneCollider = look.GetComponent<BoxCollider2D>();
+			look.Tag = "AidBagZone";
+			look.Index = i;
+			Grab(ref look.GrabOffset, ref look.TweenTime);
 		}
+		Make.Widget<UIWidget>("Zone", ab, new Vector3(0f, -350f), 400, 200).tag = "AidBagZone";
 		AidBag.Blockers = new GameObject[2];
 		AidBag.CounterLabels = new UILabel[2];
 		for (int i = 0; i < 2; i++)
