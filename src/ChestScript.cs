@@ -57,6 +57,8 @@ public class ChestScript : MonoBehaviour
         SoundManager.Instance.PlaySound("chests_onenable");
         // The overall collider blocks input only while a chest is opening.
         OverallCollider.enabled = false;
+        // The gift shown last (an item, on the last chest of an earlier round) must not hide the coins.
+        ResetOpenChest();
     }
 
     public void OnDisable()

@@ -22,6 +22,12 @@ static class Clinic
 		return s;
 	}
 
+	/// <summary>Setup: the bear's round 1 is a flu, two band-aid steps, so that the first visit ends at the chests.</summary>
+	public static void Flu(MainScene m)
+	{
+		m.Csv.PredefinedIlls[0].Steps[1].ills = new[] { m.AddIll("flu", "ill_flu", false, ("band_aid", m.BandAid), ("band_aid", m.BandAid)) };
+	}
+
 	/// <summary>Presses play on the home screen and waits for the healing screen.</summary>
 	public static void Play(MainScene s)
 	{
