@@ -23,8 +23,9 @@ public class ToolTests
 		Assert.True(Vector3.Distance(new Vector3(600f, 300f), tool.transform.position) < 1f);
 		for (int i = 0; i < 2; i++)
 		{
-			Assert.Equal(5f, Vector3.Distance(eyes.Pupils[i].position, eyes.RotatePoints[i].position), 3);
-			Assert.True(eyes.Pupils[i].position.x > eyes.RotatePoints[i].position.x);
+			Vector3 centre = eyes.RotatePoints[i].position;
+			Vector3 pupil = Quaternion.Euler(0f, 0f, -Vector2.Angle(Player.ToWorld(Player.Pointer), centre)) * s.EyesMover.Radius + centre;
+			Assert.True(Vector3.Distance(pupil, eyes.Pupils[i].position) < 0.01f);
 		}
 		Player.Release();
 		Player.Wait(0.1f);
