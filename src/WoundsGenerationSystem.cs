@@ -65,7 +65,9 @@ public class WoundsGenerationSystem : MonoBehaviour {
         var ansCount = needDiagnostic ? diagnosticCount : undiagnosedAmount;
         for (var i = 0; i < ansCount; i++)
         {
-            var index = i;
+            // Without a diagnosis, the i-th ill at the animal's step: after a visit left half done, an
+            // ill earlier in the list may already be a step ahead.
+            var index = needDiagnostic ? i : ills.IndexOf(ills.Where(ill => ill.CurrentStep == HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep).ElementAt(i));
             if (needDiagnostic)
             {
                 index = diganosticIndexes[i];

@@ -76,6 +76,30 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// C4, B3: after a visit left half done, the next visit treats the ills left at the visit's step, not the ill
+	// that already moved on.
+	[Fact]
+	public void TheNextVisitTreatsWhatWasLeftUndone()
+	{
+		MainScene s = Clinic.Open(1, m => { Clinic.Flu(m); var r = m.Csv.PredefinedIlls[0].Steps[1]; r.ills = new[] { r.ills[0], 1 }; });
+		Clinic.Play(s);
+		Player.Click(s.AidBag.AidBagTools[0].gameObject);
+		Clinic.PickLook(s);
+		Clinic.Treat(s.HealingProcess.HealingTools, 0);
+		Clinic.Treat(s.HealingProcess.HealingTools, 0);
+		Player.Click(s.HealingHomeButton.gameObject);
+		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+
+		Clinic.Play(s);
+		Assert.Null(s.HealingProcess.HealingTools[0]);
+		Clinic.Treat(s.HealingProcess.HealingTools, 1);
+		Clinic.Treat(s.HealingProcess.HealingTools, 1);
+		Assert.True(Player.WaitFor(() => s.ChestPanel.gameObject.activeSelf));
+		Assert.Equal(new[] { 2 }, PlayerPrefsX.GetIntArray(HealingData.CURRENT_STEPS + 0));
+		Assert.Equal(2, s.HealingData.AnimalsData[0].CurrentAnimalStep);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// C5: leaving the app mid-round logs the touched unfinished tools; on the home screen nothing is logged.
 	[Fact]
 	public void APauseMidRoundLogsTheUnfinishedTools()
