@@ -189,6 +189,8 @@ public class AidBagScript : MonoBehaviour
         ToolPanel.SetActive(true);
         // Restores the animal, tool panel and icons hidden in OnEnable.
         WoundsGenerationSystem.Instance.ResetIndexes();
+        // A bag left mid-choice (the round abandoned) starts the next round's choice at its first wound.
+        _currentIndex = 0;
         IllIconsContoller.Instance.ShowHealignIcons();
         foreach (var go in Blockers)
         {

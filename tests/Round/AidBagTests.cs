@@ -36,6 +36,28 @@ public class AidBagTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// C1, C4: a round left in the middle of the choice does not carry its place in the bag over to the next round.
+	[Fact]
+	public void TheBagStartsOverAfterARoundLeftMidChoice()
+	{
+		MainScene s = Clinic.Open(1, m =>
+		{
+			m.Csv.PredefinedIlls[0].Steps[1].ills = new[] { 1, 2 };
+			m.Csv.PredefinedIlls[1].Steps[0].ills = new[] { 3 };
+		});
+		Clinic.Play(s);
+		Player.Click(s.AidBag.AidBagTools[0].gameObject);
+		Player.Click(s.HealingHomeButton.gameObject);
+		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+
+		s.Scroll.MoveToPosition(1);
+		Player.Wait(0.5f);
+		Clinic.Play(s);
+		Clinic.PickLook(s);
+		Assert.Equal(1, s.HealingProcess.AnimalId);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// C1: a paid look opens with a saved use, or with coins (20 or 30); short of coins the coins panel tells the shortfall.
 	[Fact]
 	public void PaidLooksSpendSavedUsesOrCoins()
