@@ -139,7 +139,7 @@ public partial class MainScene
 		ba.BadgePrefab.AddComponent<UISprite>();
 		Grab(ref ba.GrabOffset, ref ba.TweenTime);
 		BandAid = AddProblem(false, "band_aid", ba, NewWound("Wounds/Cut", "Cut"), new Vector3(-160f, -120f), new Vector3(160f, -120f));
-		Generator.WoundsList[BandAid].IsInAidBag = ba.IsCustomizable = true;
+		Generator.WoundsList[BandAid].IsInAidBag = true;
 
 		SpongeTool sp = NewTool<SpongeTool>("sponge", "Dirt");
 		sp.Collider = sp.GetComponent<BoxCollider2D>();

@@ -8,7 +8,7 @@ public class AidBagTests
 	[Fact]
 	public void ALookDraggedIntoTheBagDressesTheTool()
 	{
-		MainScene s = Clinic.Open();
+		MainScene s = Clinic.Open(1, m => m.Generator.WoundsList[m.BandAid].Tool.GetComponent<BaseTool>().IsCustomizable = true);
 		Clinic.Play(s);
 		HealingProcess hp = s.HealingProcess;
 		BaseTool bandAid = Clinic.Tool(hp.HealingTools, 0);
