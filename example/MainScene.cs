@@ -283,11 +283,18 @@ public partial class MainScene
 		Transform ab = AidBag.transform;
 		AidBag.ToolPanel = toolPanel;
 		AidBag.AidBagTools = new UISprite[4];
+		// A look is tapped, or dragged into the bag (the zone tagged "AidBagZone").
 		for (int i = 0; i < 4; i++)
 		{
-			int look = i;
-			AidBag.AidBagTools[i] = Make.EventButton("Tool" + i, ab, new Vector3(-450f + 300f * i, 0f), () => AidBag.OnAidBagFulfil(look)).GetComponent<UISprite>();
+			AidBagToolScript look = Make.Widget<UISprite>("Tool" + i, ab, new Vector3(-450f + 300f * i, 0f), 200, 100, 30).gameObject.AddComponent<AidBagToolScript>();
+			look.Sprite = AidBag.AidBagTools[i] = look.GetComponent<UISprite>();
+			look.WorkingZoneTransform = look.transform;
+			look.WorkingZoneCollider = look.GetComponent<BoxCollider2D>();
+			look.Tag = "AidBagZone";
+			look.Index = i;
+			Grab(ref look.GrabOffset, ref look.TweenTime);
 		}
+		Make.Widget<UIWidget>("Zone", ab, new Vector3(0f, -350f), 400, 200).tag = "AidBagZone";
 		AidBag.Blockers = new GameObject[2];
 		AidBag.CounterLabels = new UILabel[2];
 		for (int i = 0; i < 2; i++)
