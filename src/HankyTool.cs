@@ -24,8 +24,8 @@ public class HankyTool : BaseTool {
 		// The i-th tagged wound takes the i-th spot data; there must be at least as many spots as
 		// wounds.
 		for (int i = 0; i < wounds.Length; i++) {
-			wounds[i].transform.rotation = HealingProcess.Instance.GetCurrentAnimalData ().WoundsSpots [WoundHealIndex].SpotsArray [i].rotation;
-			wounds[i].transform.localScale = HealingProcess.Instance.GetCurrentAnimalData ().WoundsSpots [WoundHealIndex].SpotsArray [i].localScale;
+			wounds[i].transform.rotation = HealingProcess.Instance.GetCurrentAnimalData ().WoundsSpots [ToolId].SpotsArray [i].rotation;
+			wounds[i].transform.localScale = HealingProcess.Instance.GetCurrentAnimalData ().WoundsSpots [ToolId].SpotsArray [i].localScale;
 		}
 	}
 
