@@ -491,6 +491,8 @@ public class HealingProcess : MonoBehaviour
                     AppmetricaLogEvent.Log3StepsEvent("Mechanics", defTool.name, "not_completed", AnimalNames[AnimalId]);
                 }
             }
+            // The teeth panel goes with the tools below; the healing screen under it is the one left.
+            from = HealingScreen;
         }
 
         if (from == CaringScreen)
