@@ -36,7 +36,7 @@ public class TeethPanelTests
 	}
 
 	/// <summary>The healer and the bear's panel (Resources TeethPanels/bear): its teeth centred on the screen, its
-	/// tools (crack, brush, food, tartar, polish) at the left.</summary>
+	/// tools (crack, brush, food, tartar, polish) at the left and its home button at the top right.</summary>
 	public static int TeethHealer(MainScene m)
 	{
 		TeethHealerTool t = Kit.Tool<TeethHealerTool>("teeth_healer", "Mouth");
@@ -58,6 +58,8 @@ public class TeethPanelTests
 		hp.Tissues = new GameObject[0];
 		hp.Wounds = Enumerable.Range(0, 4).Select(i => new TeethHealingProcess.WoundList { Wounds = new Transform[0] }).ToArray();
 		TeethToolPanel panel = Make.Prefab("Teeth/ToolPanel").AddComponent<TeethToolPanel>();
+		panel.gameObject.AddComponent<UIPanel>();
+		Make.Button("Home", panel.transform, new Vector3(1600f, 470f), panel, "HomeButtonReset");
 		CrackTool crack = Tool<CrackTool>(panel.transform, "CrackTool", "ToothCrack", 300f);
 		crack.Plug = Make.Object("Plug", crack.transform).transform;
 		crack.PlugDown = 30f;
@@ -220,5 +222,22 @@ public class TeethPanelTests
 		Assert.True(hp == null);
 		Assert.Equal(1, PlayerPrefs.GetInt("teeth_level"));
 		Kit.AssertDone(s, healer, "teeth_healer");
+	}
+
+	// F1, home: the teeth panel's home button ends the round; the touched teeth tools are reported unfinished, and
+	// the panel, with the healing screen under it, gives way to the home screen.
+	[Fact]
+	public void HomeFromTheTeethPanelLeavesTheRound()
+	{
+		MainScene s = ToolScene.Start(0, false, TeethHealer);
+		TeethHealingProcess hp = Open(s, 0);
+		Player.Click(hp.TeethTools[0].gameObject);
+		Player.Wait(0.5f);
+		Player.Click(hp.GetComponentInChildren<TeethToolPanel>().transform.Find("Home").gameObject);
+		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		Assert.True(hp == null);
+		Assert.Equal(new[] { "MainPanel" }, s.Screens().Where(g => g.activeInHierarchy).Select(g => g.name));
+		Assert.Contains(AppMetrica.Events, e => e.Parameters["CrackTool"] is System.Collections.Hashtable h && h.ContainsKey("not_completed"));
+		Assert.Empty(EngineHost.Errors);
 	}
 }
