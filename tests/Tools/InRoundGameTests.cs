@@ -111,13 +111,16 @@ public class InRoundGameTests
 		Kit.AssertDone(s, t, "bacteria");
 	}
 
-	// E28: the magnifier over the bitten spot shows the bugs (harder ones after each finished game); each tap
-	// takes a life, and when all are squashed the spot is healed and the next game is set one level up.
-	[Fact]
-	public void BugsFoundWithTheMagnifierAreSquashed()
+	// E28: the magnifier over the bitten spot shows the bugs, bug i of level i at most (the level is the count of
+	// finished games, up to the last level); each tap takes a life, and when all are squashed the spot is healed and
+	// one more game counted (the count stays at the number of levels).
+	[Theory]
+	[InlineData(1, 1, 2)]
+	[InlineData(3, 2, 3)]
+	public void BugsFoundWithTheMagnifierAreSquashed(int games, int level, int counted)
 	{
 		MainScene s = ToolScene.Start(0, false, Magnifier);
-		PlayerPrefs.SetInt("louse_minigame_cycles_counter", 1);
+		PlayerPrefs.SetInt("louse_minigame_cycles_counter", games);
 		MagnifierTool t = ToolScene.Tool<MagnifierTool>();
 		Transform spot = ToolScene.Wounds().Single();
 		LousesController bugs = spot.GetChild(1).GetComponent<LousesController>();
@@ -126,20 +129,22 @@ public class InRoundGameTests
 		Player.Release();
 		LouseScript[] louses = bugs.SpawnParent.GetComponentsInChildren<LouseScript>();
 		Assert.InRange(louses.Length, 3, 4);
-		Assert.Equal(new[] { 1, 2, 2, 2 }.Take(louses.Length), louses.Select(l => l.Lifes));
+		Assert.Equal(Enumerable.Range(0, louses.Length).Select(i => System.Math.Min(i, level) + 1), louses.Select(l => l.Lifes));
 		Assert.Equal("healing_bee_flying", Kit.Sfx(s));
-		foreach (LouseScript l in louses.Skip(1))
+		foreach (LouseScript l in louses)
 		{
-			Player.Click(l.gameObject);
-			Assert.Equal(1, l.Lifes);
-			Assert.False(l.Explosion.activeSelf);
+			Assert.Single(ToolScene.Wounds());
+			for (int lifes = l.Lifes - 1; lifes > 0; lifes--)
+			{
+				Player.Click(l.gameObject);
+				Assert.Equal(lifes, l.Lifes);
+				Assert.False(l.Explosion.activeSelf);
+			}
 			Player.Click(l.gameObject);
 			Assert.True(l.Explosion.activeSelf);
 			Assert.False(l.Collider.enabled);
 		}
-		Assert.Single(ToolScene.Wounds());
-		Player.Click(louses[0].gameObject);
 		Kit.AssertDone(s, t, "magnifier");
-		Assert.Equal(2, PlayerPrefs.GetInt("louse_minigame_cycles_counter"));
+		Assert.Equal(counted, PlayerPrefs.GetInt("louse_minigame_cycles_counter"));
 	}
 }

@@ -42,7 +42,10 @@ public class NoseThroatEyeEarToolTests
 		HankyTool t = Kit.Tool<HankyTool>("hanky", "Snot");
 		GameObject snot = Kit.Wound("Snot", "Snot");
 		snot.AddComponent<SnotScript>().SwipeAmount = 0.25f;
-		return Kit.Problem(m, t, snot, new Vector3(-30f, 150f), new Vector3(30f, 150f));
+		int p = Kit.Problem(m, t, snot, new Vector3(-70f, 150f), new Vector3(70f, 150f));
+		foreach (AnimalData b in m.Bodies)
+			b.WoundsSpots[p].SpotsArray[1].localScale = new Vector3(0.5f, 0.5f, 1f);
+		return p;
 	}
 
 	public static int EarStick(MainScene m)
@@ -119,7 +122,7 @@ public class NoseThroatEyeEarToolTests
 	[InlineData("ThroatSpray", "throat_spray")]
 	public void SprayHeldOnItsTargetPuffsAndHealsIt(string problem, string step)
 	{
-		MainScene s = ToolScene.Start(0, false, Kit.By(GetType(), problem));
+		MainScene s = ToolScene.Start(0, false, Kit.By(problem));
 		BaseTool t = ToolScene.Tool<BaseTool>();
 		UISprite puff = t.transform.Find("Puff").GetComponent<UISprite>();
 		Player.Drag(t.gameObject, ToolScene.Wounds().Single().position, t.transform.Find("Tip"));
@@ -130,13 +133,15 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, step);
 	}
 
-	// E16: the hanky rubbed over each runny nostril wipes the snot away; then the tool flies home.
+	// E16: the snot takes the shape of its spots; the hanky rubbed over each runny nostril wipes it away.
 	[Fact]
 	public void HankyWipesEachNostril()
 	{
 		MainScene s = ToolScene.Start(0, false, Hanky);
 		HankyTool t = ToolScene.Tool<HankyTool>();
 		Transform[] snots = ToolScene.Wounds();
+		Player.Wait(0.2f);
+		Assert.Equal(new[] { 1f, 0.5f }, snots.Select(w => w.localScale.x));
 		Player.Drag(t.gameObject, snots[0].position);
 		Assert.True(Player.Rub(() => ToolScene.Wounds().Length == 1, 1f));
 		Assert.Equal(0f, snots[0].GetChild(1).GetComponent<UISprite>().alpha);
@@ -242,25 +247,25 @@ public class NoseThroatEyeEarToolTests
 	// E14-E28, F1: each tool dragged away from its target and let go there goes back to its place, its target's
 	// highlight off, and heals nothing (nor starts its game).
 	[Theory]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "NoseDrops")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "NoseSpray")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "Hanky")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "ThroatSpray")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "ThroatSpoon")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "EyeDrops")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "EyeSalve")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "EarDrops")]
-	[InlineData(typeof(NoseThroatEyeEarToolTests), "EarStick")]
-	[InlineData(typeof(WarmthToolTests), "Warmer")]
-	[InlineData(typeof(WarmthToolTests), "Mustard")]
-	[InlineData(typeof(WarmthToolTests), "Pot")]
-	[InlineData(typeof(WarmthToolTests), "Hand")]
-	[InlineData(typeof(InRoundGameTests), "Bacteria")]
-	[InlineData(typeof(InRoundGameTests), "Magnifier")]
-	[InlineData(typeof(TeethPanelTests), "TeethHealer")]
-	public void ToolReleasedAwayFromItsTargetGoesBackAndHealsNothing(System.Type type, string problem)
+	[InlineData("NoseDrops")]
+	[InlineData("NoseSpray")]
+	[InlineData("Hanky")]
+	[InlineData("ThroatSpray")]
+	[InlineData("ThroatSpoon")]
+	[InlineData("EyeDrops")]
+	[InlineData("EyeSalve")]
+	[InlineData("EarDrops")]
+	[InlineData("EarStick")]
+	[InlineData("Warmer")]
+	[InlineData("Mustard")]
+	[InlineData("Pot")]
+	[InlineData("Hand")]
+	[InlineData("Bacteria")]
+	[InlineData("Magnifier")]
+	[InlineData("TeethHealer")]
+	public void ToolReleasedAwayFromItsTargetGoesBackAndHealsNothing(string problem)
 	{
-		MainScene s = ToolScene.Start(0, false, Kit.By(type, problem));
+		MainScene s = ToolScene.Start(0, false, Kit.By(problem));
 		BaseTool t = ToolScene.Tool<BaseTool>();
 		int wounds = ToolScene.Wounds().Length;
 		Player.Drag(t.gameObject, Kit.Away);

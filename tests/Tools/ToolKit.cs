@@ -47,10 +47,12 @@ public static class Kit
 		return m.AddProblem(false, t.Sprite.spriteName, t, wound, spots);
 	}
 
-	/// <summary>The problem that the named static method of type adds.</summary>
-	public static System.Func<MainScene, int> By(System.Type type, string name)
+	/// <summary>The problem that the test classes' static method of that name adds.</summary>
+	public static System.Func<MainScene, int> By(string name)
 	{
-		return m => (int)type.GetMethod(name).Invoke(null, new object[] { m });
+		MethodInfo add = new[] { typeof(NoseThroatEyeEarToolTests), typeof(WarmthToolTests), typeof(InRoundGameTests), typeof(TeethPanelTests) }
+			.Select(c => c.GetMethod(name)).First(f => f != null);
+		return m => (int)add.Invoke(null, new object[] { m });
 	}
 
 	public static string Sfx(MainScene s) { return s.Sound.SfxSource.clip?.name; }
