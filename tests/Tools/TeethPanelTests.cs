@@ -82,8 +82,10 @@ public class TeethPanelTests
 		return Kit.Problem(m, t, Kit.Wound("Mouth", "Mouth"), new Vector3(0f, 60f));
 	}
 
-	static TeethHealingProcess Open(MainScene s, int level)
+	/// <summary>Animal's round with the teeth healer: the healer touched to the mouth at that teeth level.</summary>
+	static TeethHealingProcess Open(int level, int animal = 0)
 	{
+		MainScene s = ToolScene.Start(animal, false, TeethHealer);
 		PlayerPrefs.SetInt("teeth_level", level);
 		TeethHealerTool t = ToolScene.Tool<TeethHealerTool>();
 		Player.Drag(t.gameObject, ToolScene.Wounds().Single().position);
@@ -101,9 +103,9 @@ public class TeethPanelTests
 	[InlineData(6)]
 	public void TeethHealerOnTheMouthOpensThePanel(int animal)
 	{
-		MainScene s = ToolScene.Start(animal, false, TeethHealer);
+		TeethHealingProcess hp = Open(1, animal);
+		MainScene s = MainScene.Current;
 		TeethHealerTool t = ToolScene.Tool<TeethHealerTool>();
-		TeethHealingProcess hp = Open(s, 1);
 		if (animal == 6)
 		{
 			Assert.Null(hp);
@@ -125,8 +127,7 @@ public class TeethPanelTests
 	[Fact]
 	public void CrackToolFillsEveryCrack()
 	{
-		MainScene s = ToolScene.Start(0, false, TeethHealer);
-		TeethHealingProcess hp = Open(s, 0);
+		TeethHealingProcess hp = Open(0);
 		CrackTool t = (CrackTool)hp.TeethTools[0];
 		Transform[] cracks = Left(hp, 0);
 		UISprite crack = cracks[0].GetChild(1).GetComponent<UISprite>();
@@ -158,8 +159,7 @@ public class TeethPanelTests
 	[Fact]
 	public void FoodAndTartarComeOffAtAStroke()
 	{
-		MainScene s = ToolScene.Start(0, false, TeethHealer);
-		TeethHealingProcess hp = Open(s, 2);
+		TeethHealingProcess hp = Open(2);
 		Assert.InRange(Left(hp, 3).Length, 1, 3);
 		foreach (int slot in new[] { 2, 3 })
 		{
@@ -183,8 +183,7 @@ public class TeethPanelTests
 	[Fact]
 	public void BrushCleansADirtyTooth()
 	{
-		MainScene s = ToolScene.Start(0, false, TeethHealer);
-		TeethHealingProcess hp = Open(s, 0);
+		TeethHealingProcess hp = Open(0);
 		GameObject tooth = Part(Make.Object("Dirty", hp.transform.Find("Teeth"), new Vector3(0f, -350f)), "DirtyTooth");
 		tooth.AddComponent<BadTeethScript>();
 		hp.Wounds[1].Wounds = new[] { tooth.transform };
@@ -206,9 +205,8 @@ public class TeethPanelTests
 	[Fact]
 	public void PolishingEveryToothClosesThePanel()
 	{
-		MainScene s = ToolScene.Start(0, false, TeethHealer);
+		TeethHealingProcess hp = Open(0);
 		TeethHealerTool healer = ToolScene.Tool<TeethHealerTool>();
-		TeethHealingProcess hp = Open(s, 0);
 		foreach (Transform c in Left(hp, 0))
 			hp.HealWound(0, c);
 		TeethTool t = hp.ShinyTool;
@@ -221,7 +219,7 @@ public class TeethPanelTests
 		Assert.True(ToolScene.Completed("TeethShineTool"));
 		Assert.True(hp == null);
 		Assert.Equal(1, PlayerPrefs.GetInt("teeth_level"));
-		Kit.AssertDone(s, healer, "teeth_healer");
+		Kit.AssertDone(MainScene.Current, healer, "teeth_healer");
 	}
 
 	// F1, home: the teeth panel's home button ends the round; the touched teeth tools are reported unfinished, and
@@ -229,8 +227,8 @@ public class TeethPanelTests
 	[Fact]
 	public void HomeFromTheTeethPanelLeavesTheRound()
 	{
-		MainScene s = ToolScene.Start(0, false, TeethHealer);
-		TeethHealingProcess hp = Open(s, 0);
+		TeethHealingProcess hp = Open(0);
+		MainScene s = MainScene.Current;
 		Player.Click(hp.TeethTools[0].gameObject);
 		Player.Wait(0.5f);
 		Player.Click(hp.GetComponentInChildren<TeethToolPanel>().transform.Find("Home").gameObject);
