@@ -268,7 +268,7 @@ public class NoseThroatEyeEarToolTests
 		MainScene s = ToolScene.Start(0, false, Kit.By(problem));
 		BaseTool t = ToolScene.Tool<BaseTool>();
 		int wounds = ToolScene.Wounds().Length;
-		Player.Drag(t.gameObject, Kit.Away);
+		Player.Drag(t.gameObject, ToolScene.Away);
 		Assert.True(ToolScene.Wounds()[0].GetChild(0).gameObject.activeSelf);
 		Player.Release();
 		Player.Wait(1f);

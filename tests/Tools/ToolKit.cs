@@ -6,8 +6,6 @@ using Xunit;
 
 public static class Kit
 {
-	public static readonly Vector3 Away = new Vector3(-400f, -300f);
-
 	/// <summary>Sets the field, public or serialized, if the object has it.</summary>
 	public static void Set(object o, string field, object value)
 	{
