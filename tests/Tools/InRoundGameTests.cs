@@ -74,13 +74,15 @@ public class InRoundGameTests
 		bugs.Loupe = Make.Add<UITexture>("Loupe", panel.transform);
 		bugs.LousePrefabs = new[] { Louse(0), Louse(1), Louse(2) };
 		bugs.SpawnParent = Make.Object("Bugs", panel.transform);
-		bugs.SpawnSpots = new[] { -400f, -200f, 0f, 200f, 400f }.Select(x => new LousesController.Spots { Spot = new Vector3(x, 0f), IsAvailable = true }).ToArray();
+		bugs.SpawnSpots = new[] { -400f, -200f, 0f, 200f, 400f }
+			.Select(x => new LousesController.Spots { Spot = new Vector3(x, 0f), IsAvailable = true }).ToArray();
 		Kit.Set(bugs, "mPanel", panel);
 		return Kit.Problem(m, t, spot, new Vector3(0f, 200f));
 	}
 
-	// E27: the germ tool dropped on the open mouth starts the germ game in place of the animal; germs flicked onto
-	// germs of their colour merge (the third of a colour bursts them), and when no colour has two left the mouth is healed and the animal back.
+	// E27: the germ tool dropped on the open mouth starts the germ game in place of the animal; a germ flicked onto
+	// one of its colour merges with it, the last merge of a colour bursts; with no colour left to merge the mouth is
+	// healed and the animal back.
 	[Fact]
 	public void GermsFlickedTogetherHealTheMouth()
 	{

@@ -24,11 +24,20 @@ public class NoseThroatEyeEarToolTests
 		return t;
 	}
 
-	public static int NoseSpray(MainScene m) { return Kit.Problem(m, Spray<NoseSprayTool>("nose_spray", "Nose"), Kit.Wound("Nose", "Nose"), Nose); }
+	public static int NoseSpray(MainScene m)
+	{
+		return Kit.Problem(m, Spray<NoseSprayTool>("nose_spray", "Nose"), Kit.Wound("Nose", "Nose"), Nose);
+	}
 
-	public static int ThroatSpray(MainScene m) { return Kit.Problem(m, Spray<ThroatSprayTool>("throat_spray", "Throat"), Kit.Wound("Throat", "Throat"), Mouth); }
+	public static int ThroatSpray(MainScene m)
+	{
+		return Kit.Problem(m, Spray<ThroatSprayTool>("throat_spray", "Throat"), Kit.Wound("Throat", "Throat"), Mouth);
+	}
 
-	public static int ThroatSpoon(MainScene m) { return Kit.Problem(m, Kit.Tool<ThroatSpoonTool>("throat_spoon", "Throat"), Kit.Wound("Throat", "Throat"), Mouth); }
+	public static int ThroatSpoon(MainScene m)
+	{
+		return Kit.Problem(m, Kit.Tool<ThroatSpoonTool>("throat_spoon", "Throat"), Kit.Wound("Throat", "Throat"), Mouth);
+	}
 
 	public static int EyeDrops(MainScene m)
 	{

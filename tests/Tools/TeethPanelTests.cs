@@ -47,7 +47,8 @@ public class TeethPanelTests
 		hp.FoodSpots = Row(teeth, "Food", 9, -100f);
 		hp.StoneSpots = Row(teeth, "Stones", 3, -250f);
 		Transform dull = Row(teeth, "Dull", 3, 250f);
-		hp.ShinyWounds = Enumerable.Range(0, 3).Select(i => Part(dull.GetChild(i).gameObject, "ToothDull").AddComponent<ShineScript>().transform).ToArray();
+		hp.ShinyWounds = Enumerable.Range(0, 3)
+			.Select(i => Part(dull.GetChild(i).gameObject, "ToothDull").AddComponent<ShineScript>().transform).ToArray();
 		foreach (Transform d in hp.ShinyWounds) d.GetChild(1).GetComponent<UISprite>().alpha = 0f;
 		hp.CrackPrefab = Part(Make.Prefab("Teeth/Crack"), "ToothCrack");
 		hp.CrackPrefab.AddComponent<CrackScript>();
@@ -68,7 +69,8 @@ public class TeethPanelTests
 		brush.SwipeAmount = 0.25f;
 		brush.FoamPrefab = Make.Prefab("Teeth/Foam");
 		brush.FoamRate = 1f;
-		TeethFoodTool food = Tool<TeethFoodTool>(panel.transform, "FoodTool", "ToothFood", 0f), stone = Tool<TeethFoodTool>(panel.transform, "StoneTool", "ToothStone", -150f);
+		TeethFoodTool food = Tool<TeethFoodTool>(panel.transform, "FoodTool", "ToothFood", 0f);
+		TeethFoodTool stone = Tool<TeethFoodTool>(panel.transform, "StoneTool", "ToothStone", -150f);
 		food.WoundHealIndex = 2;
 		stone.WoundHealIndex = 3;
 		foreach (TeethFoodTool f in new[] { food, stone })
@@ -122,7 +124,7 @@ public class TeethPanelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// F2: the crack tool held on a crack fills it (the plug going down, the crack fading); taken off, the crack is as
+	// F2: the crack tool held on a crack fills it (the plug moving in, the crack fading); taken off, the crack is as
 	// it was; held to the end on each crack it fills them all and leaves, and the polish tool appears.
 	[Fact]
 	public void CrackToolFillsEveryCrack()
@@ -214,7 +216,8 @@ public class TeethPanelTests
 		Player.Drag(t.gameObject, dull[0].position - new Vector3(100f, 0f));
 		Player.MoveBy(dull[2].position - dull[0].position + new Vector3(200f, 0f), 0.5f);
 		Player.Step();
-		Assert.All(dull, d => Assert.True(d.GetChild(0).GetComponent<UISprite>().alpha == 0f && d.GetChild(1).GetComponent<UISprite>().alpha > 0f));
+		Assert.All(dull, d => Assert.Equal(0f, d.GetChild(0).GetComponent<UISprite>().alpha));
+		Assert.All(dull, d => Assert.True(d.GetChild(1).GetComponent<UISprite>().alpha > 0f));
 		Player.Wait(0.5f);
 		Assert.True(ToolScene.Completed("TeethShineTool"));
 		Assert.True(hp == null);

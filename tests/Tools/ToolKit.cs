@@ -48,8 +48,8 @@ public static class Kit
 	/// <summary>The problem that the test classes' static method of that name adds.</summary>
 	public static System.Func<MainScene, int> By(string name)
 	{
-		MethodInfo add = new[] { typeof(NoseThroatEyeEarToolTests), typeof(WarmthToolTests), typeof(InRoundGameTests), typeof(TeethPanelTests) }
-			.Select(c => c.GetMethod(name)).First(f => f != null);
+		var classes = new[] { typeof(NoseThroatEyeEarToolTests), typeof(WarmthToolTests), typeof(InRoundGameTests), typeof(TeethPanelTests) };
+		MethodInfo add = classes.Select(c => c.GetMethod(name)).First(f => f != null);
 		return m => (int)add.Invoke(null, new object[] { m });
 	}
 
