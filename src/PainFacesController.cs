@@ -26,11 +26,12 @@ public class PainFacesController : MonoBehaviour {
     /// </summary>
     public void ChangeFace(GameObject painFace)
     {
-       _currentFace = painFace.GetComponent<UISprite>();
+       // The tween keeps the face it began with, so a later call does not turn it onto another face.
+       var face = _currentFace = painFace.GetComponent<UISprite>();
        
-        LeanTween.value(_currentFace.gameObject, (float val) => 
+        LeanTween.value(face.gameObject, (float val) => 
         {
-            _currentFace.alpha = val;
+            face.alpha = val;
 
         }, 0, 1, TweenTime).onComplete+= () =>
          {
@@ -47,20 +48,20 @@ public class PainFacesController : MonoBehaviour {
     {
             GameObject face = HealingProcess.Instance.GetCurrentOpenMouthFace();
 
-            _currentFace = face.GetComponent<UISprite>();
+            var sprite = _currentFace = face.GetComponent<UISprite>();
 
             if(on)
-            LeanTween.value(_currentFace.gameObject,(float val) => 
+            LeanTween.value(sprite.gameObject,(float val) => 
             {
-                _currentFace.alpha = val;
+                sprite.alpha = val;
 
             }, 0, 1, TweenTime);
 
             else
 
-                LeanTween.value(_currentFace.gameObject, (float val) =>
+                LeanTween.value(sprite.gameObject, (float val) =>
                 {
-                    _currentFace.alpha = val;
+                    sprite.alpha = val;
 
                 }, 1, 0, TweenTime);
           

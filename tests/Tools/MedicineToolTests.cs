@@ -150,6 +150,7 @@ public class MedicineToolTests
 		Player.Release();
 		Assert.True(ToolScene.Completed("pill"));
 		Player.Wait(0.5f);
+		Assert.Equal(0f, mouth.alpha);
 		Assert.True(t == null);
 		Assert.Empty(EngineHost.Errors);
 	}
