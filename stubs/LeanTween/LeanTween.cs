@@ -94,7 +94,7 @@ public static class LeanTween
 			}
 			d.passed += dt;
 			float f = d.time > 0f ? Math.Min(d.passed / d.time, 1f) : 1f;
-			d.apply(d.from + (d.to - d.from) * f);
+			d.apply(Vector3.Lerp(d.from, d.to, f));
 			if (f < 1f) continue;
 			mTweens.Remove(d);
 			if (d.onComplete != null) d.onComplete();

@@ -145,20 +145,13 @@ public class UICamera : MonoBehaviour
 		{
 			if (hit.collider == null) continue;
 			GameObject go = hit.collider.gameObject;
-			if (ignore != null && IsUnder(go.transform, ignore.transform)) continue;
+			if (ignore != null && go.transform.IsChildOf(ignore.transform)) continue;
 			int depth = Depth(go);
 			if (best != null && depth < bestDepth) continue;
 			best = go;
 			bestDepth = depth;
 		}
 		return best;
-	}
-
-	static bool IsUnder(Transform t, Transform root)
-	{
-		for (; t != null; t = t.parent)
-			if (t == root) return true;
-		return false;
 	}
 
 	static int Depth(GameObject go)

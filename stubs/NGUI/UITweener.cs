@@ -88,7 +88,7 @@ public class TweenPosition : UITweener
 
 	protected override void Sample(float factor)
 	{
-		Vector3 v = from + (to - from) * factor;
+		Vector3 v = Vector3.Lerp(from, to, factor);
 		if (worldSpace) transform.position = v;
 		else transform.localPosition = v;
 	}
@@ -156,7 +156,7 @@ public class TweenScale : UITweener
 
 	protected override void Sample(float factor)
 	{
-		transform.localScale = from + (to - from) * factor;
+		transform.localScale = Vector3.Lerp(from, to, factor);
 	}
 }
 
@@ -170,7 +170,6 @@ public class TweenColor : UITweener
 	{
 		UIWidget widget = GetComponent<UIWidget>();
 		if (widget == null) return;
-		widget.color = new Color(Mathf.Lerp(from.r, to.r, factor), Mathf.Lerp(from.g, to.g, factor),
-			Mathf.Lerp(from.b, to.b, factor), Mathf.Lerp(from.a, to.a, factor));
+		widget.color = Color.Lerp(from, to, factor);
 	}
 }
