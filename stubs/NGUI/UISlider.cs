@@ -9,7 +9,7 @@ public class UISlider : MonoBehaviour
 	public float value
 	{
 		get { return mValue; }
-		set { mValue = value < 0f ? 0f : value > 1f ? 1f : value; }
+		set { mValue = Mathf.Clamp01(value); }
 	}
 }
 

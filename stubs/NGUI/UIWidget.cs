@@ -64,7 +64,7 @@ public abstract class UIBasicSprite : UIWidget
 	public float fillAmount
 	{
 		get { return mFillAmount; }
-		set { mFillAmount = value < 0f ? 0f : value > 1f ? 1f : value; }
+		set { mFillAmount = Mathf.Clamp01(value); }
 	}
 }
 
@@ -101,6 +101,6 @@ public class UIPanel : UIRect
 	public override float alpha
 	{
 		get { return mAlpha; }
-		set { mAlpha = value < 0f ? 0f : value > 1f ? 1f : value; }
+		set { mAlpha = Mathf.Clamp01(value); }
 	}
 }
