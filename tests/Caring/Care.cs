@@ -45,7 +45,7 @@ public static class Care
 
 	public static Transform[] Issues(BaseTool tool)
 	{
-		return HealingProcess.Instance.Wounds[tool.WoundHealIndex].Wounds.Where(w => w).ToArray();
+		return ToolScene.Wounds(tool.WoundHealIndex);
 	}
 
 	public static bool AtChests() { return MainScene.Current.ChestPanel.gameObject.activeSelf; }
