@@ -92,7 +92,8 @@ namespace UnityEngine.SceneManagement
 		internal static string s_Active = "";
 		static string s_Pending;
 
-		/// <summary>Host only: LoadScene(name) runs this builder after clearing the scene.</summary>
+		/// <summary>Host only: LoadScene(name) runs this builder after clearing the scene; names not registered are
+		/// scenes not in the build.</summary>
 		public static void RegisterScene(string name, Action build) { s_Builders[name] = build; }
 
 		public static Scene GetActiveScene() { return new Scene(s_Active); }
@@ -107,20 +108,25 @@ namespace UnityEngine.SceneManagement
 			s_Pending = null;
 		}
 
-		/// <summary>Destroys every object not kept by DontDestroyOnLoad, names the scene, runs its builder if any.</summary>
+		/// <summary>Destroys every object not kept by DontDestroyOnLoad, names the scene, runs its builder. A name
+		/// that no builder was registered for is a scene not in the build: logged, and the current scene stays.</summary>
 		internal static void ApplyPending()
 		{
 			string name = s_Pending;
 			if (name == null)
 				return;
 			s_Pending = null;
+			if (!s_Builders.TryGetValue(name, out Action build))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not in the build.");
+				return;
+			}
 			foreach (GameObject go in EngineHost.s_Objects.ToArray())
 				if (!go.m_Destroyed && go.m_Transform.m_Parent is null && go.m_Place == GameObject.Place.Scene)
 					EngineHost.DestroyNow(go);
 			EngineHost.Compact();
 			s_Active = name;
-			if (s_Builders.TryGetValue(name, out Action build))
-				build();
+			build();
 		}
 	}
 }

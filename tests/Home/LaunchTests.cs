@@ -123,6 +123,7 @@ public class FirstStartTests
 		EngineHost.Step();
 		Assert.False(camera.enabled);
 
+		SceneManager.RegisterScene("Main", () => { });
 		SceneManager.LoadScene("Main");
 		EngineHost.Step();
 		Assert.True(kept);
