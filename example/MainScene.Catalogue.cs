@@ -114,7 +114,7 @@ public partial class MainScene
 		{
 			Bodies.Add(NewBody(name));
 			GameObject happy = Make.Prefab("CongratzAnimalPrefabs/" + name);
-			happy.AddComponent<UITexture>();
+			happy.AddComponent<UITexture>().mainTexture = Make.Blank;
 			foreach (string part in new[] { "Sad", "Bandage", "Scarf" })
 				Make.Object(part, happy.transform);
 		}
@@ -215,6 +215,7 @@ public partial class MainScene
 		GameObject go = Make.Prefab("AnimalBodys/" + name);
 		Transform t = go.transform;
 		UITexture picture = go.AddComponent<UITexture>();
+		picture.mainTexture = Make.Blank;
 		picture.width = 600;
 		picture.height = 800;
 		picture.depth = 1;

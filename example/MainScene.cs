@@ -24,6 +24,7 @@ public partial class MainScene
 	public UICamera UICamera;
 	// Managers, in Awake order.
 	public GameData GameData;
+	public UIResolutionSwitcher Graphics;
 	public ScenarioScript Scenario;
 	public CustomizationController Customization;
 	public IllIconsContoller IllIcons;
@@ -53,6 +54,7 @@ public partial class MainScene
 	public DelayTimer DelayTimer;
 	public ButtonUpdater ButtonUpdater;
 	public UIButton PlayButton;
+	public OnHealthyFade HealthyFade;
 	public AutoScroll Scroll;
 	public HomePanelSmallAnimalsLoader SmallAnimals;
 	// The round's screens.
@@ -117,6 +119,8 @@ public partial class MainScene
 
 		Transform m = Make.Object("Managers", r).transform;
 		GameData = Make.Add<GameData>("GameData", m);
+		Make.Add<RandomSeed>("RandomSeed", m);
+		Graphics = Make.Add<UIResolutionSwitcher>("UIResolutionSwitcher", m);
 		Scenario = Make.Add<ScenarioScript>("Scenario", m);
 		Customization = Make.Add<CustomizationController>("Customization", m);
 		IllIcons = Make.Add<IllIconsContoller>("IllIcons", m);
@@ -188,8 +192,13 @@ public partial class MainScene
 		AnimalRotation.BannerObjects = new[] { Make.Object("BannerPlace", h, new Vector3(0f, 500f)) };
 		AnimalRotation.SmallAnimalsLoader = SmallAnimals;
 		AnimalRotation.SoundDelayOnEnable = 1f;
+		// The coins panel: the shortfall, a button that buys a candy pack and one that closes it.
 		AnimalRotation.GetCoinsPanel = Make.Prefab("Panels/GetCoins");
-		AnimalRotation.GetCoinsPanel.AddComponent<GetCoinsPanelScript>().Label = Make.Add<UILabel>("Label", AnimalRotation.GetCoinsPanel.transform);
+		Transform gc = AnimalRotation.GetCoinsPanel.transform;
+		GetCoinsPanelScript getCoins = gc.gameObject.AddComponent<GetCoinsPanelScript>();
+		getCoins.Label = Make.Add<UILabel>("Label", gc);
+		Make.Button("GetButton", gc, new Vector3(0f, -150f), getCoins, "OnGetButton");
+		Make.Button("CloseButton", gc, new Vector3(500f, 250f), getCoins, "OnCloseButton");
 
 		// The carousel: one small animal per slot, 400 pixels apart; the strip moves so the chosen one is at x = 0.
 		GameObject catcher = Make.Widget<UIWidget>("SwipeCatcher", h, new Vector3(0f, 100f), 1920, 500).gameObject;
@@ -240,6 +249,11 @@ public partial class MainScene
 		ButtonUpdater.ButtonLabel = Array.ConvertAll(Make.Labels(b, false, states), l => l.gameObject);
 		ButtonUpdater.PurchaseStateIcons = Make.Hidden("PurchaseIcons", b);
 		ButtonUpdater.RewardUnlockButton = Make.Hidden("RewardUnlockButton", b);
+		// A healthy animal's state: its label on the button, and over the animal the overlay that a tap takes to
+		// the mini-games, with a button that closes it.
+		Transform healthy = ButtonUpdater.ButtonLabel[(int)ButtonUpdater.AnimalStatus.Healthy].transform;
+		HealthyFade = Make.Widget<UISprite>("HealthyFade", healthy, new Vector3(0f, 430f), 400, 400, 25).gameObject.AddComponent<OnHealthyFade>();
+		Make.Button("Close", HealthyFade.transform, new Vector3(250f, 250f), HealthyFade, "OnFadeClick");
 		DelayTimer.UniButton = ButtonUpdater;
 		DelayTimer.NormalLabel = Make.Add<UILabel>("NormalLabel", b);
 		DelayTimer.TimerLabel = Make.Labels(b, false, "TimerLabel")[0];
@@ -426,6 +440,13 @@ public partial class MainScene
 		Csv.ParseData();
 		HealingData.PredefinedData = Csv;
 
+		// Two graphics sets, HD for screens longer than 1500 pixels and SD for the others, each with its atlas, font
+		// and texture; HD is the reference the scene was made with, so its texture is the one the widgets show.
+		Graphics.ReferenceResolution = "HD";
+		Graphics.ReferenceAtlases = new[] { EngineHost.NewPrefab("Atlas").AddComponent<UIAtlas>() };
+		Graphics.ReferenceFonts = new[] { EngineHost.NewPrefab("Font").AddComponent<UIFont>() };
+		Graphics.Resolutions = new List<UIResolutionInfo> { GraphicsSet("HD", 1500, Make.Blank), GraphicsSet("SD", 0, new Texture { name = "blank_sd" }) };
+
 		ToolsPositions.ToolPosition = new[] { new Vector3(0f, 300f), new Vector3(0f, 100f), new Vector3(0f, -100f), new Vector3(0f, -300f) };
 		ToolsPositions.IdleToolDepth = 10;
 		ToolsPositions.DragToolDepth = 20;
@@ -448,7 +469,12 @@ public partial class MainScene
 		for (int i = 0; i < 4; i++)
 			HealingProcess.Wounds[i] = new HealingProcess.WoundList { Wounds = new Transform[6] };
 		HealingProcess.StarsAnimTime = 1f;
+		// The no-ads offer: buy no-ads, or close it (and see the ad).
 		HealingProcess.DisableAdsPanelPrefab = Make.Prefab("Panels/DisableAds");
+		Transform da = HealingProcess.DisableAdsPanelPrefab.transform;
+		DisableAdsPanelScript offer = da.gameObject.AddComponent<DisableAdsPanelScript>();
+		Make.Button("YesButton", da, new Vector3(0f, -150f), offer, "OnYesButtonClick");
+		Make.Button("CloseButton", da, new Vector3(500f, 250f), offer, "OnCloseButtonClick");
 		HealingProcess.FullVersionBannerPath = "Panels/FullVersionBanner";
 
 		Sound.SfxSource = Sound.gameObject.AddComponent<AudioSource>();
@@ -463,6 +489,8 @@ public partial class MainScene
 		IABPanel.LoaderPrefab = Make.Prefab("Panels/Loader");
 		IAB.CandyPackCoins = new[] { 500, 1500, 5000 };
 		Internet.NoInternetPanelPrefab = Make.Prefab("Panels/NoInternet");
+		Transform ni = Internet.NoInternetPanelPrefab.transform;
+		Make.Button("CloseButton", ni, new Vector3(500f, 250f), ni.gameObject.AddComponent<NoInternetConnectionScript>(), "OnCloseButtonClick");
 		// One reminder of each kind: the day it fires, and whether each start schedules it again.
 		int[] days = { 0, 1, 3, 0, 10, 14, 21, 30, 2 };
 		var kinds = (LocalNotificationsScript.PushType[])Enum.GetValues(typeof(LocalNotificationsScript.PushType));
@@ -481,6 +509,16 @@ public partial class MainScene
 		BackButton.IabPanel = IAPanel;
 		BackButton.HealingPanel = HealingScreen;
 		BackButton.OptionsPanel = OptionsPanel;
+	}
+
+	static UIResolutionInfo GraphicsSet(string name, int threshold, Texture texture)
+	{
+		return new UIResolutionInfo
+		{
+			ReferenceName = name, ScreenSizeThreshold = threshold, Textures = new[] { texture },
+			Atlases = new[] { EngineHost.NewPrefab("Atlas" + name).AddComponent<UIAtlas>() },
+			Fonts = new[] { EngineHost.NewPrefab("Font" + name).AddComponent<UIFont>() }
+		};
 	}
 
 	static CSVParser.PredefinedData.Step CsvRound() { return new CSVParser.PredefinedData.Step { ills = new int[1] }; }

@@ -7,6 +7,19 @@ using UnityEngine.Events;
 
 public static class Make
 {
+	/// <summary>The blank placeholder of the missing art, that every UITexture built here shows.</summary>
+	public static readonly Texture Blank = new Texture { name = "blank" };
+
+	/// <summary>An inactive scene root with a UIRoot and a UICamera.</summary>
+	public static GameObject Root(string name)
+	{
+		GameObject root = Object(name, null);
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		Add<UICamera>("Camera", root.transform);
+		return root;
+	}
+
 	/// <summary>A GameObject under parent at local position pos. Add components after this: under an inactive
 	/// parent or a prefab they get no Awake until the scene is activated or the prefab copied.</summary>
 	public static GameObject Object(string name, Transform parent, Vector3 pos = default(Vector3))
@@ -17,10 +30,12 @@ public static class Make
 		return go;
 	}
 
-	/// <summary>A GameObject under parent holding one component of type T.</summary>
+	/// <summary>A GameObject under parent holding one component of type T (a UITexture shows Blank).</summary>
 	public static T Add<T>(string name, Transform parent, Vector3 pos = default(Vector3)) where T : Component
 	{
-		return Object(name, parent, pos).AddComponent<T>();
+		T c = Object(name, parent, pos).AddComponent<T>();
+		if (c is UITexture t) t.mainTexture = Blank;
+		return c;
 	}
 
 	/// <summary>An inactive GameObject under parent.</summary>

@@ -1,7 +1,8 @@
-// One round played as a player would, on the Main scene built by MainScene: play on the home screen's first
-// animal, each tool dragged onto its wounds until they heal, each caring tool used, the three chests opened
-// (the free one by a click, the two others by watching a rewarded video), then home from the presents screen.
-// What the game did is written to the log, a line each: screens shown, tools used, sounds asked for, coins,
+// The game started at its first scene (BootScene), which loads Main; then one round played as a player would,
+// on the Main scene built by MainScene: play on the home screen's first animal, each tool dragged onto its
+// wounds until they heal, each caring tool used, the three chests opened (the free one by a click, the two
+// others by watching a rewarded video), then home from the presents screen. What the game did is written to
+// the log, a line each: scenes loaded, the intro, screens shown, tools used, sounds asked for, coins,
 // analytics events, engine errors.
 using System;
 using System.Collections;
@@ -11,11 +12,13 @@ using System.Linq;
 using Analytics;
 using AppodealAds.Unity.Api;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class Round
 {
-	/// <summary>Plays the round on a fresh world: prefs in memory, or in prefsFile (deleted first) when given.
-	/// Returns true when the home screen is back, with nothing else showing.</summary>
+	/// <summary>Starts the game on a fresh world (prefs in memory, or in prefsFile, deleted first, when given) at
+	/// its first scene, which loads Main, and plays the round there. Returns true when the home screen is back,
+	/// with nothing else showing.</summary>
 	public static bool Play(TextWriter log, string prefsFile = null)
 	{
 		EngineHost.Reset();
@@ -25,11 +28,16 @@ public static class Round
 			PlayerPrefs.UseFile(prefsFile);
 		}
 		SeedReturningPlayer();
-		UnityEngine.Random.seed = 7;
 		Player.OnFrame = new Report(log).Frame;
 		try
 		{
-			return Play(log, MainScene.Load());
+			BootScene.Launch();
+			if (!Player.WaitFor(() => MainScene.Current != null))
+				return Stuck(log, "the boot scene");
+			Line(log, "graphics set: " + UIResolutionSwitcher.CurrentResolution);
+			// Main's RandomSeed has seeded from the clock; the run fixes the seed, so that every run is the same.
+			UnityEngine.Random.seed = 7;
+			return Play(log, MainScene.Current);
 		}
 		finally
 		{
@@ -146,7 +154,8 @@ public static class Round
 		readonly TextWriter _log;
 		readonly HashSet<GameObject> _shown = new HashSet<GameObject>();
 		AudioClip _sfx, _voice;
-		int _coins = -1, _metrica, _flurry, _errors;
+		string _scene = "";
+		int _coins = -1, _metrica, _flurry, _errors, _movies;
 
 		public Report(TextWriter log) { _log = log; }
 
@@ -154,6 +163,10 @@ public static class Round
 
 		public void Frame()
 		{
+			if (SceneManager.GetActiveScene().name != _scene)
+				Line("scene: " + (_scene = SceneManager.GetActiveScene().name));
+			for (; _movies < Handheld.PlayedMovies.Count; _movies++)
+				Line("movie: " + Handheld.PlayedMovies[_movies] + ", language " + Localization.language);
 			MainScene s = MainScene.Current;
 			if (s == null)
 				return;

@@ -22,13 +22,13 @@ public static class Care
 	{
 		EngineHost.Reset();
 		Round.SeedReturningPlayer();
-		UnityEngine.Random.seed = 7;
 		MainScene s = MainScene.Load(sc =>
 		{
 			foreach (string t in tools)
 				if (Added.TryGetValue(t, out var add)) add(sc);
 			Keep(sc, tools);
 		});
+		UnityEngine.Random.seed = 7;
 		Player.Wait(1f);
 		s.HealingData.AnimalsData[0].IsHealed = true;
 		Player.Click(s.PlayButton.gameObject);

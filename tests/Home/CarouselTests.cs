@@ -32,7 +32,7 @@ public class CarouselTests
 			m.AnimalRotation.AnimalNames = Make.Append(m.AnimalRotation.AnimalNames, "full_version");
 			var select = m.IABPanel.FullVersionOnScroll.AddComponent<AutoSelect>();
 			(select.Data, select.AnimalId, select.Transform) = (m.Scroll, 13, select.transform);
-			select.Tex = select.gameObject.AddComponent<UITexture>();
+			(select.Tex = select.gameObject.AddComponent<UITexture>()).mainTexture = Make.Blank;
 			select.CheckSprite = Make.Add<UISprite>("Check", select.transform);
 		});
 		Assert.InRange(flyIn.transform.localPosition.y, 101f, 899f);

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LaunchTests
 {
-	// A1 launch: language, intro movie, loader dots, then Main.
+	// A1 launch: the game starts at its boot scene: language, intro movie, loader dots, then Main by name.
 	[Theory]
 	[InlineData(SystemLanguage.Russian, "Russian", true)]
 	[InlineData(SystemLanguage.ChineseTraditional, "Chinese", false)]
@@ -15,22 +15,13 @@ public class LaunchTests
 		EngineHost.Reset();
 		Application.systemLanguage = system;
 		Localization.language = "German";
-		bool mainBuilt = false;
-		SceneManager.RegisterScene("Main", () => mainBuilt = true);
-		var video = new GameObject("Video").AddComponent<VideoSceneScript>();
-		video.Path = "intro.mp4";
-		video.Tweener = video.gameObject.AddComponent<TweenAlpha>();
-		video.Tweener.enabled = false;
-		video.LoaderLabel = new GameObject("Loader").AddComponent<UILabel>();
-		video.LoaderLabel.text = "Loading";
-		video.LabelTexture = new GameObject("Logo").AddComponent<UITexture>();
-		video.EngTexture = new Texture();
-		video.RuTexture = new Texture();
-
+		BootScene.Launch();
 		EngineHost.Step();
+		Assert.Equal(BootScene.Name, SceneManager.GetActiveScene().name);
+		VideoSceneScript video = BootScene.Current.Video;
 		Assert.Equal(language, Localization.language);
 		Assert.Same(ruArt ? video.RuTexture : video.EngTexture, video.LabelTexture.mainTexture);
-		Assert.Equal("intro.mp4", Handheld.PlayedMovies.Last());
+		Assert.Equal(video.Path, Handheld.PlayedMovies.Single());
 		Assert.False(video.Tweener.enabled);
 
 		EngineHost.Run(0.5f);
@@ -38,11 +29,12 @@ public class LaunchTests
 		Assert.Equal("Loading.", video.LoaderLabel.text);
 		EngineHost.Run(1.5f);
 		Assert.Equal("Loading....", video.LoaderLabel.text);
-		Assert.False(mainBuilt);
+		Assert.Null(MainScene.Current);
 
 		EngineHost.Run(0.1f);
-		Assert.True(mainBuilt);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		UIResolutionSwitcher graphics = MainScene.Current.Graphics;
+		Assert.Same(graphics.Resolutions[0].Atlases[0], graphics.ReferenceAtlases[0].replacement);
 		Assert.False(video);
 		Assert.Empty(EngineHost.Errors);
 	}

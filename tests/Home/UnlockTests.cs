@@ -16,7 +16,7 @@ public class UnlockTests : HomeWorld
 		Assert.Equal("1485", panel.Label.text);
 		Assert.Equal(15, s.Coins.GetCoinsAmount());
 		Assert.Equal(1500, s.AnimalRotation.AnimalPrices[3]);
-		panel.OnCloseButton();
+		Player.Click(panel.transform.Find("CloseButton").gameObject);
 		Player.Wait(0.5f);
 		Assert.False(panel);
 		Assert.Equal(0, s.AnimalRotation.CurrentAnimalId);

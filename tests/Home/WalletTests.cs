@@ -46,7 +46,7 @@ public class WalletTests : HomeWorld
 		s.AnimalRotation.GetCoinsPanelEnabling(100);
 		var panel = s.HomeScreen.GetComponentInChildren<GetCoinsPanelScript>();
 		Assert.Equal("85", panel.Label.text);
-		panel.OnGetButton();
+		Player.Click(panel.transform.Find("GetButton").gameObject);
 		Player.Wait(0.5f);
 		Assert.False(panel);
 		Assert.Equal(15, s.Coins.GetCoinsAmount());

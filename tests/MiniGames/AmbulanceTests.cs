@@ -4,36 +4,33 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static MiniGameScenes;
+using static Road;
 
 public class AmbulanceTests
 {
 	static int LaneOf(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
 
-	// B6: a healthy animal's overlay leads to the mini-games; its close button only closes it.
+	// B6: after its round, a healthy animal's overlay leads to the mini-games; its close button only closes it.
 	[Fact]
 	public void HealthyFadeLeadsToTheMiniGames()
 	{
-		EngineHost.Reset();
-		Register();
-		MainScene main = MainScene.Load();
-		Player.Wait(1f);
-		OnHealthyFade fade = HealthyFade(main);
-		Player.Click(fade.transform.Find("Close").gameObject);
-		Assert.False(fade);
+		Assert.True(Round.Play(System.IO.TextWriter.Null));
+		MainScene main = MainScene.Current;
+		Assert.False(main.HealthyFade.gameObject.activeInHierarchy);
+		main.Scroll.MoveToPosition(0);
+		Player.Wait(0.5f);
+		Assert.True(main.HealthyFade.gameObject.activeInHierarchy);
+		Player.Click(main.HealthyFade.transform.Find("Close").gameObject);
+		Assert.False(main.HealthyFade);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 
-		Player.Click(HealthyFade(main).gameObject);
+		main = MainScene.Load();
+		Player.Wait(1f);
+		Player.Click(main.HealthyFade.gameObject);
 		Player.Step();
 		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
 		Assert.True(Select);
 		Assert.Empty(EngineHost.Errors);
-	}
-
-	static OnHealthyFade HealthyFade(MainScene main)
-	{
-		OnHealthyFade fade = Make.Widget<UISprite>("HealthyFade", main.HomeScreen.transform, Vector3.zero, 1920, 1080, 25).gameObject.AddComponent<OnHealthyFade>();
-		Make.Button("Close", fade.transform, new Vector3(850, 450), fade, "OnFadeClick");
-		return fade;
 	}
 
 	// M1: the list opens a mini-game by index through the fade, and its Home button goes to Main.
@@ -44,7 +41,7 @@ public class AmbulanceTests
 		Register();
 		Load("MinigameSelect");
 		Assert.Contains(AppMetrica.Events, e => e.Name == "Games" && e.Parameters.ContainsKey("Open_Games"));
-		Select.LoadMinigame(1);
+		Player.Click(Select.transform.parent.Find("Ambulance").gameObject);
 		EngineHost.Run(Fade / 2);
 		Assert.InRange(Select.Effect.GetComponent<UISprite>().alpha, 0.3f, 0.7f);
 		Assert.Equal("MinigameSelect", SceneManager.GetActiveScene().name);
@@ -74,7 +71,7 @@ public class AmbulanceTests
 
 		Player.Click(s.Right.gameObject);
 		RunTo(2.7f);
-		Assert.Equal(2, s.CarLane);
+		Assert.Equal(2, s.CarLane());
 		Assert.Equal(0, s.LivesLost(s.Game.Lifes));
 		Assert.Contains(AppMetrica.Events, e => e.Name == "Games" && e.Parameters.ContainsKey("Play_ambulance"));
 		Assert.InRange(s.Border.transform.localPosition.y, 0f, 1080f);
@@ -140,7 +137,7 @@ public class AmbulanceTests
 		Assert.Equal(0f, s.Ambulance.Player.localEulerAngles.z, 3);
 		RunTo(9f);
 		Assert.Empty(s.OnRoad("Obstacle"));
-		Assert.Equal(2, s.CarLane);
+		Assert.Equal(2, s.CarLane());
 		Assert.True(s.Ambulance.Player.localPosition.y > CarY);
 		Assert.Empty(s.OnRoad("Coin"));
 		Assert.Equal(0, s.LivesLost(s.Game.TransitionSprites));
@@ -251,5 +248,54 @@ public class AmbulanceTests
 		Assert.False(PlayerPrefs.HasKey(PlayerPrefsConstants.AMBULANCE_RECORD));
 		Assert.Equal("Minigame1", SceneManager.GetActiveScene().name);
 		Assert.Empty(EngineHost.Errors);
+	}
+}
+
+/// <summary>The tests' side of the mini-game scenes that the example registers (MiniGameScenes).</summary>
+static class Road
+{
+	/// <summary>Both scenes registered, the mode set, stepped into the ambulance scene.</summary>
+	public static MiniGameScenes Enter(bool story, System.Action<MiniGameScenes> setup = null)
+	{
+		AnimalRotation.IsTransitionMode = story;
+		Register(setup);
+		Load("Minigame1");
+		return Current;
+	}
+
+	/// <summary>Loads the scene and steps into it.</summary>
+	public static void Load(string scene)
+	{
+		SceneManager.LoadScene(scene);
+		EngineHost.Step();
+	}
+
+	public static void RunTo(float time)
+	{
+		EngineHost.Run(time - Time.time);
+	}
+
+	/// <summary>The spawned objects on the road with that tag.</summary>
+	public static Transform[] OnRoad(this MiniGameScenes s, string tag)
+	{
+		return System.Array.FindAll(s.Objects.ObstacleParent.GetComponentsInChildren<Transform>(), t => t.CompareTag(tag));
+	}
+
+	public static int LivesLost(this MiniGameScenes s, UISprite[] hearts)
+	{
+		return System.Array.FindAll(hearts, h => h.spriteName == s.Game.LifeDisabledSpriteName).Length;
+	}
+
+	/// <summary>The ambulance's lane, from where it stands.</summary>
+	public static int CarLane(this MiniGameScenes s) { return (int)System.Math.Round(s.Ambulance.Player.localPosition.x / Lane) + 1; }
+
+	/// <summary>Presses the lane buttons until the ambulance is in that lane.</summary>
+	public static void SteerTo(this MiniGameScenes s, int lane)
+	{
+		while (s.CarLane() != lane)
+		{
+			Player.Click((s.CarLane() < lane ? s.Right : s.Left).gameObject);
+			EngineHost.Run(0.2f);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static MiniGameScenes;
+using static Road;
 
 public class EffectsTests
 {
@@ -9,7 +10,7 @@ public class EffectsTests
 	public void BubblesPopWhenPressed()
 	{
 		EngineHost.Reset();
-		GameObject root = Root("Bubbles");
+		GameObject root = Make.Root("Bubbles");
 		BubleController spawner = Make.Add<BubleController>("Spawner", root.transform);
 		spawner.SpawnParent = Make.Object("Parent", root.transform).transform;
 		spawner.SpawnInterval = 1f;
@@ -43,7 +44,7 @@ public class EffectsTests
 	public void SnowFallsAndIsClearedWhenDisabled()
 	{
 		EngineHost.Reset();
-		Snow snow = Make.Add<Snow>("Snow", Root("Snow").transform);
+		Snow snow = Make.Add<Snow>("Snow", Make.Root("Snow").transform);
 		snow.SnowParent = Make.Object("Flakes", snow.transform);
 		snow.SnowPrefab = Prefab("Flake", 0, 0, null, 0, 0);
 		snow.Snow1SpriteName = "snow1";
@@ -72,7 +73,7 @@ public class EffectsTests
 	public void TimedHelpersHideAndDestroyOnTime()
 	{
 		EngineHost.Reset();
-		GameObject root = Root("Helpers");
+		GameObject root = Make.Root("Helpers");
 		SoundManager sound = Make.Add<SoundManager>("Sound", root.transform);
 		sound.SfxSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.MusicSource = sound.VoiceSource = sound.SfxSource;

@@ -16,8 +16,8 @@ static class Clinic
 		var rounds = new int[PlayerPrefsConstants.ANIMAL_AMOUNT];
 		rounds[0] = round;
 		PlayerPrefsX.SetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP, rounds);
-		UnityEngine.Random.seed = 7;
 		MainScene s = MainScene.Load(setup);
+		UnityEngine.Random.seed = 7;
 		Player.Wait(1f);
 		return s;
 	}

@@ -23,8 +23,6 @@ public class ServiceScene
 
 	void Add(MainScene s)
 	{
-		s.Internet.NoInternetPanelPrefab.AddComponent<NoInternetConnectionScript>();
-		s.HealingProcess.DisableAdsPanelPrefab.AddComponent<DisableAdsPanelScript>();
 		Make.Prefab(s.HealingProcess.FullVersionBannerPath).AddComponent<FullVersionBannerScript>();
 		s.IAPanel.AddComponent<StorePanelScript>();
 		GameObject candy = Make.Prefab("Panels/CandyPush");

@@ -68,7 +68,7 @@ public class StoreTests
 		Assert.DoesNotContain(Appodeal.ShownAds, a => a != Appodeal.BANNER_TOP);
 		Assert.Equal(events, AppMetrica.Events.Count);
 
-		popUps[0].OnCloseButtonClick();
+		Player.Click(popUps[0].transform.Find("CloseButton").gameObject);
 		Player.Step();
 		Assert.Equal(3, s.PanelParent.transform.childCount);
 		Assert.Empty(EngineHost.Errors);
@@ -188,10 +188,7 @@ public class StoreTests
 			Store.AnswerPaid("NoAds");
 		int shown = Appodeal.ShownAds.Count;
 
-		if (yes)
-			offer.OnYesButtonClick();
-		else
-			offer.OnCloseButtonClick();
+		Player.Click(offer.transform.Find(yes ? "YesButton" : "CloseButton").gameObject);
 		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
 		Assert.Null(s.PanelParent.GetComponentInChildren<DisableAdsPanelScript>());
 		Assert.Equal(paid, s.Ads.AdBlocker);

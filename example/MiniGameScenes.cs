@@ -1,5 +1,7 @@
-// The mini-game scenes as the editor would hold them (MinigameSelect and the ambulance scene Minigame1), built
-// inactive with their inspector fields set, then activated; and a prefab helper.
+// The mini-game scenes as the editor would hold them, built in code: MinigameSelect (the list, whose ambulance
+// entry loads Minigame1, and its Home button) and the ambulance scene Minigame1, each built inactive with its
+// inspector fields set, then activated. Register() makes them the scenes that SceneManager.LoadScene builds by
+// those names; Current and Select are the scenes built last.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -36,35 +38,14 @@ public class MiniGameScenes
 		SceneManager.RegisterScene("Minigame1", () => Current = BuildAmbulance(setup));
 	}
 
-	/// <summary>Both scenes registered, the mode set, stepped into the ambulance scene.</summary>
-	public static MiniGameScenes Enter(bool story, Action<MiniGameScenes> setup = null)
+	/// <summary>The scene's sound manager (each scene has its own, as Main has).</summary>
+	static SoundManager AddSound(Transform parent)
 	{
-		AnimalRotation.IsTransitionMode = story;
-		Register(setup);
-		Load("Minigame1");
-		return Current;
-	}
-
-	/// <summary>Loads the scene and steps into it.</summary>
-	public static void Load(string scene)
-	{
-		SceneManager.LoadScene(scene);
-		EngineHost.Step();
-	}
-
-	public static void RunTo(float time)
-	{
-		EngineHost.Run(time - Time.time);
-	}
-
-	/// <summary>An inactive scene root with a UIRoot and a UICamera.</summary>
-	public static GameObject Root(string name)
-	{
-		GameObject root = Make.Object(name, null);
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		Make.Add<UICamera>("Camera", root.transform);
-		return root;
+		SoundManager sound = Make.Add<SoundManager>("Sound", parent);
+		sound.SfxSource = Make.Add<AudioSource>("Sfx", parent);
+		sound.VoiceSource = Make.Add<AudioSource>("Voice", parent);
+		sound.MusicSource = Make.Add<AudioSource>("Music", parent);
+		return sound;
 	}
 
 	static SceneTransitionEffect Effect(Transform parent)
@@ -80,9 +61,12 @@ public class MiniGameScenes
 
 	static MinigameSelectScript BuildSelect()
 	{
-		GameObject root = Root("MinigameSelect");
+		GameObject root = Make.Root("MinigameSelect");
+		AddSound(root.transform);
 		MinigameSelectScript select = Make.Add<MinigameSelectScript>("Select", root.transform);
 		select.Effect = Effect(root.transform);
+		// The list: one entry, the ambulance game (the scene "Minigame" + its index).
+		Make.EventButton("Ambulance", root.transform, Vector3.zero, () => select.LoadMinigame(1));
 		Make.Button("Home", root.transform, new Vector3(-800, 400), select, "HomeButtonClick");
 		root.SetActive(true);
 		return select;
@@ -91,12 +75,9 @@ public class MiniGameScenes
 	static MiniGameScenes BuildAmbulance(Action<MiniGameScenes> setup)
 	{
 		var s = new MiniGameScenes();
-		GameObject root = Root("Minigame1");
+		GameObject root = Make.Root("Minigame1");
 		Transform r = root.transform;
-		s.Sound = Make.Add<SoundManager>("Sound", r);
-		s.Sound.SfxSource = Make.Add<AudioSource>("Sfx", r);
-		s.Sound.VoiceSource = Make.Add<AudioSource>("Voice", r);
-		s.Sound.MusicSource = Make.Add<AudioSource>("Music", r);
+		s.Sound = AddSound(r);
 		Make.Add<AdvertismentScript>("Ads", r);
 		SceneTransitionEffect effect = Effect(r);
 
@@ -190,30 +171,6 @@ public class MiniGameScenes
 		setup?.Invoke(s);
 		root.SetActive(true);
 		return s;
-	}
-
-	/// <summary>The spawned objects on the road with that tag.</summary>
-	public Transform[] OnRoad(string tag)
-	{
-		return Array.FindAll(Objects.ObstacleParent.GetComponentsInChildren<Transform>(), t => t.CompareTag(tag));
-	}
-
-	public int LivesLost(UISprite[] hearts)
-	{
-		return Array.FindAll(hearts, h => h.spriteName == Game.LifeDisabledSpriteName).Length;
-	}
-
-	/// <summary>The ambulance's lane, from where it stands.</summary>
-	public int CarLane { get { return (int)Math.Round(Ambulance.Player.localPosition.x / Lane) + 1; } }
-
-	/// <summary>Presses the lane buttons until the ambulance is in that lane.</summary>
-	public void SteerTo(int lane)
-	{
-		while (CarLane != lane)
-		{
-			Player.Click((CarLane < lane ? Right : Left).gameObject);
-			EngineHost.Run(0.2f);
-		}
 	}
 
 	/// <summary>A prefab at that local position, with a tag and a collider of that size when a tag is given.</summary>
