@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: the device and platform (Application, Input, Screen, SystemInfo, Handheld, WWW),
-// Debug, enums, attributes and UnityEvent. Nothing is sent or shown: calls are recorded where the host can read them.
+// Debug, enums, attributes and UnityEvent (inspector links copied by Instantiate, run-time listeners not). Nothing is
+// sent or shown: calls are recorded where the host can read them.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -228,18 +229,38 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	/// <summary>Listeners added at run time (not serialized, so Instantiate does not copy them, as in Unity).</summary>
+	/// <summary>Persistent calls, made as the inspector makes them (a target object and its method, serialized, so
+	/// Instantiate copies them and points those that target the copied tree at the copies), then listeners added
+	/// at run time (not serialized, so Instantiate does not copy them, as in Unity).</summary>
 	[Serializable]
 	public partial class UnityEvent
 	{
+		[Serializable]
+		class PersistentCall
+		{
+			public Object m_Target;
+			public string m_MethodName;
+		}
+
+		[SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 		[NonSerialized] readonly List<UnityAction> m_Listeners = new List<UnityAction>();
+
+		/// <summary>Host only: a persistent call to a parameterless method of a UnityEngine.Object, as the inspector links it.</summary>
+		public void AddPersistentListener(UnityAction call)
+		{
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+		}
 
 		public void AddListener(UnityAction call) { m_Listeners.Add(call); }
 
 		public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
 
+		/// <summary>The persistent calls whose target still exists, then the run-time listeners.</summary>
 		public void Invoke()
 		{
+			foreach (PersistentCall p in m_PersistentCalls.ToArray())
+				if (p.m_Target)
+					((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), p.m_Target, p.m_MethodName))();
 			foreach (UnityAction call in m_Listeners.ToArray())
 				call();
 		}

@@ -32,6 +32,7 @@ public class DiagnosisToolTests
 		pump.PressButton = Make.Widget<UISprite>("Bulb", pump.transform, new Vector3(300f, -200f), 200, 200, 50).gameObject.AddComponent<UIEventButton>();
 		pump.PressButton.OnClickEvent = new UnityEvent();
 		pump.PressButton.OnPressEvent = new UnityEvent();
+		pump.PressButton.OnPressEvent.AddPersistentListener(pump.OnPressTap);
 		pump.PressButton.OnUnPressEvent = new UnityEvent();
 		pump.PressCollier = pump.PressButton.GetComponent<BoxCollider2D>();
 		pump.PressTransform = pump.PressButton.transform;
@@ -138,8 +139,6 @@ public class DiagnosisToolTests
 		var t = ToolScene.Tool<TonometerTool>();
 		Player.Click(t.gameObject);
 		var pump = t.CurrentTonometerPrefab.GetComponent<TonometerScript>();
-		// The bulb's inspector link: Instantiate keeps no UnityEvent listeners here, so it is made on the copy.
-		pump.PressButton.OnPressEvent.AddListener(pump.OnPressTap);
 		Assert.False(s.ToolsPositions.ToolParent.activeSelf);
 		for (int i = 0; i < 4; i++)
 		{
