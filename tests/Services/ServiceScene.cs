@@ -56,11 +56,19 @@ public class ServiceScene
 		SoundControl.MusicOffSprite = "music_off";
 		SoundControl.Sprite = Make.Add<UISprite>("Sound", s.OptionsPanel.transform);
 		SoundControl.MusicSprite = Make.Add<UISprite>("Music", s.OptionsPanel.transform);
-		SoundControl.SoundSlider = Make.Add<UISlider>("SoundSlider", s.OptionsPanel.transform);
-		SoundControl.MusicSlider = Make.Add<UISlider>("MusicSlider", s.OptionsPanel.transform);
+		SoundControl.SoundSlider = Slider("SoundSlider", s.OptionsPanel.transform, 300f, "OnSoundSlider");
+		SoundControl.MusicSlider = Slider("MusicSlider", s.OptionsPanel.transform, 150f, "OnMusicSlider");
 
 		TeamPanel = Make.Hidden("TeamPanel", s.Root.transform);
 		var team = TeamPanel.AddComponent<TeamPanelScript>();
 		TeamCloseButton = Make.EventButton("Close", TeamPanel.transform, new Vector3(850f, -450f), team.OnCloseButton, 60);
+	}
+
+	// A slider as the scene holds it: a widget 1000 pixels wide with its collider, onChange linked to the handler.
+	UISlider Slider(string name, Transform parent, float y, string handler)
+	{
+		var slider = Make.Widget<UISprite>(name, parent, new Vector3(0f, y), 1000, 40, 100).gameObject.AddComponent<UISlider>();
+		slider.onChange.Add(new EventDelegate(SoundControl, handler));
+		return slider;
 	}
 }

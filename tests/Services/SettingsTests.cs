@@ -29,23 +29,25 @@ public class SettingsTests
 		c.SoundTurn();
 		Assert.False(s.Sound.SoundMute);
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsConstants.SOUND_CONTROL));
-		c.SoundSlider.value = 0f;
-		c.OnSoundSlider();
+		// Each slider is pressed at its middle (0.5) and dragged: a pixel is a thousandth.
+		Player.Press(c.SoundSlider.gameObject);
+		Player.MoveBy(new Vector3(-500f, 0f));
+		Player.Release();
 		Assert.True(s.Sound.SoundMute);
 		Assert.Equal("sound_off", c.Sprite.spriteName);
 		Assert.Equal(0f, s.Sound.VoiceSource.volume);
 		Assert.Equal("off_in_game", (string)AppMetrica.Events.Single(e => e.Name == "Other").Parameters["off_sound"]);
-		c.SoundSlider.value = 0.4f;
-		c.OnSoundSlider();
+		Player.Press(c.SoundSlider.gameObject);
+		Player.MoveBy(new Vector3(-100f, 0f));
+		Player.Release();
 		Assert.False(s.Sound.SoundMute);
 		Assert.Equal(0.4f, s.Sound.SfxSource.volume);
 
-		c.MusicSlider.value = 0.5f;
-		c.OnMusicSlider();
+		Player.Press(c.MusicSlider.gameObject);
 		Assert.Equal(0.5f / 6, s.Sound.MusicSource.volume, 4);
 		Assert.True(s.Sound.MusicSource.isPlaying);
-		c.MusicSlider.value = 0.003f;
-		c.OnMusicSlider();
+		Player.MoveBy(new Vector3(-497f, 0f));
+		Player.Release();
 		Assert.True(s.Sound.MusicMute);
 		Assert.False(s.Sound.MusicSource.isPlaying);
 		c.MusicTurn();
