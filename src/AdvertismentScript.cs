@@ -29,6 +29,9 @@ public class AdvertismentScript : MonoBehaviour, IBannerAdListener, IRewardedVid
         // Restores the count saved by IncreaseAdcCounter so it survives restarts; it starts at 0
         // on first launch.
         AdsCounter = PlayerPrefs.GetInt(ADS_COUNTER, 0);
+        // A device that bought the full version or no ads shows no ad from the start, before
+        // IABPanelScript.CheckFullVersion reapplies the purchase.
+        AdBlocker |= PlayerPrefs.GetInt(IABPanelScript.FULL_VERSION, 0) == 1 || PlayerPrefs.GetInt(IABPanelScript.NO_ADS, 0) == 1;
     }
 
     public void Start ()

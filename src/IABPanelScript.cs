@@ -41,6 +41,7 @@ public class IABPanelScript : MonoBehaviour {
 	{
 		FullVersion = true;
 		AdvertismentScript.Instance.AdBlocker = true;
+		AdvertismentScript.Instance.HideBanner();
 		FullVersionInStorePanel.SetActive (false);
         FullVersionOnScroll.SetActive (false);
 		Banner.SetActive (false);
@@ -65,6 +66,7 @@ public class IABPanelScript : MonoBehaviour {
 			Destroy(HealingProcess.Instance.DisableAdsPanel.gameObject);
 		}
 		AdvertismentScript.Instance.AdBlocker = true;
+		AdvertismentScript.Instance.HideBanner();
 		PlayerPrefs.SetInt (NO_ADS, 1);
 	}
 

@@ -10,7 +10,7 @@ public class StoreTests
 {
 	public StoreTests() { EngineHost.Reset(); }
 
-	// I2: open the store, buy a candy pack unpaid then paid, restore purchases.
+	// I2: open the store, buy a candy pack unpaid then paid, restore purchases (no-ads owned: the banner goes).
 	[Fact]
 	public void TheStoreCreditsAPackOnlyWhenPaidAndRestoresWhatIsOwned()
 	{
@@ -33,9 +33,11 @@ public class StoreTests
 
 		s.IABPanel.RestoreTransactions();
 		Assert.False(s.Ads.AdBlocker);
+		Assert.True(Appodeal.BannerShowing);
 		Store.Own("NoAds");
 		s.IABPanel.RestoreTransactions();
 		Assert.True(s.Ads.AdBlocker);
+		Assert.False(Appodeal.BannerShowing || s.AnimalRotation.BannerObjects[0].activeSelf);
 		Assert.False(s.IABPanel.FullVersion);
 		Assert.Equal(1, PlayerPrefs.GetInt(IABPanelScript.NO_ADS));
 
@@ -74,7 +76,8 @@ public class StoreTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// I3: the full version, unpaid from the store, paid from the aid bag's banner, replayed on the next start.
+	// I3: the full version, unpaid from the store, paid from the aid bag's banner (the ad banner goes), replayed on
+	// the next start (no ad banner asked for).
 	[Fact]
 	public void TheFullVersionUnlocksOnlyWhenPaidAndIsReplayedOnTheNextStart()
 	{
@@ -108,6 +111,7 @@ public class StoreTests
 			Assert.False(s.IABPanel.FullVersion);
 			Player.Wait(0.6f);
 			Unlocked(s);
+			Assert.DoesNotContain(Appodeal.BANNER_TOP, Appodeal.ShownAds);
 			Assert.Empty(Store.Requests);
 			Assert.Empty(EngineHost.Errors);
 		}
@@ -121,6 +125,7 @@ public class StoreTests
 	{
 		Assert.True(s.IABPanel.FullVersion);
 		Assert.True(s.Ads.AdBlocker);
+		Assert.False(Appodeal.BannerShowing || s.AnimalRotation.BannerObjects[0].activeSelf);
 		Assert.All(s.AnimalRotation.AnimalPrices, p => Assert.Equal(0, p));
 		Assert.Equal(s.AnimalRotation.AnimalsPrefabsNames[11], s.AnimalRotation.AnimalsPrefabsNames[10]);
 		Assert.DoesNotContain(new[] { s.IABPanel.IAPButton, s.IABPanel.Banner, s.IABPanel.FullVersionInStorePanel, s.IABPanel.FullVersionOnScroll }
