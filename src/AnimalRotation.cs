@@ -74,6 +74,12 @@ public class AnimalRotation : MonoBehaviour
 			ShouldMoveToNext = false;
 			SmallAnimalsLoader.UpdateAnimals();
 			AutoScroll.Instance.SwipeRight(false);
+			// The rating panel is offered after a completed round, once.
+			if (VotingPanel && PlayerPrefs.GetInt(PlayerPrefsConstants.VOTING_FLAG, 0) == 0)
+			{
+				VotingPanel.SetActive(true);
+				PlayerPrefs.SetInt(PlayerPrefsConstants.VOTING_FLAG, 1);
+			}
 		}
 
 		yield return new WaitForSeconds(SoundDelayOnEnable);

@@ -13,7 +13,7 @@ public class RewardTests
 	}
 
 	/// <summary>Heals the flu's first step: the visit ends at the chests.</summary>
-	static void ToChests(MainScene s)
+	internal static void ToChests(MainScene s)
 	{
 		Clinic.Play(s);
 		Clinic.PickLook(s);

@@ -127,6 +127,22 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// L3: the rating panel is offered on the home screen after a completed round, once.
+	[Fact]
+	public void TheRatingPanelIsOfferedAfterARound()
+	{
+		GameObject panel = null;
+		MainScene s = Clinic.Open(1, m => { Clinic.Flu(m); panel = m.AnimalRotation.VotingPanel = Make.Hidden("VotingPanel", m.Root.transform); });
+		RewardTests.ToChests(s);
+		s.Chest.ToCongratzPanel();
+		Assert.True(Player.WaitFor(() => s.PresentsScreen.gameObject.activeSelf && s.Idle));
+		Assert.False(panel.activeSelf);
+		Player.Click(s.PresentsHomeButton.gameObject);
+		Assert.True(Player.WaitFor(() => panel.activeSelf));
+		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsConstants.VOTING_FLAG));
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// L3: three stars lead to the feedback form; its text is sent (and rewarded again) only from three characters.
 	[Theory]
 	[InlineData("ab", false)]
