@@ -125,6 +125,8 @@ public class LocalNotificationsScript : MonoBehaviour
                 DateTime.Now < Convert.ToDateTime(_triggerTime[i]) + TimeSpan.FromSeconds(Pushes[i].CheckBorderInSeconds))
             {
                 StartCoroutine(GenerateCallback(Pushes[i].Type));
+                // Granted once: a later resume or start does not grant it again.
+                _triggerTime[i] = string.Empty;
             }
         }
     }
@@ -168,12 +170,14 @@ public class LocalNotificationsScript : MonoBehaviour
     #region Pause Steps //
 
     /// <summary>
-    /// Applies only in the Main scene while the healing screen is open. Pausing schedules the
-    /// healing-break reminder with the current animal's name, and resuming cancels it. First throws
-    /// if Pushes has no OnHealingBrake entry.
+    /// Resuming in the Main scene grants the pushes that fired meanwhile, as a start does. The rest
+    /// applies only while the healing screen is open. Pausing schedules the healing-break reminder
+    /// with the current animal's name, and resuming cancels it. First throws if Pushes has no
+    /// OnHealingBrake entry.
     /// </summary>
     public void OnApplicationPause(bool isPaused)
     {
+        if (!isPaused && SceneManager.GetActiveScene().name == "Main") CheckCurrentPushes();
         if (SceneManager.GetActiveScene().name == "Main")
             if (HealingProcess.Instance.HealingScreen.gameObject.activeSelf)
             {

@@ -39,7 +39,8 @@ public class PushTests
 	}
 
 	// K2: pushes that fired within their window give their reward a second after the start (a candy pop-up,
-	// an animal); a stale one gives nothing; the pop-up's button credits the candy.
+	// an animal); a stale one gives nothing; the pop-up's button credits the candy. One that fires while the game
+	// is in the background gives its reward on resume, and those given already do not come again.
 	[Fact]
 	public void APushThatJustFiredGivesItsReward()
 	{
@@ -63,6 +64,12 @@ public class PushTests
 		Assert.Equal(15 + 500, s.Coins.GetCoinsAmount());
 		Assert.Null(s.HomeScreen.GetComponentInChildren<CandyPushPanelScript>());
 		Assert.Contains(AppMetrica.Events, e => e.Name == "Revenue" && e.Parameters["purshes"] is System.Collections.Hashtable h && (string)h["candy_gift_1"] == "500");
+
+		EngineHost.SendApplicationPause(true);
+		s.Notifications._triggerTime[(int)Push.Day3CandyPush] = Ago(60);
+		EngineHost.SendApplicationPause(false);
+		Player.Wait(1.1f);
+		Assert.Equal("2000", s.HomeScreen.GetComponentsInChildren<CandyPushPanelScript>().Single().Coins.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 
