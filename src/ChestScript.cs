@@ -101,6 +101,8 @@ public class ChestScript : MonoBehaviour
     }
     public void ToStep3()
     {
+        // Reached by opening chest 2 or by skipping it: a skipped chest counts as passed.
+        _currentStep = 2;
         CloseButton.SetActive(false);
         Step3.SetActive(true);
         StartCoroutine(EnableSkipButton(3));
@@ -175,8 +177,8 @@ public class ChestScript : MonoBehaviour
         SoundManager.Instance.PlaySound("chest_openSFX", true);
         OpenChestStep.SetActive(true);
         TweenAlpha.Begin(OpenChest, OpenChestDelay, 0f);
-        // Counts openings; 1, 2 and 3 lead to step 2, step 3 and the congratulations screen, so
-        // step 3 must be the last chest.
+        // Counts the chests passed (ToStep3 counts a skipped one); 1, 2 and 3 lead to step 2, step 3
+        // and the congratulations screen, so step 3 must be the last chest.
         _currentStep++;
         CoinsController.Instance.UpdateLabel();
         Invoke("UpdateCoins", 1f);

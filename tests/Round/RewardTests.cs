@@ -69,6 +69,21 @@ public class RewardTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// H1: a skipped chest counts as passed: after the second is skipped, the third is the last.
+	[Fact]
+	public void AfterASkippedChestTheThirdIsTheLast()
+	{
+		MainScene s = Clinic.Open(1, Clinic.Flu);
+		ToChests(s);
+		Player.Click(s.ChestButtons[0].gameObject);
+		Assert.True(Player.WaitFor(() => s.Chest.SkipButtonStep2.activeSelf));
+		Player.Click(s.Chest.SkipButtonStep2);
+		Player.Click(s.CoinsChestButton.gameObject);
+		Assert.True(Appodeal.WatchRewardedVideo());
+		Assert.True(Player.WaitFor(() => s.PresentsScreen.gameObject.activeSelf && s.Idle));
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// H1: offline, the ad chest brings the no-internet pop-up instead of an ad; an ad that gives no reward leaves
 	// a Close button after 3 s, which goes on to the presents screen.
 	[Fact]
