@@ -87,6 +87,7 @@ public class HoneyPotTool : BaseTool {
 			// overlap.
 			_milkTool.SetParent(ToolParent.transform, false);
 			_milkTool.position = _origPos;
+			_milkTool.GetComponent<BaseTool>().SetSpawnPos();
 			MilkTool.SetActive(true);
 			Jar.GetComponent<UISprite>().enabled = false;
 			GetComponent<UnityEngine.BoxCollider2D>().enabled = false;

@@ -208,7 +208,8 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E12: the honey dropped in the mouth brings out milk where the pot stood; the milk held at the mouth heals it.
+	// E12: the honey dropped in the mouth brings out milk where the pot stood, its place to go back to; the milk held
+	// at the mouth heals it.
 	[Fact]
 	public void HoneyThenMilkHealTheMouth()
 	{
@@ -222,6 +223,7 @@ public class MedicineToolTests
 		Player.Release();
 		Assert.True(milk.gameObject.activeInHierarchy);
 		Assert.Equal(home, milk.transform.position);
+		Assert.Equal(home, milk.SpawnPosition);
 		Assert.False(jar.GetComponent<UISprite>().enabled);
 		Assert.Single(ToolScene.Wounds());
 		Player.Wait(0.3f);
