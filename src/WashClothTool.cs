@@ -14,6 +14,7 @@ public class WashClothTool : BaseTool
     
     private Vector2 _lastPosition;
     private bool _isReturn;
+    private GameObject _shower;
 
 	public static WashClothTool Instance;
 
@@ -105,6 +106,8 @@ public class WashClothTool : BaseTool
         // The home button stays blocked until the cloth is destroyed 0.3 seconds later.
         Invoke("OnMovingFinished", 0.3f);
         _isReturn = true;
+        // The shower rinses this tool's slot, so it is deactivated with the cloth.
+        if (_shower) _shower.SendMessage("OnDeactivate");
     }
 
     private void OnMovingFinished()
@@ -119,7 +122,7 @@ public class WashClothTool : BaseTool
         Collider.enabled = false;
         Sprite.enabled = false;
         
-        GameObject shower = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, ShowerPrefab);
+        GameObject shower = _shower = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, ShowerPrefab);
         shower.transform.localPosition = ShowerPrefab.transform.localPosition;
 
         GameObject[] goal = GameObject.FindGameObjectsWithTag(TargetTag);

@@ -49,7 +49,8 @@ public class CaringTests
 		AssertCompleted(name, 3);
 	}
 
-	// G1: the cloth foams the five spots (nothing cleared yet), then the shower takes its place and rinses them.
+	// G1: the cloth foams the five spots (nothing cleared yet), then the shower takes its place and rinses them; its
+	// end resets the pain face.
 	[Fact]
 	public void WashClothFoamsTheSpotsAndTheShowerRinsesThem()
 	{
@@ -70,6 +71,7 @@ public class CaringTests
 		Player.Release();
 		Shower shower = s.ToolsPositions.CareToolParent.GetComponentInChildren<Shower>();
 		Player.Wait(0.3f);
+		UISprite pain = s.HealingProcess.GetCurrentPainFace().GetComponent<UISprite>();
 		Player.Drag(shower.gameObject, spots[0].position, shower.FakeTransform);
 		foreach (Transform spot in spots)
 		{
@@ -77,6 +79,7 @@ public class CaringTests
 			Assert.True(Player.WaitFor(() => Cleared(spot), 2f));
 			Assert.All(spot.GetComponent<WashClothIssue>().Foam, f => Assert.True(f.GetComponent<UISprite>().alpha <= 0f));
 		}
+		Assert.True(Player.WaitFor(() => pain.alpha > 0f, 0.5f));
 		Player.Release();
 		Assert.True(shower == null);
 		AssertCompleted(Care.Wash, 3);
