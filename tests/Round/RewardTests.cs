@@ -13,7 +13,7 @@ public class RewardTests
 	}
 
 	/// <summary>Heals the flu's first step: the visit ends at the chests.</summary>
-	static void ToChests(MainScene s)
+	internal static void ToChests(MainScene s)
 	{
 		Clinic.Play(s);
 		Clinic.PickLook(s);
@@ -66,6 +66,21 @@ public class RewardTests
 		Assert.True(Player.WaitFor(() => s.PresentsScreen.gameObject.activeSelf && s.Idle));
 		Assert.True(s.AnimalTimings.GetAnimalTimingState(0));
 		Assert.Equal(1, Clinic.Logged("Revenue", "cure_and_care", "3"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// H1: a skipped chest counts as passed: after the second is skipped, the third is the last.
+	[Fact]
+	public void AfterASkippedChestTheThirdIsTheLast()
+	{
+		MainScene s = Clinic.Open(1, Clinic.Flu);
+		ToChests(s);
+		Player.Click(s.ChestButtons[0].gameObject);
+		Assert.True(Player.WaitFor(() => s.Chest.SkipButtonStep2.activeSelf));
+		Player.Click(s.Chest.SkipButtonStep2);
+		Player.Click(s.CoinsChestButton.gameObject);
+		Assert.True(Appodeal.WatchRewardedVideo());
+		Assert.True(Player.WaitFor(() => s.PresentsScreen.gameObject.activeSelf && s.Idle));
 		Assert.Empty(EngineHost.Errors);
 	}
 
