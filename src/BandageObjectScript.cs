@@ -15,7 +15,7 @@ public class BandageObjectScript : MonoBehaviour
 		this.Sprite.alpha += _swipeAmount;
 		// The float remainder is rarely exact, so with 0.025 steps the face changes only near
 		// multiples of 0.3 above 0.1.
-		if (Sprite.alpha % 0.3f < 0.01f && Sprite.alpha > 0.1f)
+		if ((Sprite.alpha + 0.005f) % 0.3f < 0.01f && Sprite.alpha > 0.1f)
 		{
 			PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 		}

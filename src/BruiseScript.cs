@@ -42,7 +42,7 @@ public class BruiseScript : MonoBehaviour {
 
         // Fires near multiples of 0.3 (about 0.9, 0.6, 0.3) but not at or below 0.1. With float
         // steps a multiple can be missed or skipped.
-        if(_widget.alpha % 0.3f < 0.01 && _widget.alpha > 0.1)
+        if((_widget.alpha + 0.005f) % 0.3f < 0.01 && _widget.alpha > 0.1)
         {
             PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
         }

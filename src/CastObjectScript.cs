@@ -20,7 +20,7 @@ public class CastObjectScript : MonoBehaviour {
 
         Sprite.alpha += _swipeAmount;
 
-        if (Sprite.alpha % 0.3f < 0.01 && Sprite.alpha > 0.1)
+        if ((Sprite.alpha + 0.005f) % 0.3f < 0.01 && Sprite.alpha > 0.1)
         {
             PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
         }

@@ -19,7 +19,7 @@ public class DirtScript : MonoBehaviour
         // Foam appears when alpha is close to a multiple of 0.3, and only while alpha stays above
         // 0.1. With a SwipeAmount that does not line up with these steps, foam may appear rarely
         // or not at all.
-        if (_widget.alpha%0.3f < 0.01 && _widget.alpha > 0.1f)
+        if ((_widget.alpha + 0.005f)%0.3f < 0.01 && _widget.alpha > 0.1f)
         {
             FoamController.Instance.CreateFoam(Dirt.position);
         }

@@ -22,7 +22,7 @@ public class EyeSalveSwipingWound : MonoBehaviour
 		Widget.alpha -= swipeAmount;
 
 		// Pain face fires near multiples of 0.3 above 0.1.
-		if(Widget.alpha % 0.3f < 0.01 && Widget.alpha > 0.1)
+		if((Widget.alpha + 0.005f) % 0.3f < 0.01 && Widget.alpha > 0.1)
 		{
 			PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 		}

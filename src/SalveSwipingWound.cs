@@ -24,7 +24,7 @@ public class SalveSwipingWound : MonoBehaviour
 		Widget.alpha -= swipeAmount;
 
 		// Pain face fires near multiples of 0.3 above 0.1.
-		if(Widget.alpha % 0.3f < 0.01 && Widget.alpha > 0.1)
+		if((Widget.alpha + 0.005f) % 0.3f < 0.01 && Widget.alpha > 0.1)
 		{
 			PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 		}

@@ -24,7 +24,7 @@ public class SwipingWound : MonoBehaviour
         _widget.alpha -= swipeAmount;
 
         // Pain face fires near multiples of 0.3 above 0.1.
-        if (_widget.alpha % 0.3f < 0.01 && _widget.alpha > 0.1)
+        if ((_widget.alpha + 0.005f) % 0.3f < 0.01 && _widget.alpha > 0.1)
         {
             PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
         }

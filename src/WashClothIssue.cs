@@ -31,7 +31,7 @@ public class WashClothIssue : MonoBehaviour
       
         // A burst happens when the foam alpha is close to a multiple of 0.3 and above 0.1. Whether
         // it hits depends on the SwipeAmount step size.
-        if (_widget.alpha % 0.3f < 0.01 && _widget.alpha > 0.1f && !_swiped)
+        if ((_widget.alpha + 0.005f) % 0.3f < 0.01 && _widget.alpha > 0.1f && !_swiped)
         {
             System.Array.Resize(ref Foam, _index + 3);
             for (int i = 0; i < 3; i++)

@@ -20,7 +20,7 @@ public class YellowToothScript : MonoBehaviour
 	{
 		_sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b, _sprite.color.a - swipeAmount);
 		// This is true only near multiples of 0.3, so the face changes a few times during a swipe.
-		if(_widget.alpha%0.3f < 0.01f && _widget.alpha > .1f){
+		if((_widget.alpha + 0.005f)%0.3f < 0.01f && _widget.alpha > .1f){
 		PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 		}
 		// The check reads the widget alpha after the sprite color alpha was lowered.

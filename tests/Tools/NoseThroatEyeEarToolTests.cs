@@ -142,7 +142,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, step);
 	}
 
-	// E16: the snot takes the shape of its spots; the hanky rubbed over each runny nostril wipes it away.
+	// E16: the snot takes the shape of its spots; the hanky rubbed over each runny nostril wipes it away, hurting on the way.
 	[Fact]
 	public void HankyWipesEachNostril()
 	{
@@ -155,8 +155,12 @@ public class NoseThroatEyeEarToolTests
 		Assert.True(Player.Rub(() => ToolScene.Wounds().Length == 1, 1f));
 		Assert.Equal(0f, snots[0].GetChild(1).GetComponent<UISprite>().alpha);
 		Assert.Equal("healing_nosecleaning", Kit.Sfx(s));
+		// Wiped in tenths, the snot hurts at 0.9, 0.6 and 0.3.
+		snots[1].GetComponent<SnotScript>().SwipeAmount = 0.1f;
+		UISprite pain = s.HealingProcess.GetCurrentPainFace().GetComponent<UISprite>();
 		Player.MoveBy(snots[1].position - t.transform.position);
 		Assert.True(Player.Rub(() => ToolScene.Wounds().Length == 0, 1f));
+		Assert.True(pain.alpha > 0f);
 		Kit.AssertDone(s, t, "hanky");
 	}
 
