@@ -32,8 +32,8 @@ public class AidBagEducationScript : MonoBehaviour {
             _animated = false;
         }
 
-        // The hint reappears after Timer seconds without input.
-        if (_timer >= Timer) {
+        // The hint reappears after Timer seconds without input; one shows at a time.
+        if (_timer >= Timer && !_animated) {
             _currentAnimation = NGUITools.AddChild(gameObject, AnimationPrefab);
             _timer = 0;
             _animated = true;

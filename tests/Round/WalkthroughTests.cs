@@ -72,16 +72,17 @@ public class WalkthroughTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C6: at step 1 the aid bag offers the free look only, with an idle hint in it; the tip hand shows after 2.5 s
-	// idle, hides after its time and then waits 5 s; Home ends the walkthrough.
+	// C6: at step 1 the aid bag offers the free look only, with an idle hint in it (one, however long idle); the
+	// tip hand shows after 2.5 s idle, hides after its time and then waits 5 s; Home ends the walkthrough.
 	[Fact]
 	public void IdleHintsComeAndGo()
 	{
 		MainScene s = Load(false, 1);
+		_bagHint.Timer = 0.4f;
 		Clinic.Play(s);
 		Assert.Equal(new[] { true, false, false, false }, s.AidBag.AidBagTools.Select(t => t.gameObject.activeSelf));
 		Assert.All(s.AidBag.Blockers, b => Assert.False(b.activeSelf));
-		Assert.NotNull(_bagHint.transform.Find("AidBag(Clone)"));
+		Assert.Single(_bagHint.GetComponentsInChildren<Transform>(), c => c.name == "AidBag(Clone)");
 		Player.Click(s.AidBag.AidBagTools[0].gameObject);
 		Assert.Null(_bagHint.transform.Find("AidBag(Clone)"));
 		Assert.True(Player.WaitFor(() => !s.AidBag.gameObject.activeSelf));
