@@ -49,9 +49,9 @@ public class AidBagToolScript : UIDragDropItem
         base.OnDragDropRelease(gameObject);
         if (_isClick)
         {
-            // A tap adds the item here and the zone test below can add it again, so OnAidBagFulfil
-            // may run twice for one release.
+            // A tap adds the item here, and only here, even over the zone.
             AddItem();
+            return;
         }
         RaycastHit2D _hit;
         if (Physics2DExt.NGUICollisionByTag(WorkingZoneTransform, WorkingZoneCollider, Tag, out _hit))

@@ -36,6 +36,18 @@ public class AidBagTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// C1: a look tapped where the bag's zone lies under it is picked once.
+	[Fact]
+	public void ALookTappedOverTheZoneIsPickedOnce()
+	{
+		MainScene s = Clinic.Open(1);
+		Clinic.Play(s);
+		s.AidBag.transform.Find("Zone").position = s.AidBag.AidBagTools[0].transform.position;
+		Player.Click(s.AidBag.AidBagTools[0].gameObject);
+		Assert.Equal(1, AppMetrica.Events.Count(e => e.Name == "Medicine_Chest"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// C1, C4: a round left in the middle of the choice does not carry its place in the bag over to the next round.
 	[Fact]
 	public void TheBagStartsOverAfterARoundLeftMidChoice()
