@@ -45,7 +45,8 @@ public class RoentgenTool : BaseTool
 		base.Awake();
 		
 		Instance = this;
-		// _currentData, _spots and _brokes stay unset until GetSpots runs two seconds after Awake.
+		_currentData = HealingProcess.Instance.GetCurrentAnimalData();
+		// _spots and _brokes stay unset until GetSpots runs two seconds after Awake.
 		Invoke("GetSpots", 2.0f);
 	}
 	

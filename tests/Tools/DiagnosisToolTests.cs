@@ -157,19 +157,19 @@ public class DiagnosisToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// D4: the X-ray released over its zone stays there showing the bones; each broken bone tapped heals its spot.
+	// D4: the X-ray, taken at once, released over its zone stays there showing the bones; each broken bone tapped
+	// heals its spot.
 	[Fact]
 	public void XRayParkedOnTheZoneShowsBonesToTap()
 	{
 		MainScene s = ToolScene.Start(0, true, XRay);
-		Player.Wait(2f);
 		var t = ToolScene.Tool<RoentgenTool>();
 		AnimalData animal = s.HealingProcess.GetCurrentAnimalData();
 		Transform zone = animal.transform.Find("XRayZone");
 		Player.Drag(t.gameObject, zone.position);
 		Assert.True(animal.Bones.gameObject.activeInHierarchy);
 		Player.Release();
-		Player.Wait(0.5f);
+		Player.Wait(2f);
 		Assert.True(Vector3.Distance(t.transform.position, zone.position) < 2f);
 		// A tapped bone heals its spot and shows a sign, which floats up and goes.
 		Player.Click(t._brokes[0]);
