@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades pain and open-mouth faces in and out over a shared _currentFace.
+/// Fades pain and open-mouth faces in and out; _currentFace is the pain face that ChangeFaceBack fades.
 /// </summary>
 public class PainFacesController : MonoBehaviour {
 
@@ -48,7 +48,7 @@ public class PainFacesController : MonoBehaviour {
     {
             GameObject face = HealingProcess.Instance.GetCurrentOpenMouthFace();
 
-            var sprite = _currentFace = face.GetComponent<UISprite>();
+            var sprite = face.GetComponent<UISprite>();
 
             if(on)
             LeanTween.value(sprite.gameObject,(float val) => 

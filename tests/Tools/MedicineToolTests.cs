@@ -138,11 +138,12 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E8: the pill, held with the mouth open, dropped on the mouth heals it.
+	// E8: the pill, held with the mouth open, dropped on the mouth heals it; the pain face it brings goes again,
+	// though the next oral tool (the vitamins) is taken meanwhile, whose mouth stays open.
 	[Fact]
 	public void PillDroppedInTheMouthHealsIt()
 	{
-		MainScene s = ToolScene.Start(0, false, Pill);
+		MainScene s = ToolScene.Start(0, false, Pill, m => Jar(m, false));
 		var t = ToolScene.Tool<PillsTool>();
 		UISprite mouth = s.HealingProcess.GetCurrentOpenMouthFace().GetComponent<UISprite>();
 		Player.Drag(t.gameObject, ToolScene.Wounds()[0].position, t.WorkingZoneTransform);
@@ -152,6 +153,11 @@ public class MedicineToolTests
 		Player.Wait(0.5f);
 		Assert.Equal(0f, mouth.alpha);
 		Assert.True(t == null);
+		dynamic jar = ToolScene.Tool<BaseTool>(1);
+		Player.Drag(((BaseTool)jar).gameObject, ToolScene.Wounds(1)[0].position, (Transform)jar.WorkingZoneTransform);
+		Player.Wait(1.5f);
+		Assert.Equal(1f, mouth.alpha);
+		Assert.Equal(0f, s.HealingProcess.GetCurrentPainFace().GetComponent<UISprite>().alpha);
 		Assert.Empty(EngineHost.Errors);
 	}
 
