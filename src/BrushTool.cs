@@ -107,8 +107,8 @@ public class BrushTool : TeethTool
 		}
 		
 		LeanTween.moveLocal(gameObject, mTrans.localPosition + GrabOffset, TweenTime);
-		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.rotation.x,
-		                                                     _myTransform.rotation.y, GrabRotation));
+		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x,
+		                                                     _myTransform.eulerAngles.y, GrabRotation));
 		
 		OnDragDropStart();
 	}
@@ -117,8 +117,8 @@ public class BrushTool : TeethTool
 	{		
 		base.OnDragDropRelease(surface);
 		
-		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.rotation.x,
-		                                                     _myTransform.rotation.y, 33f));
+		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x,
+		                                                     _myTransform.eulerAngles.y, 33f));
 		// The brush is fully transparent until GetBack restores its alpha 0.1 s later, so the jump
 		// back is hidden.
 		Sprite.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);

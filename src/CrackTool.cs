@@ -130,7 +130,7 @@ public class CrackTool : TeethTool
 			if (_isReturn) return;
 			
 			LeanTween.moveLocal(gameObject, mTrans.localPosition + GrabOffset, TweenTime);
-			_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.rotation.x,_myTransform.rotation.y, 130));
+			_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x,_myTransform.eulerAngles.y, 130));
 
 
 			OnDragDropStart();
@@ -143,7 +143,7 @@ public class CrackTool : TeethTool
 		_onTarget = false;
 		Indicator.fillAmount = 0;
 
-		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.rotation.x,_myTransform.rotation.y, Rotat));
+		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x,_myTransform.eulerAngles.y, Rotat));
 		Plug.localPosition = new Vector3(Plug.localPosition.x, PlugUp);
 
 		_firsthit = null;

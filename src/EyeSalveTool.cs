@@ -58,7 +58,7 @@ public class EyeSalveTool : BaseTool {
 
 			HandTool.SetParent (ToolsPositions.Instance.ToolParent.transform, false);
 			HandTool.position = _origPos;
-			HandTool.rotation = Quaternion.Euler(new Vector3(HandTool.rotation.x, HandTool.rotation.y, 30));
+			HandTool.rotation = Quaternion.Euler(new Vector3(HandTool.eulerAngles.x, HandTool.eulerAngles.y, 30));
 			HandTool.GetComponent<EyeSalveHandTool>().WoundHealIndex = WoundHealIndex;
 			HandTool.gameObject.SetActive (true);
 			Deactivate ();

@@ -86,7 +86,7 @@ public class HotTeaTool : BaseTool {
 			if (!_onTarget) {
 				LeanTween.cancel (SpriteGameObject);
 				_hitTime = Time.time;
-				LeanTween.rotate (SpriteGameObject, new Vector3(transform.rotation.x, transform.rotation.y, SpillRotation), RotationTime);
+				LeanTween.rotate (SpriteGameObject, new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, SpillRotation), RotationTime);
 				_onTarget = true;
 			}
 

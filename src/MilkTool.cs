@@ -94,9 +94,8 @@ public class MilkTool : BaseTool
 				LeanTween.cancel( SpriteGameObject );
 				
 				_hitTime = Time.time;
-				// Passes quaternion x and y components as Euler angles; only the z tilt is meant
-				// to change.
-				LeanTween.rotate( SpriteGameObject, new Vector3( transform.rotation.x, transform.rotation.y, SpillRotation ), RotationTime );
+				// Keeps the x and y angles; only the z tilt changes.
+				LeanTween.rotate( SpriteGameObject, new Vector3( transform.eulerAngles.x, transform.eulerAngles.y, SpillRotation ), RotationTime );
 				_onTarget = true;
 			}
 			

@@ -107,7 +107,7 @@ public class NoseDrops : BaseTool
 			float time = (Time.time - _hitTime) / (RotationTime);
 			if (time < 1)
 			{
-				SpriteGameObject.transform.rotation = Quaternion.Euler(new Vector3(_rot.x, _rot.y, SpillRotation * (Time.time - _hitTime) / (RotationTime)));
+				SpriteGameObject.transform.rotation = Quaternion.Euler(new Vector3(_rot.eulerAngles.x, _rot.eulerAngles.y, SpillRotation * (Time.time - _hitTime) / (RotationTime)));
 			}
 
 			if ( Indicator.fillAmount > 0.99f )

@@ -62,8 +62,8 @@ public class SalveTool : BaseTool
 		// parent changes before the position is set.
 		HandTool.SetParent(ToolsPositions.Instance.ToolParent.transform, false);
 		HandTool.position = _origPos;
-		HandTool.rotation = Quaternion.Euler(new Vector3(HandTool.rotation.x,
-		                                                 HandTool.rotation.y, 30f));
+		HandTool.rotation = Quaternion.Euler(new Vector3(HandTool.eulerAngles.x,
+		                                                 HandTool.eulerAngles.y, 30f));
 		
 		// The hand heals the same wound as this tool.
 		HandTool.GetComponent<SalveHandTool>().WoundHealIndex = WoundHealIndex;

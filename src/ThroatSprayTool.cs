@@ -42,16 +42,15 @@ public class ThroatSprayTool : BaseTool
             case (3):
                 {
                     Quaternion tempQ = _myTransform.rotation;
-                    // Quaternion.x is a quaternion component, not an Euler angle, so it is passed
-                    // here as a very small X angle.
-                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.x, 0));
+                    // The X angle is kept.
+                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.eulerAngles.x, 0));
                     break;
                 }
             case (6):
                 {
 
                     Quaternion tempQ = _myTransform.rotation;
-                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.x, 0));
+                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.eulerAngles.x, 0));
 
                     break;
                 }
@@ -59,13 +58,13 @@ public class ThroatSprayTool : BaseTool
                 {
 
                     Quaternion tempQ = _myTransform.rotation;
-                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.x, 0));
+                    _myTransform.rotation = Quaternion.Euler( new Vector3(tempQ.eulerAngles.x, 0));
 
                     break;
                 }
             default:
                 {
-                    _myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.rotation.x, 180));
+                    _myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x, 180));
                     break;
                 }
         }

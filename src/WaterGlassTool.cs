@@ -95,7 +95,7 @@ public class WaterGlassTool : BaseTool
             {
                 LeanTween.cancel(SpriteGameObject);
                 _hitTime = Time.time;
-                LeanTween.rotate(SpriteGameObject, new Vector3(transform.rotation.x, transform.rotation.y, SpillRotation), RotationTime);
+                LeanTween.rotate(SpriteGameObject, new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, SpillRotation), RotationTime);
                 _onTarget = true;
             }
             _woundTrannsform = wound.transform;
