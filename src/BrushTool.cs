@@ -140,8 +140,12 @@ public class BrushTool : TeethTool
 	
 	protected void OnDeactivate()
 	{
-		// Ends any drag first, then tweens back to _origPos and destroys itself on arrival.
+		// Ends any drag first (where it is), then tweens back to _origPos and destroys itself on
+		// arrival; a brush never pressed is still there.
+		if (_firstTime) _origPos = transform.position;
+		var pos = transform.position;
 		OnDragDropRelease(gameObject);
+		transform.position = pos;
 		HealingProcess.Instance.HomeButtonBlocker = true;
 		Collider.enabled = false;
 		

@@ -172,7 +172,11 @@ public class CrackTool : TeethTool
 	/// </summary>
 	protected void OnDeactivate()
 	{
+		// A tool never pressed is still at its rest position.
+		if (_firstTime) _origPos = transform.position;
+		var pos = transform.position;
 		OnDragDropRelease(gameObject);
+		transform.position = pos;
 
 		HealingProcess.Instance.HomeButtonBlocker = true;
 

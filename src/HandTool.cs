@@ -82,7 +82,9 @@ public class HandTool : BaseTool {
 		
 		HealingProcess.Instance.HomeButtonBlocker = true;
 
+		var pos = transform.position;
 		OnDragDropRelease (gameObject);
+		transform.position = pos;
 
 		Collider.enabled = false;
 		TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
