@@ -515,6 +515,8 @@ public class HealingProcess : MonoBehaviour
         HealingData.Instance.CheckCompletedIlls();
         ResetHealingProsess();
         ReactivateAllTools();
+        // A diagnosis left unfinished is not carried over to the next animal chosen.
+        IsDiagnostic = false;
         AidBag.SetActive(false);
         ScreenTransitionAnimation.Instance.Play(0, from, HomeScreen);
         if (ToolsPositions.Instance.NailParent.transform.childCount > 2)

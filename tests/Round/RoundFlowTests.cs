@@ -100,6 +100,26 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// C4, C2: home during a diagnosis, then an animal with nothing to diagnose: its round is plain healing.
+	[Fact]
+	public void HomeDuringADiagnosisLeavesTheNextAnimalUndiagnosed()
+	{
+		MainScene s = Clinic.Open(0, m => m.Csv.PredefinedIlls[1].Steps[0].ills = new[] { 1 });
+		Clinic.Play(s);
+		Assert.True(s.HealingProcess.IsDiagnostic);
+		Player.Click(s.HealingHomeButton.gameObject);
+		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		s.Scroll.MoveToPosition(1);
+		Player.Wait(0.5f);
+
+		Clinic.Play(s);
+		Clinic.PickLook(s);
+		Clinic.Treat(s.HealingProcess.HealingTools, 0);
+		Clinic.Treat(s.HealingProcess.HealingTools, 0);
+		Assert.True(Player.WaitFor(() => s.CaringScreen.gameObject.activeSelf && s.Idle));
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// C5: leaving the app mid-round logs the touched unfinished tools; on the home screen nothing is logged.
 	[Fact]
 	public void APauseMidRoundLogsTheUnfinishedTools()
