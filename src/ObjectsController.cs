@@ -163,7 +163,8 @@ public class ObjectsController : MonoBehaviour
 		    ProgressCar.localPosition = new Vector2(ProgressCar.localPosition.x + 3.5f, ProgressCar.localPosition.y);
 		}
 
-		if (ProgressBar.fillAmount > 0.99f)
+		// BackToGame clears IsTransitionMode, so the ticks left during the fade start it only once.
+		if (IsTransitionMode && ProgressBar.fillAmount > 0.99f)
 		{
 			StartCoroutine(BackToGame());
 		}
