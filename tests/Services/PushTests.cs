@@ -12,6 +12,20 @@ public class PushTests
 
 	static string Ago(double seconds) { return Convert.ToString(DateTime.Now - TimeSpan.FromSeconds(seconds)); }
 
+	// K: a second notification service, rejected as a duplicate, leaves the notifications queued with the first.
+	[Fact]
+	public void ADuplicateServiceLeavesTheQueuedNotifications()
+	{
+		new GameObject("Service").AddComponent<Project.Notifications.LocalNotificationService>();
+		var queued = Project.Notifications.LocalNotificationService.AddNotification();
+		new GameObject("Again").AddComponent<Project.Notifications.LocalNotificationService>();
+		EngineHost.Step();
+		var list = (System.Collections.IList)typeof(Project.Notifications.LocalNotificationService)
+			.GetField("_notifications", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Assert.Contains(queued, list.Cast<object>());
+		Project.Notifications.LocalNotificationService.RemoveAllNotifications();
+	}
+
 	// K1: seven seconds after the start, every push marked UpdateOnStart is scheduled, and its time kept.
 	[Fact]
 	public void TheStartSchedulesThePushesMarkedUpdateOnStart()

@@ -9,8 +9,8 @@ namespace Project.Notifications
         private static LocalNotificationService _instance = null;
         private ILocalNotificationService _serviceImpl;
         /// <summary>
-        /// Static, so the list is shared across instances and survives scene loads until OnDestroy
-        /// clears it.
+        /// Static, so the list is shared across instances and survives scene loads until the kept
+        /// instance's OnDestroy clears it.
         /// </summary>
         private static List<LocalNotification> _notifications = new List<LocalNotification>();
 
@@ -51,10 +51,10 @@ namespace Project.Notifications
 
         private void OnDestroy()
         {
-            // Destroying any instance, even a rejected duplicate, empties the shared list.
-            _notifications.Clear();
+            // Only the kept instance empties the shared list; a rejected duplicate leaves it.
             if (_instance == this)
             {
+                _notifications.Clear();
                 _instance = null;
             }
         }
