@@ -57,6 +57,10 @@ public class UIResolutionSwitcher : MonoBehaviour
         var textureDictionary = new Dictionary<Texture, List<UITexture>>();
         foreach (var t in textures)
         {
+            // A widget with no texture yet has nothing to swap, and null is no dictionary key.
+            if (t.mainTexture == null)
+                continue;
+
             if (!textureDictionary.ContainsKey(t.mainTexture))
                 textureDictionary[t.mainTexture] = new List<UITexture>();
 

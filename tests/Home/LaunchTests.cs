@@ -84,6 +84,19 @@ public class FirstStartTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// A2: a texture widget with no texture yet leaves the others swapped to the chosen set.
+	[Fact]
+	public void AnEmptyTextureWidgetDoesNotStopTheSwap()
+	{
+		EngineHost.Reset();
+		Screen.width = 720;
+		Screen.height = 1280;
+		UITexture shown = null;
+		MainScene.Load(m => { Make.Add<UITexture>("Empty", m.Root.transform).mainTexture = null; shown = Make.Add<UITexture>("Shown", m.Root.transform); });
+		Assert.Equal("blank_sd", shown.mainTexture.name);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// A2 first start: a new seed, the camera held to its anchors, kept objects survive the next scene.
 	[Fact]
 	public void FirstStartSeedsRandomAnchorsTheViewportAndKeepsObjects()
