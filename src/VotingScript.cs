@@ -56,6 +56,8 @@ public class VotingScript : MonoBehaviour
 
     private IEnumerator PlayPanelAnimation()
     {
+        // The button waits out the fade, so a second click is not taken for the store branch.
+        Button.GetComponent<BoxCollider2D>().enabled = false;
         TweenAlpha.enabled = true;
         TweenAlpha.PlayForward();
         yield return new WaitForSeconds(0.5f);
@@ -63,6 +65,7 @@ public class VotingScript : MonoBehaviour
         FeedbackPanel.SetActive(true);
         ButtonLabel.SetActive(false);
         ButtonLabel2.SetActive(true);
+        Button.GetComponent<BoxCollider2D>().enabled = true;
     }
 
     #endregion //

@@ -173,6 +173,24 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// L3: a second click during the fade to the feedback form is not taken as a good rating.
+	[Fact]
+	public void ASecondClickDuringTheFadeKeepsTheFeedbackForm()
+	{
+		ServiceScene x = ServiceScene.Load();
+		Player.Wait(1f);
+		x.Voting.gameObject.SetActive(true);
+		x.Voting.Voting(2);
+		Player.Click(x.VotingButton.gameObject);
+		Player.Wait(0.1f);
+		Player.Click(x.VotingButton.gameObject);
+		Player.Wait(1.1f);
+		Assert.True(x.Voting.FeedbackPanel.activeSelf);
+		Assert.Empty(Application.OpenedUrls);
+		Assert.Equal(15, x.S.Coins.GetCoinsAmount());
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// L4: the three event forms nest their steps; the component reports on each enable; Flurry's session starts.
 	[Fact]
 	public void AnalyticsEventsNestTheirStepsAndTheSessionsStart()
