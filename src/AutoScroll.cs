@@ -53,7 +53,7 @@ public class AutoScroll : MonoBehaviour
     public void MoveToPosition(int position)
     {
         SetFixedAnimal(position);
-        LeanTween.moveLocal(_scroll, new Vector3(X[position], _scrollTransform.localPosition.y, _scrollTransform.position.z), ScrollTime);
+        LeanTween.moveLocal(_scroll, new Vector3(X[position], _scrollTransform.localPosition.y, _scrollTransform.localPosition.z), ScrollTime);
         // While set, AutoSelect ignores animals the strip passes during the tween. It is cleared
         // after ScrollTime.
         SelectionBlocker = true;
