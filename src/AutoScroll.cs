@@ -102,7 +102,7 @@ public class AutoScroll : MonoBehaviour
         {
             if (!_isSwiping)
             {
-                _tapDownX = UICamera.activeTouches[0].pos.x;
+                _tapDownX = UICamera.lastEventPosition.x;
                 _isSwiping = true;
             }
         }

@@ -35,7 +35,7 @@ public class BacteriaScript : MonoBehaviour
 			if (!_isSwiping)
 			{
 				// The swipe start is taken only once per press.
-				_tapDown = UICamera.activeTouches[0].pos;
+				_tapDown = UICamera.lastEventPosition;
 				_isSwiping = true;
 			}
 		}
