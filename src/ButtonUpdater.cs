@@ -66,7 +66,7 @@ public class ButtonUpdater : MonoBehaviour
         if (_currentStatus != AnimalStatus.Play && _currentStatus != AnimalStatus.Buy)
         {
             ButtonAnimation.Stop();
-            Button.gameObject.transform.localScale = new Vector2(1f, 1f);
+            Button.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
         }
 
         if (_currentStatus == AnimalStatus.Bought)
