@@ -116,14 +116,14 @@ public class NoseSprayTool : BaseTool
 		_pshiking = true;
 		SoundManager.Instance.PlaySound("healing_spraySfx");
 		LeanTween.value( Pshik, SetAlpha , 0.01f, 1, PshikTime/2);
-		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2);
+		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2).setDelay(PshikTime/2);
 		yield return new WaitForSeconds(PshikTime * 1.5f);
 		LeanTween.value( Pshik, SetAlpha , 0.01f, 1, PshikTime/2);
-		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2);
+		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2).setDelay(PshikTime/2);
 		SoundManager.Instance.PlaySound("healing_spraySfx");
 		yield return new WaitForSeconds(PshikTime * 1.5f);
 		LeanTween.value( Pshik, SetAlpha , 0.01f, 1, PshikTime/2);
-		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2);
+		LeanTween.value( Pshik, SetAlpha , 1, 0.01f, PshikTime/2).setDelay(PshikTime/2);
 		SoundManager.Instance.PlaySound("healing_spraySfx");
 		_pshiking = false;
 	}

@@ -140,14 +140,14 @@ public class ThroatSprayTool : BaseTool
         _pshiking = true;
         SoundManager.Instance.PlaySound("healing_spraySfx");
         LeanTween.value(Pshik, SetAlpha, 0.01f, 1f, PshikTime / 2);
-        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2);
+        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2).setDelay(PshikTime / 2);
         yield return new WaitForSeconds(PshikTime * 1.5f);
         LeanTween.value(Pshik, SetAlpha, 0.01f, 1f, PshikTime / 2);
-        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2);
+        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2).setDelay(PshikTime / 2);
         SoundManager.Instance.PlaySound("healing_spraySfx");
         yield return new WaitForSeconds(PshikTime * 1.5f);
         LeanTween.value(Pshik, SetAlpha, 0.01f, 1f, PshikTime / 2);
-        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2);
+        LeanTween.value(Pshik, SetAlpha, 1f, 0.01f, PshikTime / 2).setDelay(PshikTime / 2);
         SoundManager.Instance.PlaySound("healing_spraySfx");
         _pshiking = false;
     }

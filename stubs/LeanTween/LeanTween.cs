@@ -1,6 +1,7 @@
 // Stands in for LeanTween: tweens of a GameObject's position, local position, rotation and scale, and of a
 // value handed to a callback, all linear, advanced each frame by Time.deltaTime from a hidden updater object
-// ("~LeanTween", kept across scene loads, made again when missing). A tween of a destroyed object is dropped.
+// ("~LeanTween", kept across scene loads, made again when missing), after its delay if it has one. A tween of a
+// destroyed object is dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -93,6 +94,7 @@ public static class LeanTween
 				continue;
 			}
 			d.passed += dt;
+			if (d.passed < 0f) continue;
 			float f = d.time > 0f ? Math.Min(d.passed / d.time, 1f) : 1f;
 			d.apply(Vector3.Lerp(d.from, d.to, f));
 			if (f < 1f) continue;
@@ -121,6 +123,13 @@ public class LTDescr
 	internal readonly Vector3 from, to;
 	internal readonly Action<Vector3> apply;
 	internal float passed;
+
+	/// <summary>The tween starts (first applies) after delay seconds.</summary>
+	public LTDescr setDelay(float delay)
+	{
+		passed = -delay;
+		return this;
+	}
 
 	internal LTDescr(GameObject target, float time, Vector3 from, Vector3 to, Action<Vector3> apply)
 	{
