@@ -92,9 +92,8 @@ public class ScissorsTool : BaseTool
                 DeleteNails();
             }
             MyNailController.CutNail(raycast.transform.gameObject,WoundHealIndex);
-            // This clears the nearest nail, not the one the ray hit. Later FixedUpdate and Update
-            // calls skip it as null.
-            NailsTransform[_closestNail] = null;
+            // The cut nail is no longer tracked; later FixedUpdate and Update calls skip it as null.
+            NailsTransform[System.Array.IndexOf(NailsTransform, raycast.transform)] = null;
         }
     
     }
