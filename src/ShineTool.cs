@@ -25,7 +25,11 @@ public class ShineTool : TeethTool
 		
 		RaycastHit2D hit;
 		if (!Physics2DExt.NGUICollisionByTag(mTrans, Collider, TargetTag, out hit))
+		{
+			// Off the teeth too, so the first step onto a tooth measures only that step.
+			_lastPosition = mTrans.position;
 			return;
+		}
 		
 		var shinyScript = hit.transform.GetComponent<ShineScript>();
 		// Only real movement counts; a tool held still does not heal.

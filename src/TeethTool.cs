@@ -32,7 +32,7 @@ public class TeethTool : UIDragDropItem
 		// touch.
 		if (!Finished) {
 			base.OnPress(isPressed);
-			HP.Highlight(TargetTag, true);			
+			HP.Highlight(TargetTag, isPressed);			
 		}
 
 		if (!IsTouched) {
