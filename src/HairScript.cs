@@ -38,9 +38,9 @@ public class HairScript : MonoBehaviour
             return;
         }
         // The sprite advances each time the counter reaches a multiple of _divider. When the
-        // remainder of 100 divided by the sprite count exceeds zero, one extra multiple may fall
-        // at or below 100 and step past the last sprite.
-        if (_counter % _divider != 0) return;
+        // remainder of 100 divided by the sprite count exceeds zero, extra multiples may fall at
+        // or below 100; past the last sprite it stays.
+        if (_counter % _divider != 0 || _index >= Sprites.Length) return;
 
         _sprite.spriteName = Sprites[_index];
         _index++;
