@@ -142,8 +142,8 @@ public class BrushTool : TeethTool
 	{
 		// Ends any drag first (where it is), then tweens back to _origPos and destroys itself on
 		// arrival; a brush never pressed is still there.
-		if (_firstTime) _origPos = transform.position;
 		var pos = transform.position;
+		if (_firstTime) _origPos = pos;
 		OnDragDropRelease(gameObject);
 		transform.position = pos;
 		HealingProcess.Instance.HomeButtonBlocker = true;

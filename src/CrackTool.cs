@@ -173,8 +173,8 @@ public class CrackTool : TeethTool
 	protected void OnDeactivate()
 	{
 		// A tool never pressed is still at its rest position.
-		if (_firstTime) _origPos = transform.position;
 		var pos = transform.position;
+		if (_firstTime) _origPos = pos;
 		OnDragDropRelease(gameObject);
 		transform.position = pos;
 
