@@ -28,8 +28,7 @@ public class IllsTests : HomeWorld
 		Assert.True(Player.WaitFor(() => hp.HealingTools[0] && hp.HealingTools[0].name.StartsWith("band_aid") && s.Idle));
 		Assert.Equal("ill_fever", hp.IllDetectedSprite.spriteName);
 		Assert.True(s.IllIcons.HealingPanelSprites[0].gameObject.activeSelf);
-		Player.Click(s.HealingHomeButton.gameObject);
-		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		Clinic.Home(s);
 		Player.Wait(0.1f);
 
 		s = Start();

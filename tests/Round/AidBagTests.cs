@@ -59,8 +59,7 @@ public class AidBagTests
 		});
 		Clinic.Play(s);
 		Player.Click(s.AidBag.AidBagTools[0].gameObject);
-		Player.Click(s.HealingHomeButton.gameObject);
-		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		Clinic.Home(s);
 
 		s.Scroll.MoveToPosition(1);
 		Player.Wait(0.5f);

@@ -35,6 +35,13 @@ static class Clinic
 		Assert.True(Player.WaitFor(() => s.HealingScreen.gameObject.activeSelf && s.Idle));
 	}
 
+	/// <summary>Presses Home on the round's screen and waits for the home screen.</summary>
+	public static void Home(MainScene s)
+	{
+		Player.Click(s.HealingHomeButton.gameObject);
+		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+	}
+
 	/// <summary>Taps a look in the aid bag and waits for the bag to close.</summary>
 	public static void PickLook(MainScene s, int look = 0)
 	{

@@ -87,8 +87,7 @@ public class RoundFlowTests
 		Clinic.PickLook(s);
 		Clinic.Treat(s.HealingProcess.HealingTools, 0);
 		Clinic.Treat(s.HealingProcess.HealingTools, 0);
-		Player.Click(s.HealingHomeButton.gameObject);
-		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		Clinic.Home(s);
 
 		Clinic.Play(s);
 		Assert.Null(s.HealingProcess.HealingTools[0]);
@@ -107,8 +106,7 @@ public class RoundFlowTests
 		MainScene s = Clinic.Open(0, m => m.Csv.PredefinedIlls[1].Steps[0].ills = new[] { 1 });
 		Clinic.Play(s);
 		Assert.True(s.HealingProcess.IsDiagnostic);
-		Player.Click(s.HealingHomeButton.gameObject);
-		Assert.True(Player.WaitFor(() => s.HomeScreen.gameObject.activeSelf && s.Idle));
+		Clinic.Home(s);
 		s.Scroll.MoveToPosition(1);
 		Player.Wait(0.5f);
 
