@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The few engine rules that the game's jobs lean on.
+// The few engine rules that the game leans on.
 public class EngineTests
 {
 	[System.Serializable]

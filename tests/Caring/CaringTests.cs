@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The caring tools (jobs G1 to G9), each alone on the caring screen of a healed bear (Care.Start), used with the
+// The caring tools, each alone on the caring screen of a healed bear (Care.Start), used with the
 // pointer.
 public class CaringTests
 {
@@ -18,7 +18,7 @@ public class CaringTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// G2 sponge, G3 comb, G5 hair dryer, G7 tooth brush, G8 ear stick, G9 balsam: the tool rubbed (or held) on
+	// Sponge, comb, hair dryer, tooth brush, ear stick, balsam: the tool rubbed (or held) on
 	// each of its issues clears it; the last moves the round to the chests.
 	[Theory]
 	[InlineData(Care.Sponge)]
@@ -49,7 +49,7 @@ public class CaringTests
 		AssertCompleted(name, 3);
 	}
 
-	// G1: the cloth foams the five spots (nothing cleared yet), then the shower takes its place and rinses them; its
+	// The cloth foams the five spots (nothing cleared yet), then the shower takes its place and rinses them; its
 	// end resets the pain face.
 	[Fact]
 	public void WashClothFoamsTheSpotsAndTheShowerRinsesThem()
@@ -86,7 +86,7 @@ public class CaringTests
 		Assert.True(cloth == null);
 	}
 
-	// G4: each cut flies a piece of hair to the middle; dropped away from the tray it stays there, dropped on the
+	// Each cut flies a piece of hair to the middle; dropped away from the tray it stays there, dropped on the
 	// tray it clears its hair.
 	[Fact]
 	public void TrimmedHairGoesToTheTray()
@@ -114,7 +114,7 @@ public class CaringTests
 		AssertCompleted(Care.Trimmer, 3);
 	}
 
-	// G6: the paw close-up opens while the scissors are held; each nail touched is cut short and cleared; after
+	// The paw close-up opens while the scissors are held; each nail touched is cut short and cleared; after
 	// the last the nails and the paw are gone.
 	[Fact]
 	public void ScissorsCutEachNail()
@@ -156,7 +156,7 @@ public class CaringTests
 		AssertCompleted(Care.EarStick, 6);
 	}
 
-	// G8: the ear stick clears the ear only after a hold of HoldTime without leaving it; leaving starts it over.
+	// The ear stick clears the ear only after a hold of HoldTime without leaving it; leaving starts it over.
 	[Fact]
 	public void EarStickHoldStartsOverWhenItLeavesTheEar()
 	{

@@ -11,7 +11,7 @@ public class CarouselTests
 		Player.Wait(0.5f);
 	}
 
-	// B1 carousel: cards fly in, small animals load, swipes move the strip, the centred card is chosen.
+	// Carousel: cards fly in, small animals load, swipes move the strip, the centred card is chosen.
 	[Fact]
 	public void SwipesMoveTheCarouselAndTheCentredAnimalIsChosen()
 	{

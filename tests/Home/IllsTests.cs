@@ -11,7 +11,7 @@ public class IllsTests : HomeWorld
 		return s.HealingData.AnimalsData[animalId].DetectedIlls.Select(ill => ill.Name + ":" + ill.CurrentStep).ToArray();
 	}
 
-	// B5 ills across visits: round 0 from the shipped table; a diagnosed ill is kept to the next start and shown on the home screen.
+	// Ills across visits: round 0 from the shipped table; a diagnosed ill is kept to the next start and shown on the home screen.
 	[Fact]
 	public void ADiagnosedIllIsKeptToTheNextStartAndShownOnTheHomeScreen()
 	{
@@ -43,7 +43,7 @@ public class IllsTests : HomeWorld
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B5 rounds: 1 and 2 from the table, then four different random ills, any of the fifteen; the set is read back on the next start.
+	// Rounds: 1 and 2 from the table, then four different random ills, any of the fifteen; the set is read back on the next start.
 	[Fact]
 	public void LaterRoundsComeFromTheTableThenAtRandomAndAreReadBack()
 	{
@@ -77,7 +77,7 @@ public class IllsTests : HomeWorld
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B5 icons: the home fill counts every step, the healing fill all but the diagnosis and ticks a finished ill; the presents icons come from the saved codes.
+	// Icons: the home fill counts every step, the healing fill all but the diagnosis and ticks a finished ill; the presents icons come from the saved codes.
 	[Fact]
 	public void IllIconsShowEachIllsProgress()
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LaunchTests
 {
-	// A1 launch: the game starts at its boot scene: language, intro movie, loader dots, then Main by name.
+	// Launch: the game starts at its boot scene: language, intro movie, loader dots, then Main by name.
 	[Theory]
 	[InlineData(SystemLanguage.Russian, "Russian", true)]
 	[InlineData(SystemLanguage.ChineseTraditional, "Chinese", false)]
@@ -42,7 +42,7 @@ public class LaunchTests
 
 public class FirstStartTests
 {
-	// A2 graphics set: the first set whose threshold is below the longer screen side; atlases, fonts and textures follow it.
+	// Graphics set: the first set whose threshold is below the longer screen side; atlases, fonts and textures follow it.
 	[Theory]
 	[InlineData(1920, 1080, "HD")]
 	[InlineData(720, 1280, "SD")]
@@ -84,7 +84,7 @@ public class FirstStartTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// A2: a texture widget with no texture yet leaves the others swapped to the chosen set.
+	// A texture widget with no texture yet leaves the others swapped to the chosen set.
 	[Fact]
 	public void AnEmptyTextureWidgetDoesNotStopTheSwap()
 	{
@@ -97,7 +97,7 @@ public class FirstStartTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// A2 first start: a new seed, the camera held to its anchors, kept objects survive the next scene.
+	// First start: a new seed, the camera held to its anchors, kept objects survive the next scene.
 	[Fact]
 	public void FirstStartSeedsRandomAnchorsTheViewportAndKeepsObjects()
 	{

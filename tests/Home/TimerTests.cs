@@ -14,7 +14,7 @@ public class TimerTests : HomeWorld
 		return panel;
 	}
 
-	// B4 rest timer: the cured animal rests after its round, through a restart; coins end the rest.
+	// Rest timer: the cured animal rests after its round, through a restart; coins end the rest.
 	[Fact]
 	public void ACuredAnimalRestsAfterItsRoundAndCoinsEndTheRest()
 	{
@@ -55,7 +55,7 @@ public class TimerTests : HomeWorld
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B4 countdown: the label counts down and the animal unlocks when its time is up; the nearest rest is found.
+	// Countdown: the label counts down and the animal unlocks when its time is up; the nearest rest is found.
 	[Fact]
 	public void TheCountdownUnlocksTheAnimalAndTheNearestRestIsFound()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class UnlockTests : HomeWorld
 {
-	// B2 buy with coins: short of coins the coins panel opens and nothing is bought; a bought animal stays bought.
+	// Buy with coins: short of coins the coins panel opens and nothing is bought; a bought animal stays bought.
 	[Fact]
 	public void AnAnimalIsBoughtWithCoinsThroughThePlayButtonAndStaysBought()
 	{
@@ -40,7 +40,7 @@ public class UnlockTests : HomeWorld
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B2 rewarded video: watching it to the end frees the animal for a round, without coins.
+	// Rewarded video: watching it to the end frees the animal for a round, without coins.
 	[Fact]
 	public void ARewardedVideoUnlocksTheAnimalForARound()
 	{

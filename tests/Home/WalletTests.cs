@@ -3,7 +3,7 @@ using Xunit;
 
 public class WalletTests : HomeWorld
 {
-	// I1 coin wallet: 15 to start, additions saved, a spend refused when short, gifts a second later, kept to the next start.
+	// Coin wallet: 15 to start, additions saved, a spend refused when short, gifts a second later, kept to the next start.
 	[Fact]
 	public void TheWalletAddsGiftsAndSpendsOnlyWhatItHas()
 	{
@@ -37,7 +37,7 @@ public class WalletTests : HomeWorld
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// I1 coins panel: its get button buys the candy pack; the coins come a second after the store says paid.
+	// Coins panel: its get button buys the candy pack; the coins come a second after the store says paid.
 	[Fact]
 	public void TheCoinsPanelGetButtonBuysCandy()
 	{

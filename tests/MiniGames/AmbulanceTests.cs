@@ -10,7 +10,7 @@ public class AmbulanceTests
 {
 	static int LaneOf(Transform t) { return (int)System.Math.Round(t.localPosition.x / MiniGameScenes.Lane) + 1; }
 
-	// B6: after its round, a healthy animal's overlay leads to the mini-games; its close button only closes it.
+	// After its round, a healthy animal's overlay leads to the mini-games; its close button only closes it.
 	[Fact]
 	public void HealthyFadeLeadsToTheMiniGames()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class AidBagTests
 {
-	// C1: a look dragged into the bag becomes the band-aid's look; one dropped elsewhere goes back; the bag then closes.
+	// A look dragged into the bag becomes the band-aid's look; one dropped elsewhere goes back; the bag then closes.
 	[Fact]
 	public void ALookDraggedIntoTheBagDressesTheTool()
 	{
@@ -36,7 +36,7 @@ public class AidBagTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C1: a look tapped where the bag's zone lies under it is picked once.
+	// A look tapped where the bag's zone lies under it is picked once.
 	[Fact]
 	public void ALookTappedOverTheZoneIsPickedOnce()
 	{
@@ -48,7 +48,7 @@ public class AidBagTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C1, C4: a round left in the middle of the choice does not carry its place in the bag over to the next round.
+	// A round left in the middle of the choice does not carry its place in the bag over to the next round.
 	[Fact]
 	public void TheBagStartsOverAfterARoundLeftMidChoice()
 	{
@@ -69,7 +69,7 @@ public class AidBagTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C1: a paid look opens with a saved use, or with coins (20 or 30); short of coins the coins panel tells the shortfall.
+	// A paid look opens with a saved use, or with coins (20 or 30); short of coins the coins panel tells the shortfall.
 	[Fact]
 	public void PaidLooksSpendSavedUsesOrCoins()
 	{

@@ -32,7 +32,7 @@ public class RewardTests
 		return got;
 	}
 
-	// H1: the free chest, then the two chests of a rewarded video each, give coins or an aid-bag look; then the
+	// The free chest, then the two chests of a rewarded video each, give coins or an aid-bag look; then the
 	// presents screen, the animal set to rest.
 	[Theory]
 	[InlineData(false)]
@@ -69,7 +69,7 @@ public class RewardTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// H1: a skipped chest counts as passed: after the second is skipped, the third is the last.
+	// A skipped chest counts as passed: after the second is skipped, the third is the last.
 	[Fact]
 	public void AfterASkippedChestTheThirdIsTheLast()
 	{
@@ -84,7 +84,7 @@ public class RewardTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// H1: offline, the ad chest brings the no-internet pop-up instead of an ad; an ad that gives no reward leaves
+	// Offline, the ad chest brings the no-internet pop-up instead of an ad; an ad that gives no reward leaves
 	// a Close button after 3 s, which goes on to the presents screen.
 	[Fact]
 	public void TheAdChestOfflineOrUnwatched()
@@ -109,7 +109,7 @@ public class RewardTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// H2: the presents screen gives 200 coins and shows the happy animal: cured with its ill icons, or waiting
+	// The presents screen gives 200 coins and shows the happy animal: cured with its ill icons, or waiting
 	// for its next visit with the rest countdown.
 	[Theory]
 	[InlineData(false)]
@@ -137,7 +137,7 @@ public class RewardTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// H3: home from the presents screen: one more round counted, 50 coins, and from the 4th round on, on even
+	// Home from the presents screen: one more round counted, 50 coins, and from the 4th round on, on even
 	// rounds, an ad, or the no-ads offer when the ad count is a multiple of 3 (up to 15) and the device is online.
 	[Theory]
 	[InlineData(0, 0, true, "none")]

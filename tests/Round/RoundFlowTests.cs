@@ -5,7 +5,7 @@ using Xunit;
 
 public class RoundFlowTests
 {
-	// C3: the last wound of a tool finishes it (done mark, coins, analytics); the last wound of all goes on to
+	// The last wound of a tool finishes it (done mark, coins, analytics); the last wound of all goes on to
 	// caring when no ill is left, or to the chests when an ill has more steps to come.
 	[Theory]
 	[InlineData(false)]
@@ -41,7 +41,7 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C4: Home abandons the round from the healing or the caring screen, logging the touched unfinished tool, but
+	// Home abandons the round from the healing or the caring screen, logging the touched unfinished tool, but
 	// not while the screen is changing.
 	[Theory]
 	[InlineData(false)]
@@ -76,7 +76,7 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C4, B3: after a visit left half done, the next visit treats the ills left at the visit's step, not the ill
+	// After a visit left half done, the next visit treats the ills left at the visit's step, not the ill
 	// that already moved on.
 	[Fact]
 	public void TheNextVisitTreatsWhatWasLeftUndone()
@@ -99,7 +99,7 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C4, C2: home during a diagnosis, then an animal with nothing to diagnose: its round is plain healing.
+	// Home during a diagnosis, then an animal with nothing to diagnose: its round is plain healing.
 	[Fact]
 	public void HomeDuringADiagnosisLeavesTheNextAnimalUndiagnosed()
 	{
@@ -118,7 +118,7 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C5: leaving the app mid-round logs the touched unfinished tools; on the home screen nothing is logged.
+	// Leaving the app mid-round logs the touched unfinished tools; on the home screen nothing is logged.
 	[Fact]
 	public void APauseMidRoundLogsTheUnfinishedTools()
 	{
@@ -138,7 +138,7 @@ public class RoundFlowTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C7: the cheat entries: straight to caring for the carousel's animal, and 1000 coins.
+	// The cheat entries: straight to caring for the carousel's animal, and 1000 coins.
 	[Fact]
 	public void CheatsGoToCaringAndFillTheWallet()
 	{

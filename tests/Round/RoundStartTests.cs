@@ -5,7 +5,7 @@ using Xunit;
 
 public class RoundStartTests
 {
-	// B3: play shows the animal on the healing screen with its wounds, a tool for each ill (four at most) and the aid bag.
+	// Play shows the animal on the healing screen with its wounds, a tool for each ill (four at most) and the aid bag.
 	[Fact]
 	public void PlayOpensTheHealingScreenWithTheWoundsAndATool()
 	{
@@ -34,7 +34,7 @@ public class RoundStartTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B3: an ill that needs a diagnosis gets only its diagnostic tool first; the treatment follows the diagnosis.
+	// An ill that needs a diagnosis gets only its diagnostic tool first; the treatment follows the diagnosis.
 	[Fact]
 	public void ADiagnosticPassComesBeforeTheTreatment()
 	{
@@ -61,7 +61,7 @@ public class RoundStartTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// B3, G0: a healed animal goes straight to caring: it stands on the caring stand with a caring tool for each
+	// A healed animal goes straight to caring: it stands on the caring stand with a caring tool for each
 	// issue it may have (the banned comb left out).
 	[Fact]
 	public void AHealedAnimalGoesStraightToCaring()

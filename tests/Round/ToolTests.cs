@@ -4,7 +4,7 @@ using Xunit;
 
 public class ToolTests
 {
-	// C2: a press lights the targets and logs the first touch; the tool follows the finger and the eyes look its way;
+	// A press lights the targets and logs the first touch; the tool follows the finger and the eyes look its way;
 	// released away from the wounds it goes back; dropped on a cut it heals it and the pain face comes and goes.
 	[Fact]
 	public void AToolFollowsTheFingerAndSnapsBackWhenReleasedAway()
@@ -45,7 +45,7 @@ public class ToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C2: the mouth opens while an oral tool (the tooth brush) is held, and closes on release.
+	// The mouth opens while an oral tool (the tooth brush) is held, and closes on release.
 	[Fact]
 	public void TheMouthOpensWhileTheToothBrushIsHeld()
 	{

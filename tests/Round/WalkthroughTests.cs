@@ -37,7 +37,7 @@ public class WalkthroughTests
 		return s;
 	}
 
-	// C6: the first start runs the walkthrough: the aid bag stays shut, an idle hint shows and a tap takes it away
+	// The first start runs the walkthrough: the aid bag stays shut, an idle hint shows and a tap takes it away
 	// (the first tap logged), the healed animal goes to the chests as healed; the presents button moves the steps on.
 	[Fact]
 	public void TheFirstStartWalksThePlayerThrough()
@@ -72,7 +72,7 @@ public class WalkthroughTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C6: at step 1 the aid bag offers the free look only, with an idle hint in it (one, however long idle); the
+	// At step 1 the aid bag offers the free look only, with an idle hint in it (one, however long idle); the
 	// tip hand shows after 2.5 s idle, hides after its time and then waits 5 s; Home ends the walkthrough.
 	[Fact]
 	public void IdleHintsComeAndGo()
@@ -100,7 +100,7 @@ public class WalkthroughTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// C6: the walkthrough runs once, and never for a player with more than one full round.
+	// The walkthrough runs once, and never for a player with more than one full round.
 	[Theory]
 	[InlineData(0, 0, true)]
 	[InlineData(1, 0, false)]

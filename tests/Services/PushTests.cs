@@ -26,7 +26,7 @@ public class PushTests
 		Project.Notifications.LocalNotificationService.RemoveAllNotifications();
 	}
 
-	// K1: seven seconds after the start, every push marked UpdateOnStart is scheduled, and its time kept.
+	// Seven seconds after the start, every push marked UpdateOnStart is scheduled, and its time kept.
 	[Fact]
 	public void TheStartSchedulesThePushesMarkedUpdateOnStart()
 	{
@@ -52,7 +52,7 @@ public class PushTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// K2: pushes that fired within their window give their reward a second after the start (a candy pop-up,
+	// Pushes that fired within their window give their reward a second after the start (a candy pop-up,
 	// an animal); a stale one gives nothing; the pop-up's button credits the candy. One that fires while the game
 	// is in the background gives its reward on resume, and those given already do not come again.
 	[Fact]
@@ -87,7 +87,7 @@ public class PushTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// K3: paused on the healing screen, the "still ill" reminder is scheduled with the animal's name, and
+	// Paused on the healing screen, the "still ill" reminder is scheduled with the animal's name, and
 	// resuming cancels it; paused on the home screen, nothing is scheduled.
 	[Fact]
 	public void PausedOnTheHealingScreenTheReminderIsScheduledAndCancelledOnResume()

@@ -1,4 +1,4 @@
-// The Main scene of MainScene with the panels that the store, push, settings and rating jobs open (their
+// The Main scene of MainScene with the panels that the store, push, settings and rating tests open (their
 // prefabs and objects as the scene holds them), a small text table, and a returning player's prefs.
 using UnityEngine;
 

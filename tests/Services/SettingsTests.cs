@@ -12,7 +12,7 @@ public class SettingsTests
 {
 	public SettingsTests() { EngineHost.Reset(); }
 
-	// L1: the options read the saved mute flags; the toggles and sliders mute, unmute and set the volumes.
+	// The options read the saved mute flags; the toggles and sliders mute, unmute and set the volumes.
 	[Fact]
 	public void SoundAndMusicTogglesAndSlidersMuteAndSetTheVolumes()
 	{
@@ -56,7 +56,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// L2: a button of the credits panel: its events on press and click, the button sound, the panel closed.
+	// A button of the credits panel: its events on press and click, the button sound, the panel closed.
 	[Fact]
 	public void TheCreditsCloseButtonSoundsAndClosesThePanel()
 	{
@@ -73,7 +73,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// A3: the back key closes one overlay a press (the store, then the options), abandons the round from the
+	// The back key closes one overlay a press (the store, then the options), abandons the round from the
 	// healing screen, and quits from home.
 	[Fact]
 	public void TheBackKeyClosesOverlaysThenLeavesTheScreen()
@@ -105,7 +105,7 @@ public class SettingsTests
 		Player.Step();
 	}
 
-	// L3: the button waits for a vote; four or five stars give 100 coins and open the store page.
+	// The button waits for a vote; four or five stars give 100 coins and open the store page.
 	[Fact]
 	public void AGoodRatingGivesCoinsAndOpensTheStorePage()
 	{
@@ -129,7 +129,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// L3: the rating panel is offered on the home screen after a completed round, once.
+	// The rating panel is offered on the home screen after a completed round, once.
 	[Fact]
 	public void TheRatingPanelIsOfferedAfterARound()
 	{
@@ -145,7 +145,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// L3: three stars lead to the feedback form; its text is sent (and rewarded again) only from three characters.
+	// Three stars lead to the feedback form; its text is sent (and rewarded again) only from three characters.
 	[Theory]
 	[InlineData("ab", false)]
 	[InlineData("abc", true)]
@@ -173,7 +173,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// L3: a second click during the fade to the feedback form is not taken as a good rating.
+	// A second click during the fade to the feedback form is not taken as a good rating.
 	[Fact]
 	public void ASecondClickDuringTheFadeKeepsTheFeedbackForm()
 	{
@@ -191,7 +191,7 @@ public class SettingsTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// L4: the three event forms nest their steps; the component reports on each enable; Flurry's session starts.
+	// The three event forms nest their steps; the component reports on each enable; Flurry's session starts.
 	[Fact]
 	public void AnalyticsEventsNestTheirStepsAndTheSessionsStart()
 	{
@@ -218,7 +218,7 @@ public class SettingsTests
 		Assert.Equal("i", e[4].Parameters["h"]);
 	}
 
-	// L5: remote config fetched (its completion on a worker thread) switches the mini-games promo on; its link
+	// Remote config fetched (its completion on a worker thread) switches the mini-games promo on; its link
 	// is the default one the server did not change.
 	[Fact]
 	public void FetchedRemoteConfigShowsThePromo()

@@ -10,7 +10,7 @@ public class StoreTests
 {
 	public StoreTests() { EngineHost.Reset(); }
 
-	// I2: open the store, buy a candy pack unpaid then paid, restore purchases (no-ads owned: the banner goes).
+	// Open the store, buy a candy pack unpaid then paid, restore purchases (no-ads owned: the banner goes).
 	[Fact]
 	public void TheStoreCreditsAPackOnlyWhenPaidAndRestoresWhatIsOwned()
 	{
@@ -46,7 +46,7 @@ public class StoreTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// I2, I3, J1 offline: the store, the full version and a rewarded video show the no-internet pop-up and ask
+	// Offline: the store, the full version and a rewarded video show the no-internet pop-up and ask
 	// nothing of the store or the ads; its close button removes it.
 	[Fact]
 	public void OfflineEveryStoreAndVideoButtonShowsTheNoInternetPopUp()
@@ -76,7 +76,7 @@ public class StoreTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// I3: the full version, unpaid from the store, paid from the aid bag's banner (the ad banner goes), replayed on
+	// The full version, unpaid from the store, paid from the aid bag's banner (the ad banner goes), replayed on
 	// the next start (no ad banner asked for).
 	[Fact]
 	public void TheFullVersionUnlocksOnlyWhenPaidAndIsReplayedOnTheNextStart()
@@ -133,7 +133,7 @@ public class StoreTests
 		Assert.Equal(1, PlayerPrefs.GetInt(IABPanelScript.FULL_VERSION));
 	}
 
-	// J1: the banner on the home screen, an interstitial (none once ads are blocked), a rewarded video watched
+	// The banner on the home screen, an interstitial (none once ads are blocked), a rewarded video watched
 	// on the home screen frees the current animal for a round.
 	[Fact]
 	public void AdsShowUnlessBlockedAndAWatchedVideoFreesTheAnimal()
@@ -173,7 +173,7 @@ public class StoreTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// J2: the no-ads offer after the fourth round: yes unpaid (the offer closes and an interstitial shows), yes
+	// The no-ads offer after the fourth round: yes unpaid (the offer closes and an interstitial shows), yes
 	// paid (ads blocked and kept), or close (an interstitial); each way the game goes home.
 	[Theory]
 	[InlineData(true, false)]

@@ -82,7 +82,7 @@ public class DiagnosisToolTests
 		return m.AddProblem(false, "roentgen", t, MainScene.NewWound("Wounds/BrokeBone", "BrokeBone"), new Vector3(-100f, -200f), new Vector3(100f, -200f));
 	}
 
-	// D1: the thermometer held on the fever spot fills its side scale, heals the spot and flies home.
+	// The thermometer held on the fever spot fills its side scale, heals the spot and flies home.
 	[Fact]
 	public void ThermometerHeldOnTheFeverSpotHealsIt()
 	{
@@ -110,7 +110,7 @@ public class DiagnosisToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// D2: the stethoscope heals one spot after the other in one hold; its body goes with it.
+	// The stethoscope heals one spot after the other in one hold; its body goes with it.
 	[Fact]
 	public void StethoscopeHeldOnEachSpotHealsThemInOneHold()
 	{
@@ -131,7 +131,7 @@ public class DiagnosisToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// D3: a tap on the tonometer opens its pump; slow taps drain back, quick ones fill it and heal.
+	// A tap on the tonometer opens its pump; slow taps drain back, quick ones fill it and heal.
 	[Fact]
 	public void TonometerPumpedQuicklyEnoughHeals()
 	{
@@ -157,7 +157,7 @@ public class DiagnosisToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// D4: the X-ray, taken at once, released over its zone stays there showing the bones; each broken bone tapped
+	// The X-ray, taken at once, released over its zone stays there showing the bones; each broken bone tapped
 	// heals its spot.
 	[Fact]
 	public void XRayParkedOnTheZoneShowsBonesToTap()

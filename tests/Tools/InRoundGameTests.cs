@@ -80,7 +80,7 @@ public class InRoundGameTests
 		return Kit.Problem(m, t, spot, new Vector3(0f, 200f));
 	}
 
-	// E27: the germ tool dropped on the open mouth starts the germ game in place of the animal; a germ flicked onto
+	// The germ tool dropped on the open mouth starts the germ game in place of the animal; a germ flicked onto
 	// one of its colour merges with it, the last merge of a colour bursts; with no colour left to merge the mouth is
 	// healed and the animal back.
 	[Fact]
@@ -113,7 +113,7 @@ public class InRoundGameTests
 		Kit.AssertDone(s, t, "bacteria");
 	}
 
-	// E28: the magnifier over the bitten spot shows the bugs, bug i of level i at most (the level is the count of
+	// The magnifier over the bitten spot shows the bugs, bug i of level i at most (the level is the count of
 	// finished games, up to the last level); each tap takes a life, and when all are squashed the spot is healed and
 	// one more game counted (the count stays at the number of levels).
 	[Theory]

@@ -114,7 +114,7 @@ public class MedicineToolTests
 		return z > 180f ? z - 360f : z;
 	}
 
-	// E7: the syringe held on the spot pushes its plunger in and heals it; taken off, it starts again.
+	// The syringe held on the spot pushes its plunger in and heals it; taken off, it starts again.
 	[Fact]
 	public void InjectionHeldOnTheSpotHealsIt()
 	{
@@ -138,7 +138,7 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E8: the pill, held with the mouth open, dropped on the mouth heals it; the pain face it brings goes again,
+	// The pill, held with the mouth open, dropped on the mouth heals it; the pain face it brings goes again,
 	// though the next oral tool (the vitamins) is taken meanwhile, whose mouth stays open.
 	[Fact]
 	public void PillDroppedInTheMouthHealsIt()
@@ -161,7 +161,7 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E9, E10: vitamins and syrup, an all but invisible spoon over a jar, dropped on the mouth heal it.
+	// Vitamins and syrup, an all but invisible spoon over a jar, dropped on the mouth heal it.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -186,7 +186,7 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E11: the stomach pill dropped in the mouth brings out a glass of water in its slot (here slot 1); the water
+	// The stomach pill dropped in the mouth brings out a glass of water in its slot (here slot 1); the water
 	// held at the mouth heals that slot's wound.
 	[Fact]
 	public void StomachPillThenWaterHealTheMouth()
@@ -214,7 +214,7 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E12: the honey dropped in the mouth brings out milk where the pot stood, its place to go back to; the milk held
+	// The honey dropped in the mouth brings out milk where the pot stood, its place to go back to; the milk held
 	// at the mouth heals it.
 	[Fact]
 	public void HoneyThenMilkHealTheMouth()
@@ -242,7 +242,7 @@ public class MedicineToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E13: hot tea held at the mouth tilts (the other way for the animals that face the other way) and heals it.
+	// Hot tea held at the mouth tilts (the other way for the animals that face the other way) and heals it.
 	[Fact]
 	public void HotTeaHeldAtTheMouthHealsIt()
 	{

@@ -103,7 +103,7 @@ public class NoseThroatEyeEarToolTests
 		return Kit.Problem(m, t, taker, new Vector3(-100f, 260f), new Vector3(100f, 260f));
 	}
 
-	// E14: the nose drops snap to the nostril on contact and lock there: the finger lifted or pressing again,
+	// The nose drops snap to the nostril on contact and lock there: the finger lifted or pressing again,
 	// they fill by themselves and heal it.
 	[Fact]
 	public void NoseDropsLockOnTheNoseAndHealIt()
@@ -124,7 +124,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, "nose_drops");
 	}
 
-	// E15, E17: a spray held on its target puffs (sound and spray) until the hold is full, then heals it; the throat
+	// A spray held on its target puffs (sound and spray) until the hold is full, then heals it; the throat
 	// spray opens the mouth while held.
 	[Theory]
 	[InlineData("NoseSpray", "nose_spray")]
@@ -142,7 +142,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, step);
 	}
 
-	// E16: the snot takes the shape of its spots; the hanky rubbed over each runny nostril wipes it away, hurting on the way.
+	// The snot takes the shape of its spots; the hanky rubbed over each runny nostril wipes it away, hurting on the way.
 	[Fact]
 	public void HankyWipesEachNostril()
 	{
@@ -164,7 +164,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, "hanky");
 	}
 
-	// E18, E19: the spoon (mouth open, progress voice) and the eye drops (dropper tilted) held on their target heal
+	// The spoon (mouth open, progress voice) and the eye drops (dropper tilted) held on their target heal
 	// it; the eye drops then heal the second eye.
 	[Fact]
 	public void SpoonAndEyeDropsHeldOnTheirTargetsHealThem()
@@ -189,7 +189,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, drops, "eye_drops");
 	}
 
-	// E20: the salve touched to both eyes leaves salve on them and hands over to a hand, which rubs each in.
+	// The salve touched to both eyes leaves salve on them and hands over to a hand, which rubs each in.
 	[Fact]
 	public void EyeSalveOnBothEyesIsRubbedInByTheHand()
 	{
@@ -215,7 +215,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, hand, "eye_salve");
 	}
 
-	// E21: the ear drops held on the red ear fade its redness, and leaving it brings the redness back; a full hold
+	// The ear drops held on the red ear fade its redness, and leaving it brings the redness back; a full hold
 	// clears it and puts the wadding in the drops' place, which dropped on the ear heals it.
 	[Fact]
 	public void EarDropsThenWaddingHealTheEar()
@@ -246,7 +246,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, w, "ear_drops");
 	}
 
-	// E22: the ear stick heals the ear held with either of its two tips on it.
+	// The ear stick heals the ear held with either of its two tips on it.
 	[Fact]
 	public void EarStickHeldWithItsSecondTipHealsTheEar()
 	{
@@ -257,7 +257,7 @@ public class NoseThroatEyeEarToolTests
 		Kit.AssertDone(s, t, "ear_stick");
 	}
 
-	// E14-E28, F1: each tool dragged away from its target and let go there goes back to its place, its target's
+	// Each tool dragged away from its target and let go there goes back to its place, its target's
 	// highlight off, and heals nothing (nor starts its game).
 	[Theory]
 	[InlineData("NoseDrops")]

@@ -98,7 +98,7 @@ public class TeethPanelTests
 
 	static Transform[] Left(TeethHealingProcess hp, int slot) { return hp.Wounds[slot].Wounds.Where(w => w).ToArray(); }
 
-	// F1: the teeth healer touched to the mouth opens the animal's teeth panel with the tools and wounds of the level
+	// The teeth healer touched to the mouth opens the animal's teeth panel with the tools and wounds of the level
 	// reached (level 1: cracks and food); animal 6 has its teeth healed at once, with no panel.
 	[Theory]
 	[InlineData(0)]
@@ -124,7 +124,7 @@ public class TeethPanelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// F2: the crack tool held on a crack fills it (the plug moving in, the crack fading); taken off, the crack is as
+	// The crack tool held on a crack fills it (the plug moving in, the crack fading); taken off, the crack is as
 	// it was; held to the end on each crack it fills them all and leaves, and the polish tool appears.
 	[Fact]
 	public void CrackToolFillsEveryCrack()
@@ -156,7 +156,7 @@ public class TeethPanelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// F3: at level 2 each piece of food and of tartar comes off at one stroke of its tool, which leaves when its list
+	// At level 2 each piece of food and of tartar comes off at one stroke of its tool, which leaves when its list
 	// is clear.
 	[Fact]
 	public void FoodAndTartarComeOffAtAStroke()
@@ -180,7 +180,7 @@ public class TeethPanelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// F4: the brush (whose slot the panel never fills) rubbed on a dirty tooth put in that slot cleans it with foam;
+	// The brush (whose slot the panel never fills) rubbed on a dirty tooth put in that slot cleans it with foam;
 	// the slot is done and the brush leaves.
 	[Fact]
 	public void BrushCleansADirtyTooth()
@@ -202,7 +202,7 @@ public class TeethPanelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// F5: with the other lists clear, the polish tool stroked over each dull tooth makes it shine; the last one closes
+	// With the other lists clear, the polish tool stroked over each dull tooth makes it shine; the last one closes
 	// the panel, saves the next level and heals the mouth.
 	[Fact]
 	public void PolishingEveryToothClosesThePanel()
@@ -225,7 +225,7 @@ public class TeethPanelTests
 		Kit.AssertDone(MainScene.Current, healer, "teeth_healer");
 	}
 
-	// F1, home: the teeth panel's home button ends the round; the touched teeth tools are reported unfinished, and
+	// Home: the teeth panel's home button ends the round; the touched teeth tools are reported unfinished, and
 	// the panel, with the healing screen under it, gives way to the home screen.
 	[Fact]
 	public void HomeFromTheTeethPanelLeavesTheRound()

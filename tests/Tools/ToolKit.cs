@@ -1,4 +1,4 @@
-// Tools of the jobs E14-E28 and F built for ToolScene as the inspector would hold them, and the checks they share.
+// Tools built for ToolScene as the inspector would hold them, and the checks they share.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Healing tools at work (tests of jobs D and E): a fresh Main scene for a returning player where each problem,
+// Healing tools at work: a fresh Main scene for a returning player where each problem,
 // added by its function through MainScene.AddProblem, is the one step of its own ill, those ills the animal's
 // first visit; the animal is picked and frames run until the healing screen is up, and the aid bag, asking a
 // look for each tool that has some, is given the first (free) look until it closes.

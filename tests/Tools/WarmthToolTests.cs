@@ -44,7 +44,7 @@ public class WarmthToolTests
 		return Kit.Problem(m, t, tummy, Back);
 	}
 
-	// E23: the heat pad dropped on the chest leaves a pad at the animal's warmer place (turned for animals 9 and
+	// The heat pad dropped on the chest leaves a pad at the animal's warmer place (turned for animals 9 and
 	// 10, half size for 10) and heals it.
 	[Theory]
 	[InlineData(0, 0f, 1f)]
@@ -63,7 +63,7 @@ public class WarmthToolTests
 		Kit.AssertDone(s, t, "warmer");
 	}
 
-	// E24: the mustard plaster dropped on the back leaves a plaster of its look and heals the spot; a second drop
+	// The mustard plaster dropped on the back leaves a plaster of its look and heals the spot; a second drop
 	// within 0.7 s does nothing, a later one heals the other spot.
 	[Fact]
 	public void MustardPlasterHealsOneSpotADrop()
@@ -86,7 +86,7 @@ public class WarmthToolTests
 		Kit.AssertDone(s, t, "mustard");
 	}
 
-	// E25: the cupping pot dropped on the back leaves a pot of the look picked in the aid bag and heals the spot.
+	// The cupping pot dropped on the back leaves a pot of the look picked in the aid bag and heals the spot.
 	[Fact]
 	public void CuppingPotLeavesThePickedPot()
 	{
@@ -99,7 +99,7 @@ public class WarmthToolTests
 		Kit.AssertDone(s, t, "pot");
 	}
 
-	// E26: the hand on the tummy shows its "on" look; held still it does nothing, rubbed it heals the tummy.
+	// The hand on the tummy shows its "on" look; held still it does nothing, rubbed it heals the tummy.
 	[Fact]
 	public void HandRubbingTheTummyHealsIt()
 	{

@@ -99,7 +99,7 @@ public class WoundToolTests
 		return m.AddProblem(false, "tweezers", t, MainScene.NewWound("Wounds/Splinter", "Splinter"), new Vector3(-100f, -150f), new Vector3(100f, -150f));
 	}
 
-	// E1: the plaster dropped on each cut sticks a badge of its look there and heals it.
+	// The plaster dropped on each cut sticks a badge of its look there and heals it.
 	[Theory]
 	[InlineData(0, "band_aid")]
 	[InlineData(7, "santa_patch")]
@@ -123,7 +123,7 @@ public class WoundToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E2, E3: the bandage and the cast rubbed over each spot fade a piece in; a full one heals the spot.
+	// The bandage and the cast rubbed over each spot fade a piece in; a full one heals the spot.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -157,7 +157,7 @@ public class WoundToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E4: cotton rubbed on a bruise fades it while the antiseptic of the wad (green, or iodine for wad 3) comes
+	// Cotton rubbed on a bruise fades it while the antiseptic of the wad (green, or iodine for wad 3) comes
 	// in; the cotton then flies home and frees the home button for the rest of the round.
 	[Theory]
 	[InlineData(typeof(RandomBruise), 0, "b_[456]")]
@@ -187,7 +187,7 @@ public class WoundToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E5: the salve touched to the spot puts salve there and hands over to a hand, which rubs it in.
+	// The salve touched to the spot puts salve there and hands over to a hand, which rubs it in.
 	[Fact]
 	public void SalveAppliedThenRubbedInHealsTheSpot()
 	{
@@ -214,7 +214,7 @@ public class WoundToolTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// E6: tweezers pull each splinter out and drop it in the tray, which slides in for it; a splinter let go of
+	// Tweezers pull each splinter out and drop it in the tray, which slides in for it; a splinter let go of
 	// away from the tray goes back in its place.
 	[Fact]
 	public void TweezersCarryEachSplinterToTheTray()
