@@ -36,10 +36,7 @@ public class AdvertismentScript : MonoBehaviour, IBannerAdListener, IRewardedVid
 
     public void Start ()
     {
-        var str = string.Empty;
-        str = AndroidId;
-
-        Appodeal.initialize(str, (int) (Appodeal.INTERSTITIAL | Appodeal.BANNER | Appodeal.REWARDED_VIDEO));
+        Appodeal.initialize(AndroidId, Appodeal.INTERSTITIAL | Appodeal.BANNER | Appodeal.REWARDED_VIDEO);
 
         // Registers this object to receive banner and rewarded-video callbacks after the SDK is
         // initialised.
