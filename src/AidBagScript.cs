@@ -200,12 +200,12 @@ public class AidBagScript : MonoBehaviour
 
     public void OnAidBagFulfil(int spriteIndex)
     {
-        var sprite = WoundsGenerationSystem.Instance.WoundsList[_indexes[_currentIndex]].AnalyticSpriteNames[spriteIndex];
+        var analyticName = WoundsGenerationSystem.Instance.WoundsList[_indexes[_currentIndex]].AnalyticSpriteNames[spriteIndex];
         // The analytics name is split into all but its last character and that last character,
         // sent as two event steps.
-        string sprit = sprite.Substring(0, sprite.Length - 1);
-        string sprit2 = sprite[sprite.Length - 1].ToString();
-        AppmetricaLogEvent.Log3StepsEvent("Medicine_Chest", "Select", sprit, sprit2);
+        string nameStart = analyticName.Substring(0, analyticName.Length - 1);
+        string lastChar = analyticName[analyticName.Length - 1].ToString();
+        AppmetricaLogEvent.Log3StepsEvent("Medicine_Chest", "Select", nameStart, lastChar);
         // Sprite index 1 and 2 are the paid tiers and consume one bought use; index 0 and 3 are
         // free.
         if (spriteIndex == 2 || spriteIndex == 1)
@@ -243,9 +243,9 @@ public class AidBagScript : MonoBehaviour
         if (_currentIndex > _indexes.Count - 1)
         {
             _currentIndex = 0;
-            foreach (var sprite1 in AidBagTools)
+            foreach (var sprite in AidBagTools)
             {
-                sprite1.GetComponent<BoxCollider2D>().enabled = false;
+                sprite.GetComponent<BoxCollider2D>().enabled = false;
             }
             Invoke("CloseBag", 1);
             IsCollected = true;
