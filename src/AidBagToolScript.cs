@@ -53,8 +53,8 @@ public class AidBagToolScript : UIDragDropItem
             AddItem();
             return;
         }
-        RaycastHit2D _hit;
-        if (Physics2DExt.NGUICollisionByTag(WorkingZoneTransform, WorkingZoneCollider, Tag, out _hit))
+        RaycastHit2D hit;
+        if (Physics2DExt.NGUICollisionByTag(WorkingZoneTransform, WorkingZoneCollider, Tag, out hit))
         {
             AddItem();
         }
