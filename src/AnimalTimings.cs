@@ -33,9 +33,9 @@ public class AnimalTimings : MonoBehaviour
             // Slots beyond AnimalDelaysData.Length stay at 0 or null.
             for (var i = 0; i < AnimalDelaysData.Length; i++)
             {
-                var a = AnimalDelaysData[i];
-                delayArray[i] = a.TimeoutInSeconds;
-                unlockTimeArray[i] = Convert.ToString(a.UnblockTime);
+                var delay = AnimalDelaysData[i];
+                delayArray[i] = delay.TimeoutInSeconds;
+                unlockTimeArray[i] = Convert.ToString(delay.UnblockTime);
             }
 
             PlayerPrefsX.SetIntArray(DELAY_ARRAY, delayArray);
@@ -45,19 +45,19 @@ public class AnimalTimings : MonoBehaviour
         {
             for (var i = 0; i < AnimalDelaysData.Length; i++)
             {
-                var a = AnimalDelaysData[i];
+                var delay = AnimalDelaysData[i];
                 // The guard only covers delays; unlockTimes was checked to be at least
                 // ANIMAL_AMOUNT long above.
                 if (i < delays.Length)
                 {
-                    a.TimeoutInSeconds = delays[i];
-                    a.UnblockTime = Convert.ToDateTime(unlockTimes[i]);
+                    delay.TimeoutInSeconds = delays[i];
+                    delay.UnblockTime = Convert.ToDateTime(unlockTimes[i]);
                 }
 
                 // Only a future unlock time restores the blocked state; an animal whose time has
                 // passed stays unblocked.
-                if (a.UnblockTime.CompareTo(DateTime.Now) > 0)
-                    a.BlockedByTimer = true;
+                if (delay.UnblockTime.CompareTo(DateTime.Now) > 0)
+                    delay.BlockedByTimer = true;
             }
         }
     }
@@ -115,13 +115,13 @@ public class AnimalTimings : MonoBehaviour
             var time = TimeSpan.MaxValue;
             for (var i = 0; i < AnimalDelaysData.Length; i++)
             {
-                var a = AnimalDelaysData[i];
-                if (a.BlockedByTimer)
+                var delay = AnimalDelaysData[i];
+                if (delay.BlockedByTimer)
                 {
-                    var temp = a.UnblockTime - DateTime.Now;
-                    if (temp < time)
+                    var untilUnlock = delay.UnblockTime - DateTime.Now;
+                    if (untilUnlock < time)
                     {
-                        time = temp;
+                        time = untilUnlock;
                         Index = i;
                     }
                 }
