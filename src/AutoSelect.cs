@@ -40,12 +40,12 @@ public class AutoSelect : MonoBehaviour
             _inRange = true;
             // Scale rises linearly from 1 at ResizeRange to 1 + SelectionSizeMultiplier at x = 0.
             // Example: range 2, distance 0.5, multiplier 0.4 gives 1 + 0.75 × 0.4 = 1.3.
-            var calc = 1 + ((Data.ResizeRange - dist) / Data.ResizeRange) * Data.SelectionSizeMultiplier;
-            Tex.width = (int)(_origWidth * calc);
-            Tex.height = (int)(_origHeight * calc);
+            var scale = 1 + ((Data.ResizeRange - dist) / Data.ResizeRange) * Data.SelectionSizeMultiplier;
+            Tex.width = (int)(_origWidth * scale);
+            Tex.height = (int)(_origHeight * scale);
 
-            CheckSprite.width = (int)(_checkWidth * calc);
-            CheckSprite.height = (int)(_checkHeight * calc);
+            CheckSprite.width = (int)(_checkWidth * scale);
+            CheckSprite.height = (int)(_checkHeight * scale);
             // Skipped while SelectionBlocker is set or when this animal is already current, so
             // each new animal is chosen only once.
             if (dist < Data.AutoSelectRange && !Data.SelectionBlocker && Data.Connection[AnimalId] != AnimalRotation.Instance.CurrentAnimalId)
