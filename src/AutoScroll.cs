@@ -65,9 +65,9 @@ public class AutoScroll : MonoBehaviour
         SelectionBlocker = false;
     }
 
-    public void SetFixedAnimal(int set)
+    public void SetFixedAnimal(int position)
     {
-        _fixedAnimal = set;
+        _fixedAnimal = position;
     }
 
     public void SwipeRight(bool right)
