@@ -52,7 +52,7 @@ public class BacteriaController : MonoBehaviour
 		var go = NGUITools.AddChild(this.Parent, this.BigBacteriaPrefab);
 		var rb = go.GetComponent<Rigidbody2D>();
 		var col = go.GetComponent<BoxCollider2D>();
-		var bs = go.GetComponent<BacteriaScript>();
+		var bacteria = go.GetComponent<BacteriaScript>();
 		var sprite = go.GetComponent<UISprite>();
 		// The collider starts off, and BacteriaScript.Awake turns it on after 1 s, so the new germ
 		// cannot merge or bounce at once.
@@ -60,14 +60,14 @@ public class BacteriaController : MonoBehaviour
 
 		go.transform.localPosition = position;
 		// Drifts toward Parent's centre. For example, from (300, -120) the direction is (-50, 20).
-		bs.SetDirection((Vector3.zero-go.transform.localPosition)/6);
+		bacteria.SetDirection((Vector3.zero-go.transform.localPosition)/6);
 		sprite.spriteName = spriteName;
 		sprite.MakePixelPerfect();
-		bs.Type = type;
-		bs.BigSpriteName = spriteName;
+		bacteria.Type = type;
+		bacteria.BigSpriteName = spriteName;
 		
 		rb.mass += 5f;
-		this._bacteries.Add(bs);
+		this._bacteries.Add(bacteria);
 
 		go.transform.localScale = new Vector2(0.7f, 0.7f);
 
@@ -87,12 +87,12 @@ public class BacteriaController : MonoBehaviour
 
 		// Destroy takes effect at frame end, so the component can still be read here.
 		RemoveBactFromList(bigBact.GetComponent<BacteriaScript>());
-		var bact = NGUITools.AddChild(this.Parent, this.Explosion);
-		bact.transform.localPosition = position;
-		bact.GetComponent<BacteriaExplosionScript>().SetSprites(spriteName);
+		var explosion = NGUITools.AddChild(this.Parent, this.Explosion);
+		explosion.transform.localPosition = position;
+		explosion.GetComponent<BacteriaExplosionScript>().SetSprites(spriteName);
 
 		yield return new WaitForSeconds(0.5f);
-		Destroy(bact);
+		Destroy(explosion);
 
 		CheckFinish();
 	}
@@ -113,18 +113,18 @@ public class BacteriaController : MonoBehaviour
 		if (this._finished)
 			return;
 
-		var count = 0;
+		var clearedTypes = 0;
 		for (var i = 0; i < 5; i++)
 		{
 			var type = Bacteries[i].GetComponent<BacteriaScript>().Type;
-			var c = this._bacteries.Count(x => x.Type == type);
+			var left = this._bacteries.Count(x => x.Type == type);
 			// A type counts as cleared with one germ or none left, since a lone germ has nothing
 			// to merge with.
-			if (c <= 1)
-				count++;
+			if (left <= 1)
+				clearedTypes++;
 		}
 
-		if (count == 5)
+		if (clearedTypes == 5)
 		{
 			_finished = true;
 			
