@@ -16,9 +16,9 @@ public class BadTeethScript : MonoBehaviour
 	}
 
     //Just Swipe
-	public void Swipe(Transform crack, int woundIndex, float SwipeAmount, GameObject parent)
+	public void Swipe(Transform crack, int woundIndex, float swipeAmount, GameObject parent)
 	{
-		_widget.alpha -= SwipeAmount;
+		_widget.alpha -= swipeAmount;
 		// _healed stops a second heal and second stars while the stars are still showing.
 		if (_widget.alpha <= 0 && !_healed)
 		{
