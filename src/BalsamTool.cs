@@ -131,8 +131,7 @@ public class BalsamTool : BaseTool {
         _highlights = GameObject.FindGameObjectsWithTag(TargetTag);
         foreach (GameObject hl in _highlights)
         {
-            GameObject texture = hl.transform.GetChild(0).gameObject;
-            texture.SetActive(state);
+            hl.transform.GetChild(0).gameObject.SetActive(state);
         }
     }
 
