@@ -64,16 +64,14 @@ public class BandAidTool : BaseTool
 
             // The sprite is set on the prefab before AddChild, so the clone starts with the tool's
             // current look.
-            GameObject badgePrefab = BadgePrefab;
-
-            UISprite sprite = badgePrefab.GetComponent<UISprite>();
+            UISprite sprite = BadgePrefab.GetComponent<UISprite>();
             // The sprite name exists only in the atlas the tool is drawn from, so the atlas must
             // follow _isSantaPatch.
             sprite.atlas = _isSantaPatch ? PatchAtlas : _bandAidAtlas;
             sprite.spriteName = GetComponent<UISprite>().spriteName;
             sprite.MakePixelPerfect();
 
-            GameObject badgeObject = NGUITools.AddChild(hit.transform.gameObject, badgePrefab);
+            GameObject badgeObject = NGUITools.AddChild(hit.transform.gameObject, BadgePrefab);
             Transform badgeTransform = badgeObject.transform;
             badgeTransform.localScale = new Vector3(0.5f, 0.5f);
             badgeTransform.localEulerAngles = hit.transform.localEulerAngles;
