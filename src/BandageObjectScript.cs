@@ -10,7 +10,7 @@ public class BandageObjectScript : MonoBehaviour
 	private float _swipeAmount = 0.025f;
 	private bool _healed;
 
-	public void Swipe(Transform snot)
+	public void Swipe(Transform spot)
 	{
 		this.Sprite.alpha += _swipeAmount;
 		// The float remainder is rarely exact, so with 0.025 steps the face changes only near
@@ -23,9 +23,9 @@ public class BandageObjectScript : MonoBehaviour
 		// _healed blocks repeat heals while alpha stays at 1 until the stars finish.
 		if (this.Sprite.alpha >= 1 && !_healed)
 		{
-			var go = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
-			go.transform.position = snot.position;
-			StartCoroutine(DestroyStars(go));
+			var stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
+			stars.transform.position = spot.position;
+			StartCoroutine(DestroyStars(stars));
 			BandageTool.Instance.HealBroke(this.gameObject);
 
 			_healed = true;
