@@ -15,7 +15,7 @@ public class CastObjectScript : MonoBehaviour {
     /// </summary>
     private float _swipeAmount = 0.025f;
 
-    public void Swipe(Transform snot)
+    public void Swipe(Transform spot)
     {
 
         Sprite.alpha += _swipeAmount;
@@ -30,7 +30,7 @@ public class CastObjectScript : MonoBehaviour {
         {
             GameObject stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
 
-            stars.transform.position = snot.position;
+            stars.transform.position = spot.position;
 
             StartCoroutine(DestroyStars(stars));
 
