@@ -94,13 +94,13 @@ public class BandageTool : BaseTool
             return;
         }
 
-        BandageObjectScript collision = hit.transform.GetComponent<BandageObjectScript>();
+        BandageObjectScript bandage = hit.transform.GetComponent<BandageObjectScript>();
 
         // Swipe counts only when the tool moved more than PositionThreshold since the last contact
         // step. With a threshold of 0.05, a 0.08 move swipes and a 0.03 move does not.
         if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            collision.Swipe(hit.transform);
+            bandage.Swipe(hit.transform);
         }
 
         // Updated only while over a target, so the first step on a new spot compares with the last
@@ -156,10 +156,10 @@ public class BandageTool : BaseTool
 
         // Saved and restored around the release calls, so the return tween starts where the tool
         // was dropped.
-        Vector3 spawnPos = transform.position;
+        Vector3 dropPosition = transform.position;
         StopDragging(gameObject);
         OnDragDropRelease(gameObject);
-        transform.position = spawnPos;
+        transform.position = dropPosition;
 
         Collider.enabled = false;
 
