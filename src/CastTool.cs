@@ -92,13 +92,13 @@ public class CastTool : BaseTool
             return;
         }
 
-        CastObjectScript collision = hit.transform.GetComponent<CastObjectScript>();
+        CastObjectScript cast = hit.transform.GetComponent<CastObjectScript>();
 
         // A swipe needs more than PositionThreshold of movement since the last contact step. With
         // a threshold of 0.05, a 0.08 move counts and a 0.03 move does not.
         if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            collision.Swipe(hit.transform);
+            cast.Swipe(hit.transform);
         }
 
         // Only refreshed on contact steps, so entering a new break compares with the previous
@@ -155,10 +155,10 @@ public class CastTool : BaseTool
         HealingProcess.Instance.HomeButtonBlocker = true;
 
         // Restored after the release calls, so the return tween starts from the drop point.
-        Vector3 spawnPos = transform.position;
+        Vector3 dropPosition = transform.position;
         StopDragging(gameObject);
         OnDragDropRelease(gameObject);
-        transform.position = spawnPos;
+        transform.position = dropPosition;
 
         Collider.enabled = false;
 
