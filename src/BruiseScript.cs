@@ -29,7 +29,7 @@ public class BruiseScript : MonoBehaviour {
     /// <summary>
     /// spotIndex picks the spot sprite, and only on the first swipe after Awake.
     /// </summary>
-    public void Swipe(Transform Scratch, int spotIndex)
+    public void Swipe(Transform bruise, int spotIndex)
     {
         if (_firstTime)
             SetSpot(spotIndex);
@@ -53,7 +53,7 @@ public class BruiseScript : MonoBehaviour {
 
             GameObject stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
 
-            stars.transform.position = Scratch.position;
+            stars.transform.position = bruise.position;
 
             StartCoroutine(DestroyStars(stars));
 
@@ -63,7 +63,7 @@ public class BruiseScript : MonoBehaviour {
 
             _spotWidget.GetComponent<Deactivate>().DestroyOnDisable();
 
-            HealingProcess.Instance.HealWound(CottonTool.Instance.WoundHealIndex, Scratch);
+            HealingProcess.Instance.HealWound(CottonTool.Instance.WoundHealIndex, bruise);
 
             _healed = true;
         }
@@ -75,19 +75,19 @@ public class BruiseScript : MonoBehaviour {
     /// </summary>
     private void SetSpot(int index)
     {
-        string name = string.Empty;
+        string spriteName = string.Empty;
 
         switch (index)
         {
             case 1:
             case 2:
-                name = "green"; break;
+                spriteName = "green"; break;
             case 3:
             case 4:
-                name = "iodium"; break;
+                spriteName = "iodium"; break;
         }
 
-        transform.GetChild(2).GetComponent<UISprite>().spriteName = name;
+        transform.GetChild(2).GetComponent<UISprite>().spriteName = spriteName;
 
         _firstTime = false;
 
