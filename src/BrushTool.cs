@@ -54,7 +54,7 @@ public class BrushTool : TeethTool
 		
 		// A stroke counts only after moving more than PositionThreshold since the last physics
 		// step.
-		if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold) {
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold) {
 			teeth.Swipe(hit.transform, WoundHealIndex, SwipeAmount, TeethHealingProcess.Instance.gameObject);
 			
 			// If FoamRate rounds above 0, the loop runs floor(FoamRate)+1 times: 2 gives three
@@ -73,9 +73,9 @@ public class BrushTool : TeethTool
 
 	public void CreateFoam(Vector3 pos)
 	{
-		var anim = NGUITools.AddChild(TeethHealingProcess.Instance.gameObject, FoamPrefab);
+		var foam = NGUITools.AddChild(TeethHealingProcess.Instance.gameObject, FoamPrefab);
 		
-		var t = anim.transform;
+		var t = foam.transform;
 		t.localScale = new Vector3(FoamScale, FoamScale);
 		// Foam is scattered up to FoamShift on each axis around the tooth, with z set to 0.
 		t.position = new Vector3(pos.x + Random.Range(-FoamShift, FoamShift),
