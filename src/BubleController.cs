@@ -19,8 +19,8 @@ public class BubleController : MonoBehaviour {
         // origin.
         Vector3 position = new Vector3(Random.Range(-800f, 800f), Random.Range(0f, -800f));
 
-        GameObject obj = Instantiate(Buble, position, Quaternion.identity) as GameObject;
-        Transform trans = obj.transform;
+        GameObject bubble = Instantiate(Buble, position, Quaternion.identity);
+        Transform trans = bubble.transform;
         trans.parent = SpawnParent;
         // NGUI has to be told about the reparenting so the sprite is drawn by the new parent's
         // panel.
