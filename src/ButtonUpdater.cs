@@ -1,5 +1,3 @@
-using System.Runtime.Remoting;
-using System.Security.AccessControl;
 using UnityEngine;
 
 /// <summary>
@@ -51,8 +49,8 @@ public class ButtonUpdater : MonoBehaviour
         }
 
         Button.spriteName = ButtonSprite[(int)_currentStatus];
-        foreach (var t in ButtonLabel)
-            t.SetActive(false);
+        foreach (var label in ButtonLabel)
+            label.SetActive(false);
 
         if (RewardUnlockButton.activeSelf)
         {
@@ -77,7 +75,7 @@ public class ButtonUpdater : MonoBehaviour
             string lowNumbers = price.Substring(price.Length - 3, 3);
             string highNumbers = price.Substring(0, price.Length - 3);
             // Index 4 is the label for Bought.
-            ButtonLabel[4].GetComponent<UILabel>().text = highNumbers + " " + lowNumbers;
+            ButtonLabel[(int)AnimalStatus.Bought].GetComponent<UILabel>().text = highNumbers + " " + lowNumbers;
             RewardUnlockButton.SetActive(true);
         }
     }
