@@ -17,8 +17,8 @@ public class CandyPushPanelScript : MonoBehaviour
     public void OnOkButtonClick()
     {
         CoinsController.Instance.AddCoinsWithAnimation(int.Parse(Coins.text));
-        var calc = int.Parse(Coins.text) == 500 ? "candy_gift_1" : "candy_gift_2";
-        AppmetricaLogEvent.Log3StepsEvent("Revenue", "purshes", calc, Coins.text);
+        var giftName = int.Parse(Coins.text) == 500 ? "candy_gift_1" : "candy_gift_2";
+        AppmetricaLogEvent.Log3StepsEvent("Revenue", "purshes", giftName, Coins.text);
         Destroy(gameObject);
         // Runs on HealingProcess because this object is being destroyed. Unloading waits until the
         // end of the frame, when the panel is gone.
