@@ -145,16 +145,16 @@ public class ChestScript : MonoBehaviour
         {
             DefaultGift.SetActive(false);
             SpecGift.gameObject.SetActive(true);
-            int indexMain = Random.Range(0, Drops.Length);
+            int dropIndex = Random.Range(0, Drops.Length);
             // Picks tier 1 or 2; every Drops entry needs at least two SpriteNames, index 0
             // matching Tier1Array and 1 Tier2Array.
-            int indexSpectier = Random.Range(0, 2);
-            SpecGift.spriteName = Drops[indexMain].SpriteNames[indexSpectier];
+            int tierIndex = Random.Range(0, 2);
+            SpecGift.spriteName = Drops[dropIndex].SpriteNames[tierIndex];
             SpecGift.MakePixelPerfect();
             SpecGift.width *= 2;
             SpecGift.height *= 2;
-            int[] array = indexSpectier == 0 ? AidBagScript.Instance.Tier1Array : AidBagScript.Instance.Tier2Array;
-            array[Drops[indexMain].ToolIndex]++;
+            int[] tierArray = tierIndex == 0 ? AidBagScript.Instance.Tier1Array : AidBagScript.Instance.Tier2Array;
+            tierArray[Drops[dropIndex].ToolIndex]++;
             AidBagScript.Instance.SaveData();
             AppmetricaLogEvent.Log2StepsEvent("Medicine_Chest", "GIft", SpecGift.spriteName);
         }
