@@ -53,9 +53,9 @@ public class CoinsController : MonoBehaviour
         return _counter;
     }
 
-    public void SetCoinsAmount(int c)
+    public void SetCoinsAmount(int amount)
     {
-        _counter = c;
+        _counter = amount;
         UpdateLabel();
     }
 
@@ -92,8 +92,8 @@ public class CoinsController : MonoBehaviour
 
         for (var i = 0; i < GiftingCoins.Length; i++)
         {
-            var go = GiftingCoins[i];
-            go.SetActive(false);
+            var coin = GiftingCoins[i];
+            coin.SetActive(false);
             Animations[i].Stop();
         }
     }
@@ -119,15 +119,15 @@ public class CoinsController : MonoBehaviour
         // seconds.
         DoDestroy = false;
         var color = CoinsLabel.GetComponent<TweenColor>();
-        var sc = CoinsLabel.GetComponent<TweenScale>();
+        var scale = CoinsLabel.GetComponent<TweenScale>();
         color.duration = Delay;
         for (var i = 0; i < 2; i++)
         {
             color.PlayForward();
-            sc.PlayForward();
+            scale.PlayForward();
             yield return new WaitForSeconds(Delay);
             color.PlayReverse();
-            sc.PlayReverse();
+            scale.PlayReverse();
             yield return new WaitForSeconds(Delay);
         }
 
