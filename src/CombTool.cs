@@ -36,19 +36,19 @@ public class CombTool : BaseTool {
 
         for (int i = 0; i < _spots.Length; i++)
         {
-            Transform tr = _spots[i];
+            Transform spot = _spots[i];
             // Patch prefabs are loaded by index from Resources/Hair/Hair0, Hair1 and so on.
             string path = "Hair/Hair" + i;
             GameObject hairPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
             GameObject hair = NGUITools.AddChild(data.IssueParent.gameObject, hairPrefab);
             Transform t = hair.transform;
-            t.localPosition = tr.localPosition;
-            t.localRotation = tr.localRotation;
+            t.localPosition = spot.localPosition;
+            t.localRotation = spot.localRotation;
             UISprite sprite = t.GetComponent<UISprite>();
             sprite.atlas = data.Atlas;
             sprite.MakePixelPerfect();
             // Scale is applied after MakePixelPerfect because that call resets the size.
-            t.localScale = tr.localScale;
+            t.localScale = spot.localScale;
             // Each spawned patch is registered as wound i for this step, so completion can be
             // tracked.
             HealingProcess.Instance.Wounds[WoundHealIndex].Wounds[i] = t;
