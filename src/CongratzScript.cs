@@ -22,14 +22,13 @@ public class CongratzScript : MonoBehaviour
         TempGratzStep.SetActive(false);
         // The localized text must contain "@character's_name", replaced with the current animal's
         // localized name.
-        string text = Localization.Get(TextId).Replace("@character's_name", Localization.Get(AnimalRotation.Instance.AnimalNames[HealingProcess.Instance.AnimalId]));
-        TextLabel.text = text;
+        TextLabel.text = Localization.Get(TextId).Replace("@character's_name", Localization.Get(AnimalRotation.Instance.AnimalNames[HealingProcess.Instance.AnimalId]));
         // 200 coins are added every time the panel is enabled.
         CoinsController.Instance.AddCoins(200);
         // HappyAnimalTextureNames is indexed by AnimalId and each name needs a prefab under
         // Resources/CongratzAnimalPrefabs.
-        GameObject anim = Resources.Load("CongratzAnimalPrefabs/" + HappyAnimalTextureNames[HealingProcess.Instance.AnimalId], typeof(GameObject)) as GameObject;
-        GameObject goAnimal = NGUITools.AddChild(gameObject, anim);
+        GameObject animalPrefab = Resources.Load("CongratzAnimalPrefabs/" + HappyAnimalTextureNames[HealingProcess.Instance.AnimalId], typeof(GameObject)) as GameObject;
+        GameObject goAnimal = NGUITools.AddChild(gameObject, animalPrefab);
         goAnimal.transform.localPosition = Vector3.zero;
         AnimalObject = goAnimal;
         SoundManager.Instance.PlaySound("congratz_onenable");
