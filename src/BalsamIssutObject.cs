@@ -28,9 +28,9 @@ public class BalsamIssutObject : MonoBehaviour
             GetComponent<BoxCollider2D>().enabled = false;
             // Leaves a copy at the same local position, because this object is deactivated after
             // the stars.
-            GameObject  go = NGUITools.AddChild(HealingProcess.Instance
+            GameObject  copy = NGUITools.AddChild(HealingProcess.Instance
                 .GetCurrentAnimalData().IssueParent.gameObject, gameObject);
-            go.transform.localPosition = transform.localPosition;
+            copy.transform.localPosition = transform.localPosition;
         }
     }
 
