@@ -21,11 +21,11 @@ public class BandageTool : BaseTool
     public static BandageTool Instance;
 
     /// <summary>
-    /// GetWounds replaces _spots, but _casts keeps three entries, so at most three FakeTag spots
+    /// GetWounds replaces _spots, but _bandages keeps three entries, so at most three FakeTag spots
     /// fit.
     /// </summary>
     GameObject[] _spots = new GameObject[3];
-    GameObject[] _casts = new GameObject[3];
+    GameObject[] _bandages = new GameObject[3];
 
     protected override void Awake()
     {
@@ -55,17 +55,17 @@ public class BandageTool : BaseTool
             var path = "Bandages/" + PrefabsFolderName[HealingProcess.Instance.AnimalId] + "/Band" + i;
             var prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
 
-            GameObject cast = NGUITools.AddChild(activeAnimalData.WoundParent.gameObject, prefab);
-            cast.transform.localPosition = spot.transform.localPosition;
-            _casts[i] = cast;
+            GameObject bandage = NGUITools.AddChild(activeAnimalData.WoundParent.gameObject, prefab);
+            bandage.transform.localPosition = spot.transform.localPosition;
+            _bandages[i] = bandage;
         }
     }
 
-    public void HealBroke(GameObject cast)
+    public void HealBroke(GameObject bandage)
     {
-        // cast must be one made in GetWounds. Otherwise IndexOf gives -1, which matches no prefab
+        // bandage must be one made in GetWounds. Otherwise IndexOf gives -1, which matches no prefab
         // or spot.
-        int index = System.Array.IndexOf(_casts, cast);
+        int index = System.Array.IndexOf(_bandages, bandage);
 
         var path = "Bandages/" + PrefabsFolderName[HealingProcess.Instance.AnimalId] + "/Band" + index;
         var prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
