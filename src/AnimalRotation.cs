@@ -205,7 +205,7 @@ public class AnimalRotation : MonoBehaviour
 
 	public void ShowBannerObjects(bool show)
 	{
-		foreach (var o in BannerObjects) o.SetActive(show);
+		foreach (var bannerObject in BannerObjects) bannerObject.SetActive(show);
 	}
 
 	public void LoadMiniGame()
