@@ -28,8 +28,8 @@ public class CSVParser : ScriptableObject
             // comma-separated integers, one per ills slot.
             for (int i = 2; i < 5; i++)
             {
-                var row = csvReader.GetField<string>(i);
-                var items = row.Split(_fieldSeparator);
+                var cell = csvReader.GetField<string>(i);
+                var items = cell.Split(_fieldSeparator);
                 for (int j = 0; j < items.Length; j++)
                 {
                     // Row is offset by 2 so the first data row lands in PredefinedIlls[0]; a
