@@ -21,11 +21,11 @@ public class BandageTool : BaseTool
     public static BandageTool Instance;
 
     /// <summary>
-    /// GetWounds replaces _spots, but _casts keeps three entries, so at most three FakeTag spots
+    /// GetWounds replaces _spots, but _bandages keeps three entries, so at most three FakeTag spots
     /// fit.
     /// </summary>
     GameObject[] _spots = new GameObject[3];
-    GameObject[] _casts = new GameObject[3];
+    GameObject[] _bandages = new GameObject[3];
 
     protected override void Awake()
     {
@@ -55,17 +55,17 @@ public class BandageTool : BaseTool
             var path = "Bandages/" + PrefabsFolderName[HealingProcess.Instance.AnimalId] + "/Band" + i;
             var prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
 
-            GameObject cast = NGUITools.AddChild(activeAnimalData.WoundParent.gameObject, prefab);
-            cast.transform.localPosition = spot.transform.localPosition;
-            _casts[i] = cast;
+            GameObject bandage = NGUITools.AddChild(activeAnimalData.WoundParent.gameObject, prefab);
+            bandage.transform.localPosition = spot.transform.localPosition;
+            _bandages[i] = bandage;
         }
     }
 
-    public void HealBroke(GameObject cast)
+    public void HealBroke(GameObject bandage)
     {
-        // cast must be one made in GetWounds. Otherwise IndexOf gives -1, which matches no prefab
+        // bandage must be one made in GetWounds. Otherwise IndexOf gives -1, which matches no prefab
         // or spot.
-        int index = System.Array.IndexOf(_casts, cast);
+        int index = System.Array.IndexOf(_bandages, bandage);
 
         var path = "Bandages/" + PrefabsFolderName[HealingProcess.Instance.AnimalId] + "/Band" + index;
         var prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
@@ -94,13 +94,13 @@ public class BandageTool : BaseTool
             return;
         }
 
-        BandageObjectScript collision = hit.transform.GetComponent<BandageObjectScript>();
+        BandageObjectScript bandage = hit.transform.GetComponent<BandageObjectScript>();
 
         // Swipe counts only when the tool moved more than PositionThreshold since the last contact
         // step. With a threshold of 0.05, a 0.08 move swipes and a 0.03 move does not.
         if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            collision.Swipe(hit.transform);
+            bandage.Swipe(hit.transform);
         }
 
         // Updated only while over a target, so the first step on a new spot compares with the last
@@ -156,10 +156,10 @@ public class BandageTool : BaseTool
 
         // Saved and restored around the release calls, so the return tween starts where the tool
         // was dropped.
-        Vector3 spawnPos = transform.position;
+        Vector3 dropPosition = transform.position;
         StopDragging(gameObject);
         OnDragDropRelease(gameObject);
-        transform.position = spawnPos;
+        transform.position = dropPosition;
 
         Collider.enabled = false;
 
