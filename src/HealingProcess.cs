@@ -83,17 +83,17 @@ public class HealingProcess : MonoBehaviour
     /// Clears one wound of the given tool type. The first loop nulls the matching slot, so a second
     /// call for the same transform finds nothing and changes nothing.
     /// </summary>
-    public void HealWound(int type, Transform Wound)
+    public void HealWound(int type, Transform wound)
     {
         for (int i = 0; i < Wounds[type].Wounds.Length; i++)
         {
-            if (Wounds[type].Wounds[i] != null && Wounds[type].Wounds[i].Equals(Wound))
+            if (Wounds[type].Wounds[i] != null && Wounds[type].Wounds[i].Equals(wound))
             {
                 // The "hl" child is hidden by zero alpha rather than deactivated.
-                var h = Wound.Find("hl");
-                if (h != null)
+                var highlight = wound.Find("hl");
+                if (highlight != null)
                 {
-                    h.GetComponent<UISprite>().color = new Color(1, 1, 1, 0);
+                    highlight.GetComponent<UISprite>().color = new Color(1, 1, 1, 0);
                 }
                 Wounds[type].Wounds[i] = null;
                 break;
@@ -101,7 +101,7 @@ public class HealingProcess : MonoBehaviour
         }
         // Stays false only if every healing tool has no open wounds left, which ends the healing
         // or diagnostic phase below.
-        bool flag = false;
+        bool anyWoundLeft = false;
         for (int i = 0; i < HealingTools.Length; i++)
         {
             bool toolStatus = false;
@@ -112,7 +112,7 @@ public class HealingProcess : MonoBehaviour
                 if (current != null)
                 {
                     toolStatus = true;
-                    flag = true;
+                    anyWoundLeft = true;
                     
                 }
             }
@@ -159,7 +159,7 @@ public class HealingProcess : MonoBehaviour
         }
         // All wounds are gone. After diagnosis the real treatment wounds are generated; after
         // treatment the round moves to caring or to the chest.
-        if (!flag)
+        if (!anyWoundLeft)
         {
             HealingData.Instance.CheckCompletedIlls();
             if (IsDiagnostic)
@@ -281,23 +281,23 @@ public class HealingProcess : MonoBehaviour
     /// Caring counterpart of HealWound: clears one issue, rewards the tool once its last issue is
     /// gone, and finishes caring when none remain.
     /// </summary>
-    public void TakeCare(int type, Transform Issue)
+    public void TakeCare(int type, Transform issue)
     {
 
         for (int i = 0; i < Wounds[type].Wounds.Length; i++)
         {
-            if (Wounds[type].Wounds[i] != null && Wounds[type].Wounds[i].Equals(Issue))
+            if (Wounds[type].Wounds[i] != null && Wounds[type].Wounds[i].Equals(issue))
             {
-                var h = Issue.Find("hl");
-                if (h != null)
+                var highlight = issue.Find("hl");
+                if (highlight != null)
                 {
-                    h.GetComponent<UISprite>().color = new Color(1, 1, 1, 0);
+                    highlight.GetComponent<UISprite>().color = new Color(1, 1, 1, 0);
                 }
                 Wounds[type].Wounds[i] = null;
                 break;
             }
         }
-        bool CaringStatus = false;
+        bool anyIssueLeft = false;
         for (int i = 0; i < CaringTools.Length; i++)
         {
             bool toolStatus = false;
@@ -306,7 +306,7 @@ public class HealingProcess : MonoBehaviour
                 if (current != null)
                 {
                     toolStatus = true;
-                    CaringStatus = true;
+                    anyIssueLeft = true;
                 }
             }
             if (!toolStatus && type == i)
@@ -318,7 +318,7 @@ public class HealingProcess : MonoBehaviour
                 CoinsController.Instance.HealingCaringCoins += 3;
             }
         }
-        if (!CaringStatus)
+        if (!anyIssueLeft)
         {
             SoundManager.Instance.PlaySound("care_completed");
 
