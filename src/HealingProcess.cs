@@ -104,21 +104,21 @@ public class HealingProcess : MonoBehaviour
         bool anyWoundLeft = false;
         for (int i = 0; i < HealingTools.Length; i++)
         {
-            bool toolStatus = false;
+            bool toolHasWounds = false;
             // Wounds must have at least HealingTools.Length entries, or this index goes out of
             // range.
             foreach (Transform current in Wounds[i].Wounds)
             {
                 if (current != null)
                 {
-                    toolStatus = true;
+                    toolHasWounds = true;
                     anyWoundLeft = true;
                     
                 }
             }
             // Only the tool that was just used can be reported complete, so rewards and logging
             // happen once per tool, when its last wound closes.
-            if (!toolStatus && type == i)
+            if (!toolHasWounds && type == i)
             {
                 // The step name is read before CurrentStep is advanced below, so the event names
                 // the step just finished.
@@ -243,15 +243,15 @@ public class HealingProcess : MonoBehaviour
     {
         for (int i = 0; i < HealingTools.Length; i++)
         {
-            bool toolStatus = false;
+            bool toolHasWounds = false;
             foreach (Transform current in Wounds[i].Wounds)
             {
                 if (current != null)
                 {
-                    toolStatus = true;
+                    toolHasWounds = true;
                 }
             }
-            if (!toolStatus)
+            if (!toolHasWounds)
             {
                 DeactivateTool(i, HealingTools);
             }
@@ -262,15 +262,15 @@ public class HealingProcess : MonoBehaviour
         // Indexes Wounds by caring tool, since GenerateIssues refills Wounds with care issues.
         for (int i = 0; i < CaringTools.Length; i++)
         {
-            bool toolStatus = false;
+            bool toolHasWounds = false;
             foreach (Transform current in Wounds[i].Wounds)
             {
                 if (current != null)
                 {
-                    toolStatus = true;
+                    toolHasWounds = true;
                 }
             }
-            if (!toolStatus)
+            if (!toolHasWounds)
             {
                 DeactivateTool(i, CaringTools);
             }
@@ -300,16 +300,16 @@ public class HealingProcess : MonoBehaviour
         bool anyIssueLeft = false;
         for (int i = 0; i < CaringTools.Length; i++)
         {
-            bool toolStatus = false;
+            bool toolHasWounds = false;
             foreach (Transform current in Wounds[i].Wounds)
             {
                 if (current != null)
                 {
-                    toolStatus = true;
+                    toolHasWounds = true;
                     anyIssueLeft = true;
                 }
             }
-            if (!toolStatus && type == i)
+            if (!toolHasWounds && type == i)
             {
                 AppmetricaLogEvent.Log3StepsEvent("Mechanics", CaringToolsNames[CaringTools[type].GetComponent<BaseTool>().ToolId], "completed", AnimalNames[AnimalId]);
 
@@ -475,20 +475,20 @@ public class HealingProcess : MonoBehaviour
         }
         if (from.GetComponent<TeethToolPanel>())
         {
-            TeethTool[] toolz = TeethHealingProcess.Instance.TeethTools;
-            for (int i = 0; i < toolz.Length; i++)
+            TeethTool[] teethTools = TeethHealingProcess.Instance.TeethTools;
+            for (int i = 0; i < teethTools.Length; i++)
             {
-                if (toolz[i] && toolz[i].GetComponent<TeethTool>().IsTouched)
+                if (teethTools[i] && teethTools[i].GetComponent<TeethTool>().IsTouched)
                 {
-                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", toolz[i].name, "not_completed", AnimalNames[AnimalId]);
+                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", teethTools[i].name, "not_completed", AnimalNames[AnimalId]);
                 }
             }
             if(TeethHealingProcess.Instance.ShinyTool)
             {
-                TeethTool defTool = TeethHealingProcess.Instance.ShinyTool;
-                if (defTool.GetComponent<TeethTool>().IsTouched)
+                TeethTool shinyTool = TeethHealingProcess.Instance.ShinyTool;
+                if (shinyTool.GetComponent<TeethTool>().IsTouched)
                 {
-                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", defTool.name, "not_completed", AnimalNames[AnimalId]);
+                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", shinyTool.name, "not_completed", AnimalNames[AnimalId]);
                 }
             }
             // The teeth panel goes with the tools below; the healing screen under it is the one left.
@@ -574,17 +574,17 @@ public class HealingProcess : MonoBehaviour
                 Destroy(current);
             }
         }
-        Transform t = ToolsPositions.Instance.ToolParent.transform;
+        Transform toolParent = ToolsPositions.Instance.ToolParent.transform;
         // Iterates backwards so indexes stay valid while children are removed.
-        for (int i = t.childCount - 1; i >= 0; i--)
+        for (int i = toolParent.childCount - 1; i >= 0; i--)
         {
-            Destroy(t.GetChild(i).gameObject);
+            Destroy(toolParent.GetChild(i).gameObject);
         }
 
-        Transform t2 = ToolsPositions.Instance.CareToolParent.transform;
-        for (int j = t2.childCount - 1; j >= 0; j--)
+        Transform careToolParent = ToolsPositions.Instance.CareToolParent.transform;
+        for (int j = careToolParent.childCount - 1; j >= 0; j--)
         {
-            Destroy(t2.GetChild(j).gameObject);
+            Destroy(careToolParent.GetChild(j).gameObject);
         }
 
         WoundsGenerationSystem.Instance.ResetToolData();
@@ -613,8 +613,8 @@ public class HealingProcess : MonoBehaviour
         {
             
             
-            var list = HealingData.Instance.GetCurrentAnimalIlls(animalId);
-            foreach (var current in list)
+            var ills = HealingData.Instance.GetCurrentAnimalIlls(animalId);
+            foreach (var current in ills)
             {
                 // Any ill that has a diagnostic and has not started turns on diagnostic mode for
                 // the whole round.
@@ -623,7 +623,7 @@ public class HealingProcess : MonoBehaviour
                     IsDiagnostic = true;
                 }
             }
-            WoundsGenerationSystem.Instance.GenerateProblemsForIlls(list, _currentAnimalData.WoundParent.gameObject, _currentAnimalData.WoundsSpots);
+            WoundsGenerationSystem.Instance.GenerateProblemsForIlls(ills, _currentAnimalData.WoundParent.gameObject, _currentAnimalData.WoundsSpots);
 
             // HealingTools is replaced by the generated set, so its indexes match the Wounds built
             // for these ills.
@@ -635,7 +635,7 @@ public class HealingProcess : MonoBehaviour
                 IllIconsContoller.Instance.ShowUndiagnostedIcons();
                 // Ills without a diagnostic still get their problems in diagnostic mode, after the
                 // diagnostic ones.
-                WoundsGenerationSystem.Instance.GenerateProblemsForNonDiagnosticIlls(list, _currentAnimalData.WoundParent.gameObject, _currentAnimalData.WoundsSpots);
+                WoundsGenerationSystem.Instance.GenerateProblemsForNonDiagnosticIlls(ills, _currentAnimalData.WoundParent.gameObject, _currentAnimalData.WoundsSpots);
             }
             ToHealingScreen();
             MonoSingleton<Flurry>.Instance.LogEvent("AnimalSelect", new Dictionary<string, string> { { "Animal", AnimalNames[AnimalId] } });
@@ -665,8 +665,7 @@ public class HealingProcess : MonoBehaviour
         int i = GetCurrentWoundParent().childCount - 1;
         while (i >= 0)
         {
-            GameObject child = GetCurrentWoundParent().GetChild(i).gameObject;
-            Destroy(child);
+            Destroy(GetCurrentWoundParent().GetChild(i).gameObject);
             i--;
         }
         foreach (GameObject tool in HealingTools)
@@ -851,20 +850,20 @@ public class HealingProcess : MonoBehaviour
 
         if (TeethHealingProcess.Instance)
         {
-            TeethTool[] toolz = TeethHealingProcess.Instance.TeethTools;
-            for (int i = 0; i < toolz.Length; i++)
+            TeethTool[] teethTools = TeethHealingProcess.Instance.TeethTools;
+            for (int i = 0; i < teethTools.Length; i++)
             {
-                if (toolz[i] && toolz[i].GetComponent<TeethTool>().IsTouched)
+                if (teethTools[i] && teethTools[i].GetComponent<TeethTool>().IsTouched)
                 {
-                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", toolz[i].name, "not_completed", AnimalNames[AnimalId]);
+                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", teethTools[i].name, "not_completed", AnimalNames[AnimalId]);
                 }
             }
             if (TeethHealingProcess.Instance.ShinyTool)
             {
-                TeethTool defTool = TeethHealingProcess.Instance.ShinyTool;
-                if (defTool.GetComponent<TeethTool>().IsTouched)
+                TeethTool shinyTool = TeethHealingProcess.Instance.ShinyTool;
+                if (shinyTool.GetComponent<TeethTool>().IsTouched)
                 {
-                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", defTool.name, "not_completed", AnimalNames[AnimalId]);
+                    AppmetricaLogEvent.Log3StepsEvent("Mechanics", shinyTool.name, "not_completed", AnimalNames[AnimalId]);
                 }
             }
         }
