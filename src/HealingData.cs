@@ -138,13 +138,12 @@ public class HealingData : MonoBehaviour
     {
         // Rounds 0 to 2 use the predefined CSV sets, and from round 3 onward the illnesses are
         // random.
-        var tempNumbers = (_eachAnimalNumberOfHealing[animalId] >= 3) ? GenerateDiffNumbers() :
+        var illIndexes = (_eachAnimalNumberOfHealing[animalId] >= 3) ? GenerateDiffNumbers() :
             PredefinedData.GetData()[animalId].Steps[_eachAnimalNumberOfHealing[animalId]].ills;
 
-        for (var i = 0; i < tempNumbers.Length; i++)
+        for (var i = 0; i < illIndexes.Length; i++)
         {
-            var temp = IllData[tempNumbers[i]].Clone() as Ill;
-            AnimalsData[animalId].DetectedIlls.Add(temp);
+            AnimalsData[animalId].DetectedIlls.Add(IllData[illIndexes[i]].Clone() as Ill);
         }
 
         AnimalsData[animalId].CurrentAnimalStep = 0;
@@ -183,14 +182,14 @@ public class HealingData : MonoBehaviour
             if (ill.CurrentStep == ill.Steps.Length)
                 removeList.Add(ill);
 
-        foreach (var i in removeList)
-            AnimalsData[HealingProcess.Instance.AnimalId].DetectedIlls.Remove(i);
+        foreach (var ill in removeList)
+            AnimalsData[HealingProcess.Instance.AnimalId].DetectedIlls.Remove(ill);
 
-        var list = AnimalsData[HealingProcess.Instance.AnimalId].DetectedIlls;
+        var ills = AnimalsData[HealingProcess.Instance.AnimalId].DetectedIlls;
         // The animal step only moves forward when no remaining illness is still at the current
         // step.
-        if (list.Count(ill => ill.CurrentStep == AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep) ==
-            0 && list.Count > 0)
+        if (ills.Count(ill => ill.CurrentStep == AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep) ==
+            0 && ills.Count > 0)
             AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep++;
 
         SaveAnimalsData();
