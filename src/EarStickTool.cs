@@ -21,7 +21,7 @@ public class EarStickTool : BaseTool
     private bool _isReturn;
 
     private float _hitTime;
-    private Transform _woundTrannsform;
+    private Transform _woundTransform;
     private bool _onTarget;
 
     protected override void OnPress(bool isPressed)
@@ -51,13 +51,13 @@ public class EarStickTool : BaseTool
             )
         {
             _onTarget = true;
-            _woundTrannsform = hit.transform;
+            _woundTransform = hit.transform;
             Indicator.fillAmount = Mathf.Lerp(0.0f, 1, (Time.time - _hitTime) / HoldTime);
             if (Indicator.fillAmount > 0.99f)
             {
                 // Collider disabled first so the wound is healed once, not each physics step.
                 hit.collider.enabled = false;
-                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
                 GameObject stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
                 StartCoroutine(DestroyStars(stars));
             }

@@ -23,7 +23,7 @@ public class EyeDropsTool : BaseTool {
 	private bool _onTarget;
 	private float _hitTime;
 	private float _rotation;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 	private Transform _transform;
 	private Transform _myWoundTrannsform;
 
@@ -57,7 +57,7 @@ public class EyeDropsTool : BaseTool {
 				_onTarget = true;
 			}
 
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			// Fill is elapsed hold time over HoldTime, e.g. 1.5 s held with HoldTime 3 gives 0.5;
 			// Lerp clamps it at 1.
@@ -69,7 +69,7 @@ public class EyeDropsTool : BaseTool {
 				// Disabling the wound collider stops the same wound from being healed again on the
 				// next physics step.
 				hit.collider.enabled = false;
-				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
 				_hitTime = Time.time;
 				_onTarget = false;
 

@@ -22,7 +22,7 @@ public class HotTeaTool : BaseTool {
 	public float TreshholdRange;
 	private bool _onTarget;
 	private float _hitTime;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 	public float Uprise;
 
 	private bool _firstTime = true;
@@ -90,14 +90,14 @@ public class HotTeaTool : BaseTool {
 				_onTarget = true;
 			}
 
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			// Fill is hold time over HoldTime, e.g. 2 s of a 4 s HoldTime gives 0.5.
 			Indicator.fillAmount = Mathf.Lerp(0.0f, 1.0f, (Time.time - _hitTime)/HoldTime);
 			SoundManager.Instance.PlaySound ("healing_teaandmilk_drink", false);
 			if (Indicator.fillAmount > 0.99f) {
 				hit.collider.enabled = false;
-				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
 				_hitTime = Time.time;
 				_onTarget = false;
 
