@@ -66,7 +66,7 @@ public class CottonTool : BaseTool
         BruiseScript bruise = hit.transform.GetComponent<BruiseScript>();
         // Swipe counts only when the swab moved more than PositionThreshold since the last physics
         // step, so holding still does not wipe.
-        if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold)
+        if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
             bruise.Swipe(hit.transform, SpriteIndex);
         }

@@ -47,7 +47,7 @@ public class EarStickTool : BaseTool
         // Either fake collider may hit; && binds tighter than ||, so the hit check guards only the
         // second probe.
         if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit) ||
-            Physics2DExt.NGUICollisionByTag(FakeTransform2, FakeCollider2, TargetTag, out hit) && (bool)hit
+            Physics2DExt.NGUICollisionByTag(FakeTransform2, FakeCollider2, TargetTag, out hit) && hit
             )
         {
             _onTarget = true;

@@ -37,14 +37,14 @@ public class EyeSalveHandTool : BaseTool {
 		RaycastHit2D hit;
 		if (!Physics2DExt.NGUICollisionByTag(mTrans, Collider, TargetTag, out hit)) return;
 		
-		EyeSalveSwipingWound srcipt = hit.transform.GetComponent<EyeSalveSwipingWound> ();
+		EyeSalveSwipingWound salveWound = hit.transform.GetComponent<EyeSalveSwipingWound> ();
 
 		// A swipe only counts after the hand moves more than PositionThreshold since the last
 		// step, so holding still does not heal.
-		if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold) {
-			_healed = srcipt.Swipe(hit.transform, WoundHealIndex, SwipeAmount);
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold) {
+			_healed = salveWound.Swipe(hit.transform, WoundHealIndex, SwipeAmount);
 		}
-		_lastPosition = (Vector2)mTrans.position;
+		_lastPosition = mTrans.position;
 
 		if (_healed) {
 			// The tool leaves after two healed swipes, one for each salve spot.

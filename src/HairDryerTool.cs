@@ -49,10 +49,10 @@ public class HairDryerTool : BaseTool
             return;
         }
 
-        DryHairController script = hit.transform.GetComponent<DryHairController>();
+        DryHairController hairPatch = hit.transform.GetComponent<DryHairController>();
         if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            script.Swipe(hit.transform, WoundHealIndex);
+            hairPatch.Swipe(hit.transform, WoundHealIndex);
         }
         _lastPosition = mTrans.position;
     }

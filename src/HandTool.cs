@@ -28,16 +28,16 @@ public class HandTool : BaseTool {
 			return;
 		}
 		
-		StomachScript script = hit.transform.GetComponent<StomachScript>();
+		StomachScript stomach = hit.transform.GetComponent<StomachScript>();
 		
 		Sprite.spriteName = OnSprite;
 
 		// Swipes count only after movement above PositionThreshold, so a still hand does not heal.
-		if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold) {
-			script.Swipe(hit.transform, WoundHealIndex, SwipeAmount);
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold) {
+			stomach.Swipe(hit.transform, WoundHealIndex, SwipeAmount);
 		}
 		
-		_lastPosition = (Vector2)mTrans.position;
+		_lastPosition = mTrans.position;
 	}
 	
 	protected override void OnPress(bool isPressed) {

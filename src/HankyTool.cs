@@ -36,14 +36,14 @@ public class HankyTool : BaseTool {
 		RaycastHit2D hit;
 		if (!Physics2DExt.NGUICollisionByTag(mTrans, Collider, TargetTag, out hit)) return;
 		
-		SnotScript script = hit.transform.GetComponent<SnotScript>();
+		SnotScript snot = hit.transform.GetComponent<SnotScript>();
 		
 		// Swipes register only after movement above PositionThreshold.
-		if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold) {
-			script.Swipe(hit.transform, WoundHealIndex);
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold) {
+			snot.Swipe(hit.transform, WoundHealIndex);
 		}
 		
-		_lastPosition = (Vector2)mTrans.position;
+		_lastPosition = mTrans.position;
 	}
 	
 	protected override void OnPress(bool isPressed) {
