@@ -12,9 +12,9 @@ public class CrackScript : MonoBehaviour
 
 	public void Awake()
 	{
-		var selfTransform = transform.GetChild (1);
-		_widget = selfTransform.GetComponent<UIWidget>();
-		_sprite = selfTransform.GetComponent<UISprite> ();
+		var fadingChild = transform.GetChild (1);
+		_widget = fadingChild.GetComponent<UIWidget>();
+		_sprite = fadingChild.GetComponent<UISprite> ();
 	}
 	public void OnEnable()
 	{
@@ -38,9 +38,9 @@ public class CrackScript : MonoBehaviour
 	}
 
 	//Just Swipe
-	public void Swipe(float SwipeAmount)
+	public void Swipe(float alpha)
 	{
-		_widget.alpha = SwipeAmount;
+		_widget.alpha = alpha;
 	}
 
 	public void Heal(Transform crack, int woundIndex, GameObject parent)

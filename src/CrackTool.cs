@@ -32,7 +32,7 @@ public class CrackTool : TeethTool
 	Transform _myTransform;
 
 	//For 1st TimeHit
-	Transform _firsthit;
+	Transform _healedCrack;
 	bool _firstTime = true;
 
 	protected override void Awake()
@@ -66,7 +66,7 @@ public class CrackTool : TeethTool
 				Plug.localPosition = new Vector3(Plug.localPosition.x, PlugUp);
 
 				// Clearing this lets the same crack be worked on again after leaving it.
-				_firsthit = null;
+				_healedCrack = null;
 			}
 
 			
@@ -81,21 +81,21 @@ public class CrackTool : TeethTool
 		{
 			// A crack already finished in this drag is skipped until the tool leaves it or is
 			// released.
-			if (hit && hit.transform != _firsthit)
+			if (hit && hit.transform != _healedCrack)
 			{
 				_onTarget = true;
 				// Progress runs 0 to 1 over HoldTime; with HoldTime 2, a hold of 1 second gives
 				// 0.5.
-				var val = Mathf.Lerp(0, 1, (Time.time - _hitTime) / HoldTime);
-				Indicator.fillAmount = val;
+				var progress = Mathf.Lerp(0, 1, (Time.time - _hitTime) / HoldTime);
+				Indicator.fillAmount = progress;
 				// With PlugUp 10 and PlugDown 30 at 0.5, the plug sits at 10 + 10 = 20.
-				Plug.localPosition = new Vector3(Plug.localPosition.x, PlugUp + Mathf.Abs((PlugUp - PlugDown) * val));
+				Plug.localPosition = new Vector3(Plug.localPosition.x, PlugUp + Mathf.Abs((PlugUp - PlugDown) * progress));
 				// The crack fades as progress grows: alpha is 1 minus progress.
-				_crack.Swipe(1-val);
+				_crack.Swipe(1-progress);
 
 				if (Indicator.fillAmount >= 0.99f)
 				{
-					_firsthit = hit.transform;
+					_healedCrack = hit.transform;
 					_onTarget = false;
 
 					_crack.Heal(_crack.transform, WoundHealIndex, TeethHealingProcess.Instance.gameObject);
@@ -146,7 +146,7 @@ public class CrackTool : TeethTool
 		_myTransform.rotation = Quaternion.Euler(new Vector3(_myTransform.eulerAngles.x,_myTransform.eulerAngles.y, Rotat));
 		Plug.localPosition = new Vector3(Plug.localPosition.x, PlugUp);
 
-		_firsthit = null;
+		_healedCrack = null;
 
 		base.OnDragDropRelease(surface);
 

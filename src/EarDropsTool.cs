@@ -28,7 +28,7 @@ public class EarDropsTool : BaseTool
     private Vector3 _origPos;
     private bool _onTarget;
     private float _hitTime;
-    private Transform _firsthit;
+    private Transform _treatedEar;
     private RedEarScript _redEar;
     private bool _firstTime = true;
     
@@ -78,7 +78,7 @@ public class EarDropsTool : BaseTool
             {
                 // After one ear is treated it is ignored, so the indicator only fills on another
                 // target.
-                if (hit.transform != _firsthit)
+                if (hit.transform != _treatedEar)
                 {
                     if (!_onTarget)
                     {
@@ -98,7 +98,7 @@ public class EarDropsTool : BaseTool
                     {
                         redEar.Done();
                         _hitTime = Time.time;
-                        _firsthit = hit.transform;
+                        _treatedEar = hit.transform;
                         _onTarget = false;
 
                         GameObject stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
