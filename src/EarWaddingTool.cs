@@ -54,8 +54,7 @@ public class EarWaddingTool : BaseTool
             Invoke("ResetBlocker", 0.7f);
             hit.collider.enabled = false;
           
-            GameObject badgePrefab = BadgePrefab;
-            GameObject badge = NGUITools.AddChild(HealingProcess.Instance.GetCurrentWoundParent().gameObject, badgePrefab);
+            GameObject badge = NGUITools.AddChild(HealingProcess.Instance.GetCurrentWoundParent().gameObject, BadgePrefab);
             badge.transform.position = hit.transform.position;
             badge.GetComponent<UIWidget>().alpha = 1f;
             Transform badgeTransform = badge.transform;

@@ -52,8 +52,8 @@ public class EyeSalveTool : BaseTool {
 
 		// After the second spot both colliders come back on so the hand tool can detect them.
 		if (++_times == 2) {
-			foreach (BoxCollider2D sptt in spots) {
-				sptt.enabled = true;
+			foreach (BoxCollider2D spot in spots) {
+				spot.enabled = true;
 			}
 
 			HandTool.SetParent (ToolsPositions.Instance.ToolParent.transform, false);

@@ -35,13 +35,13 @@ public class FoamController : MonoBehaviour
         foamGo.transform.position = position + new Vector3(Random.Range(0f, CorrectionX), Random.Range(0f, CorrectionY));
         UISprite sprite = foamGo.GetComponent<UISprite>();
         sprite.spriteName = SpriteNames[Random.Range(0, SpriteNames.Length)];
-        FoamScript script = foamGo.GetComponent<FoamScript>();
+        FoamScript foam = foamGo.GetComponent<FoamScript>();
         // Shower foam lasts 10000 seconds, so in practice it stays until its parent removes it.
-        script.LifeTime = 10000;
+        foam.LifeTime = 10000;
         // Shower foam grows slowly, by 0.01 per physics step, and pulses up to a scale of 3.
-        script.ScaleIndex = new Vector3(0.01f, 0.01f);
-        script.MaxScale = 3;
-        return script;
+        foam.ScaleIndex = new Vector3(0.01f, 0.01f);
+        foam.MaxScale = 3;
+        return foam;
     }
 
 }

@@ -14,7 +14,7 @@ public class FoamScript : MonoBehaviour
     /// Lower bound for the pulse. Once scale passes 2 it is raised to 2, so foam that has grown
     /// never shrinks back below 2.
     /// </summary>
-    private float _fixScalBottom = 1;
+    private float _minScale = 1;
 
     public void Start()
     {
@@ -27,7 +27,7 @@ public class FoamScript : MonoBehaviour
         // Inside FixedUpdate, Time.deltaTime returns the fixed step, so _timer tracks real
         // seconds.
         _timer += Time.deltaTime;
-        if (_transform.localScale.x > MaxScale || _transform.localScale.x < _fixScalBottom)
+        if (_transform.localScale.x > MaxScale || _transform.localScale.x < _minScale)
         {
             // The scale step flips direction when scale goes past a bound, which makes the foam
             // pulse between the two bounds.
@@ -36,7 +36,7 @@ public class FoamScript : MonoBehaviour
         _transform.localScale += ScaleIndex;
         if (_transform.localScale.x > 2)
         {
-            _fixScalBottom = 2;
+            _minScale = 2;
         }
 
         if (IsMoveDown)

@@ -29,8 +29,7 @@ public class HomePanelSmallAnimalsLoader : MonoBehaviour
             CheckIcons[i].SetActive(false);
             // Textures are loaded by path prefix plus index, so the resource names have to end in
             // 0, 1, 2 and so on.
-            Texture t = (Texture)Resources.Load(IllSpritesPath + i, typeof(Texture));
-            AnimalsIcon[i].mainTexture = t;
+            AnimalsIcon[i].mainTexture = (Texture)Resources.Load(IllSpritesPath + i, typeof(Texture));
             AnimalsIcon[i].width = (int)(IllStateSpriteSize[i].x);
             AnimalsIcon[i].height = (int)(IllStateSpriteSize[i].y);
             AnimalsIcon[i].GetComponent<AutoSelect>().SetSize(IllStateSpriteSize[i]);
