@@ -19,7 +19,7 @@ public class CottonTool : BaseTool
 
     private bool _isReturn;
     private Vector2 _lastPosition;
-    private int SpriteIndex = 1;
+    private int _wadIndex = 1;
     private UISprite _bottleSprite;
 
     protected override void Awake()
@@ -49,8 +49,8 @@ public class CottonTool : BaseTool
         }
         else
         {
-            SpriteIndex = Random.Range(1, 4);
-           Sprite.GetComponent<SetWad>().SetWadSprite(SpriteIndex);
+            _wadIndex = Random.Range(1, 4);
+           Sprite.GetComponent<SetWad>().SetWadSprite(_wadIndex);
         }
     }
 
@@ -68,7 +68,7 @@ public class CottonTool : BaseTool
         // step, so holding still does not wipe.
         if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            bruise.Swipe(hit.transform, SpriteIndex);
+            bruise.Swipe(hit.transform, _wadIndex);
         }
         _lastPosition = mTrans.position;
     }

@@ -26,13 +26,13 @@ public class CutedHair : UIDragDropItem {
 	}
 	
     /// <summary>
-    /// woundInt is the care step index that is passed to TakeCare, and hit is the transform that
+    /// woundInd is the care step index that is passed to TakeCare, and hit is the transform that
     /// gets reported with it.
     /// </summary>
-    public void SetData(Transform hit, int woundInt, string spriteName, GameObject trimmingTool)
+    public void SetData(Transform hit, int woundInd, string spriteName, GameObject trimmingTool)
     {
         _hit = hit;
-        _woundInd = woundInt;
+        _woundInd = woundInd;
         UISprite sprite = GetComponent<UISprite>();
         sprite.atlas = HealingProcess.Instance.GetCurrentAtlas();
         sprite.spriteName = spriteName;

@@ -15,7 +15,7 @@ public class DelayTimer : MonoBehaviour
     public UILabel TimerLabel;
 
     public ButtonUpdater UniButton;
-    TimeSpan _timeTimer;
+    TimeSpan _timeLeft;
     DateTime _timeEnd;
     int _currentAnimalId;
 
@@ -29,7 +29,7 @@ public class DelayTimer : MonoBehaviour
     /// <summary>
     /// Indexed by animal id, so ScrollLabels must not be longer than ANIMAL_AMOUNT.
     /// </summary>
-    TimeSpan[] _labelTimer = new TimeSpan[PlayerPrefsConstants.ANIMAL_AMOUNT];
+    TimeSpan[] _labelTimesLeft = new TimeSpan[PlayerPrefsConstants.ANIMAL_AMOUNT];
     DateTime[] _labelTimeEnds = new DateTime[PlayerPrefsConstants.ANIMAL_AMOUNT];
 
     
@@ -54,17 +54,17 @@ public class DelayTimer : MonoBehaviour
     /// </summary>
     void Countdown()
     {
-        _timeTimer = _timeEnd - DateTime.Now;
+        _timeLeft = _timeEnd - DateTime.Now;
 
-        if (_timeTimer <= TimeSpan.Zero)
+        if (_timeLeft <= TimeSpan.Zero)
         {
             UnlockAnimal();
         }
 
         // Only minutes and seconds are shown, so a wait of 1h05m reads as 05:00.
-        TimerLabel.text =  string.Format("{0:D2}:{1:D2}", _timeTimer.Minutes, _timeTimer.Seconds);
-        // TimeSpan is immutable and the result is discarded, so this leaves _timeTimer unchanged.
-        _timeTimer.Subtract(_oneSecond);
+        TimerLabel.text =  string.Format("{0:D2}:{1:D2}", _timeLeft.Minutes, _timeLeft.Seconds);
+        // TimeSpan is immutable and the result is discarded, so this leaves _timeLeft unchanged.
+        _timeLeft.Subtract(_oneSecond);
 
     }
 
@@ -183,17 +183,17 @@ public class DelayTimer : MonoBehaviour
         {
             if (ScrollLabels[i].gameObject.activeSelf)
             {
-                _labelTimer[i] = _labelTimeEnds[i] - DateTime.Now;
+                _labelTimesLeft[i] = _labelTimeEnds[i] - DateTime.Now;
 
                 // The label hides once the time is up but still gets the final value written on
                 // this tick.
-                if (_labelTimer[i] <= TimeSpan.Zero)
+                if (_labelTimesLeft[i] <= TimeSpan.Zero)
                 {
                     ScrollLabels[i].gameObject.SetActive(false);
                 }
 
-                ScrollLabels[i].text = string.Format("{0:D2}:{1:D2}", _labelTimer[i].Minutes, _labelTimer[i].Seconds);
-                _labelTimer[i].Subtract(_oneSecond);
+                ScrollLabels[i].text = string.Format("{0:D2}:{1:D2}", _labelTimesLeft[i].Minutes, _labelTimesLeft[i].Seconds);
+                _labelTimesLeft[i].Subtract(_oneSecond);
 
             }
         }

@@ -13,7 +13,7 @@ public class DirtScript : MonoBehaviour
         _widget = transform.GetChild(1).GetComponent<UIWidget>();
     }
 
-    public void Swipe(Transform Dirt, int healIndex)
+    public void Swipe(Transform dirt, int healIndex)
     {
         _widget.alpha -= SwipeAmount;
         // Foam appears when alpha is close to a multiple of 0.3, and only while alpha stays above
@@ -21,16 +21,16 @@ public class DirtScript : MonoBehaviour
         // or not at all.
         if ((_widget.alpha + 0.005f)%0.3f < 0.01 && _widget.alpha > 0.1f)
         {
-            FoamController.Instance.CreateFoam(Dirt.position);
+            FoamController.Instance.CreateFoam(dirt.position);
         }
 
         // _swiped stops TakeCare from being repeated while alpha keeps dropping below zero before
         // the stars coroutine finishes.
         if (_widget.alpha <= 0 && !_swiped)
         {
-            HealingProcess.Instance.TakeCare(healIndex, Dirt);
+            HealingProcess.Instance.TakeCare(healIndex, dirt);
             GameObject stars = NGUITools.AddChild(HealingProcess.Instance.OrigCareParent, HealingProcess.Instance.StarsAnimation);
-            stars.transform.position = Dirt.position;
+            stars.transform.position = dirt.position;
             StartCoroutine(DestroyStars(stars));
             _swiped = true;
         }

@@ -42,9 +42,9 @@ public class EyesMover : MonoBehaviour {
     /// Rotates the offset around Z and adds the pivot. For example, Radius (0.1,0,0) at 90° gives
     /// pivot + (0,0.1,0).
     /// </summary>
-    public static Vector3 RotatePointAroundPivot(Vector3 radius, Vector3 pivot, Quaternion angle)
+    public static Vector3 RotatePointAroundPivot(Vector3 radius, Vector3 pivot, Quaternion rotation)
     {
-        return angle * radius + pivot;
+        return rotation * radius + pivot;
     }
 
     /// <summary>
