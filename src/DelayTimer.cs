@@ -98,7 +98,7 @@ public class DelayTimer : MonoBehaviour
         TimerLabel.gameObject.SetActive(isTimer);
 
         // A price of 0 gives Play, any other price gives Bought (the coin price).
-        ButtonUpdater.AnimalStatus normalSharedState = AnimalRotation.Instance.AnimalPrices[AnimalRotation.Instance.CurrentAnimalId] == 0 ?
+        ButtonUpdater.AnimalStatus normalStatus = AnimalRotation.Instance.AnimalPrices[AnimalRotation.Instance.CurrentAnimalId] == 0 ?
             ButtonUpdater.AnimalStatus.Play : ButtonUpdater.AnimalStatus.Bought;
 
         ButtonUpdater.AnimalStatus currentStatus = UniButton.GetCurrentStatus();
@@ -106,7 +106,7 @@ public class DelayTimer : MonoBehaviour
         // Timer.
         if (currentStatus == ButtonUpdater.AnimalStatus.Timer) //Ибо когда основные состояния меняются не исходя из кнопки таймера
         {
-            currentStatus = normalSharedState;
+            currentStatus = normalStatus;
         }
 
         UniButton.SetStatus(isTimer ? ButtonUpdater.AnimalStatus.Timer : currentStatus);
@@ -139,12 +139,12 @@ public class DelayTimer : MonoBehaviour
 
             //кнопка сразу становится нажимаемой
 
-            ButtonUpdater.AnimalStatus normalSharedState =
+            ButtonUpdater.AnimalStatus normalStatus =
                 AnimalRotation.Instance.AnimalPrices[AnimalRotation.Instance.CurrentAnimalId] > 0
                     ? ButtonUpdater.AnimalStatus.Bought
                     : ButtonUpdater.AnimalStatus.Play;
 
-            UniButton.SetStatus(normalSharedState);
+            UniButton.SetStatus(normalStatus);
 
             // Assumes the panel was opened through OpenSpeedUpPanel.
             Destroy(SpeedUpPanel.gameObject);

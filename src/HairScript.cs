@@ -13,14 +13,14 @@ public class HairScript : MonoBehaviour
     /// <summary>
     /// Combing progress runs from 0 to 100; passing 100 finishes this patch.
     /// </summary>
-    private int _border = 100;
+    private int _maxProgress = 100;
 
     public void Awake()
     {
         _sprite = GetComponent<UISprite>();
         // Integer division: for example, 3 sprites give a divider of 33. Sprites must not be
         // empty.
-        _divider = _border / Sprites.Length;
+        _divider = _maxProgress / Sprites.Length;
     }
 
     public void Comb(Transform hair, int healIndex)
@@ -28,7 +28,7 @@ public class HairScript : MonoBehaviour
 
         // When SwipeAmount does not divide _divider evenly, some sprite changes may be skipped.
         _counter += SwipeAmount;
-        if (_counter > _border)
+        if (_counter > _maxProgress)
         {
             HealingProcess.Instance.TakeCare(healIndex, hair);
             // The collider is turned off so the patch is completed only once.
