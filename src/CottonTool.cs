@@ -19,7 +19,7 @@ public class CottonTool : BaseTool
 
     private bool _isReturn;
     private Vector2 _lastPosition;
-    private int SpriteIndex = 1;
+    private int _wadIndex = 1;
     private UISprite _bottleSprite;
 
     protected override void Awake()
@@ -49,8 +49,8 @@ public class CottonTool : BaseTool
         }
         else
         {
-            SpriteIndex = Random.Range(1, 4);
-           Sprite.GetComponent<SetWad>().SetWadSprite(SpriteIndex);
+            _wadIndex = Random.Range(1, 4);
+           Sprite.GetComponent<SetWad>().SetWadSprite(_wadIndex);
         }
     }
 
@@ -66,9 +66,9 @@ public class CottonTool : BaseTool
         BruiseScript bruise = hit.transform.GetComponent<BruiseScript>();
         // Swipe counts only when the swab moved more than PositionThreshold since the last physics
         // step, so holding still does not wipe.
-        if (Vector2.Distance((Vector2)mTrans.position, _lastPosition) > PositionThreshold)
+        if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
         {
-            bruise.Swipe(hit.transform, SpriteIndex);
+            bruise.Swipe(hit.transform, _wadIndex);
         }
         _lastPosition = mTrans.position;
     }

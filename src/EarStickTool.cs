@@ -21,7 +21,7 @@ public class EarStickTool : BaseTool
     private bool _isReturn;
 
     private float _hitTime;
-    private Transform _woundTrannsform;
+    private Transform _woundTransform;
     private bool _onTarget;
 
     protected override void OnPress(bool isPressed)
@@ -47,17 +47,17 @@ public class EarStickTool : BaseTool
         // Either fake collider may hit; && binds tighter than ||, so the hit check guards only the
         // second probe.
         if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit) ||
-            Physics2DExt.NGUICollisionByTag(FakeTransform2, FakeCollider2, TargetTag, out hit) && (bool)hit
+            Physics2DExt.NGUICollisionByTag(FakeTransform2, FakeCollider2, TargetTag, out hit) && hit
             )
         {
             _onTarget = true;
-            _woundTrannsform = hit.transform;
+            _woundTransform = hit.transform;
             Indicator.fillAmount = Mathf.Lerp(0.0f, 1, (Time.time - _hitTime) / HoldTime);
             if (Indicator.fillAmount > 0.99f)
             {
                 // Collider disabled first so the wound is healed once, not each physics step.
                 hit.collider.enabled = false;
-                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
                 GameObject stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
                 StartCoroutine(DestroyStars(stars));
             }
