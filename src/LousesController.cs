@@ -99,13 +99,13 @@ public class LousesController : MonoBehaviour {
 		}
 	}
 
-	public void Kill(GameObject lose) {		
-		lose.GetComponent<LouseScript>().Lifes--;
+	public void Kill(GameObject louseObject) {		
+		louseObject.GetComponent<LouseScript>().Lifes--;
 		
-		var louse = lose.GetComponent<LouseScript>();
+		var louse = louseObject.GetComponent<LouseScript>();
 		louse.BarrelRoll.Play ();
 
-		if(lose.GetComponent<LouseScript>().Lifes > 0) {
+		if(louseObject.GetComponent<LouseScript>().Lifes > 0) {
 			SoundManager.Instance.PlaySound ("healing_beetap");
 			return;
 		}
@@ -113,14 +113,14 @@ public class LousesController : MonoBehaviour {
 		SoundManager.Instance.PlaySound ("healing_beeexplosion");		
 		// The collider is disabled so a dead bug can't be tapped again and count down _lousesLeft
 		// twice.
-		LeanTween.cancel(lose);
-		var stars = NGUITools.AddChild(lose, HealingProcess.Instance.StarsAnimation);
+		LeanTween.cancel(louseObject);
+		var stars = NGUITools.AddChild(louseObject, HealingProcess.Instance.StarsAnimation);
 		StartCoroutine(DestroyStars(stars));
 		louse.Interactable = false;
 		louse.Collider.enabled = false;
 		louse.Explosion.SetActive(true);
 		louse.LouseSpriteTransform.gameObject.SetActive(false);
-		lose.transform.GetChild(0).gameObject.SetActive(false);
+		louseObject.transform.GetChild(0).gameObject.SetActive(false);
 
 		_lousesLeft -= 1;
 		if(_lousesLeft == 0) {
