@@ -16,7 +16,7 @@ public class ScratchScript : MonoBehaviour
         _widget = transform.GetChild(1).GetComponent<UIWidget>();
     }
 
-    public void Swipe(Transform Scratch)
+    public void Swipe(Transform scratch)
     {
         _widget.alpha -= SwipeAmount;
 
@@ -30,12 +30,12 @@ public class ScratchScript : MonoBehaviour
         {
             GameObject stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
 
-            stars.transform.position = Scratch.position;
+            stars.transform.position = scratch.position;
 
             StartCoroutine(DestroyStars(stars));
 
             // The wound index comes from CottonTool, so that tool's Instance must exist.
-            HealingProcess.Instance.HealWound(CottonTool.Instance.WoundHealIndex, Scratch);
+            HealingProcess.Instance.HealWound(CottonTool.Instance.WoundHealIndex, scratch);
 
             _healed = true;
         }
