@@ -6,21 +6,21 @@ using UnityEngine;
 public class ShineScript : MonoBehaviour
 {
 	private UISprite _sprite;
-	GameObject _hl;
+	GameObject _highlight;
 
 	void Awake()
 	{
 		_sprite = transform.GetChild(1).GetComponent<UISprite>();
-		_hl = transform.GetChild(0).gameObject;
+		_highlight = transform.GetChild(0).gameObject;
 	}
 
 	public void TurnOn()
 	{
 		// The shine fades from 0 to 1 over one second.
 		LeanTween.value(gameObject, FadeIn, 0, 1, 1);
-		if(_hl)
+		if(_highlight)
 		{
-			_hl.GetComponent<UIWidget>().alpha = 0;
+			_highlight.GetComponent<UIWidget>().alpha = 0;
 		}
 	}
         
