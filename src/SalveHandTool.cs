@@ -50,7 +50,7 @@ public class SalveHandTool : BaseTool
 		
 		// Only movement beyond PositionThreshold since the last physics step counts as a rub.
 		// Holding the hand still heals nothing.
-		if (Vector2.Distance((Vector2) mTrans.position, _lastPosition) > PositionThreshold) {			
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold) {			
 			_healed = swiper.Swipe(hit.transform, WoundHealIndex, SwipeAmount);
 		}
 
