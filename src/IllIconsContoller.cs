@@ -91,7 +91,7 @@ public class IllIconsContoller : MonoBehaviour {
         var ills = HealingData.Instance.GetAnimalIlls(HealingProcess.Instance.AnimalId);
         for (var i = 0; i < ills.Count; i++) {
             // Names and fills are set for every ill, but only undiagnosed ones are made visible.
-            if (ills[i].HasDiagnostic == false) {
+            if (!ills[i].HasDiagnostic) {
                 HealingPanelSprites[i].gameObject.SetActive(true);
             }
 

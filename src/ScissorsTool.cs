@@ -116,7 +116,7 @@ public class ScissorsTool : BaseTool
     protected override void OnPress(bool isPressed)
     {
         base.OnPress(isPressed);
-        if (isPressed == false)
+        if (!isPressed)
         {
             OnDragDropRelease(gameObject);
         }
