@@ -33,7 +33,7 @@ public class NailsController : MonoBehaviour
         // The clipping falls 10 units in 0.5 s while it fades out, and is destroyed when the
         // movement finishes.
         TweenPosition.Begin(nailClipGo, animTime, new Vector3(clip.localPosition.x, clip.localPosition.y - 10)).
-         AddOnFinished(() => Destroy(nailClipGo)); ;
+         AddOnFinished(() => Destroy(nailClipGo));
         TweenAlpha.Begin(nailClipGo, animTime, 0f);
         HealingProcess.Instance.TakeCare(healIndex, nail.transform);
         GameObject stars = NGUITools.AddChild(nail, HealingProcess.Instance.StarsAnimation);
