@@ -68,15 +68,15 @@ public class LocalNotificationsScript : MonoBehaviour
         // fill new slots with empty strings. This keeps every push index in range.
         if (_triggerTime.Length != Pushes.Length)
         {
-            var arr = new string[Pushes.Length];
-            for (int i = 0; i < arr.Length; i++)
+            var resizedTimes = new string[Pushes.Length];
+            for (int i = 0; i < resizedTimes.Length; i++)
             {
                 if (i < _triggerTime.Length)
-                    arr[i] = _triggerTime[i];
+                    resizedTimes[i] = _triggerTime[i];
                 else
-                    arr[i] = string.Empty;
+                    resizedTimes[i] = string.Empty;
             }
-            _triggerTime = arr;
+            _triggerTime = resizedTimes;
             PlayerPrefsX.SetStringArray("push_trigger_timer", _triggerTime);
         }
 
