@@ -185,8 +185,7 @@ public class LocalNotificationsScript : MonoBehaviour
 
                 var healingBrake = new LocalNotification();
                 healingBrake.title = Localization.Get(push.Title);
-                string finalString = Localization.Get(push.Text);
-                healingBrake.message = finalString.Replace("@character's_name", AnimalRotation.Instance.AnimalName.text);
+                healingBrake.message = Localization.Get(push.Text).Replace("@character's_name", AnimalRotation.Instance.AnimalName.text);
 
                 if (isPaused)
                 {
