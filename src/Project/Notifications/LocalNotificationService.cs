@@ -61,9 +61,9 @@ namespace Project.Notifications
 
         public static LocalNotification AddNotification()
         {
-            var v = new LocalNotification();
-            _notifications.Add(v);
-            return v;
+            var notification = new LocalNotification();
+            _notifications.Add(notification);
+            return notification;
         }
 
         public static void RemoveNotification(LocalNotification notification)
