@@ -36,7 +36,7 @@ public class ObjectsController : MonoBehaviour
 	private List<Transform> _obstacleList = new List<Transform>();
 	private List<Transform> _propsList = new List<Transform>();
 	private List<Transform> _removalList = new List<Transform>();
-	private List<Transform> _coin = new List<Transform>();
+	private List<Transform> _coinList = new List<Transform>();
 
 	private int _obstaclesCounter;
 	 
@@ -140,7 +140,7 @@ public class ObjectsController : MonoBehaviour
 	{
 		GameObject instance = NGUITools.AddChild(ObstacleParent, CoinPrefab);
 		instance.transform.localPosition = new Vector2(Random.Range(-350f, 350f), CoinPrefab.transform.localPosition.y);
-		_coin.Add(instance.transform);
+		_coinList.Add(instance.transform);
 		// Each coin adds 0.01 until Speed reaches 1; starting from the 0.7 that StopGeneration
 		// sets, that takes 30 coins.
 		if (Speed < 1f)
@@ -205,38 +205,38 @@ public class ObjectsController : MonoBehaviour
 			}
 		}
 
-		foreach (Transform coin in _coin)
+		foreach (Transform coin in _coinList)
 		{
 			coin.Translate(Vector2.down * Speed * Time.deltaTime);
 		}
 
 		if (_removalList.Capacity > 0)
 		{
-			foreach (Transform go in _removalList)
+			foreach (Transform item in _removalList)
 			{
 				// The removal list mixes all kinds, so every list is checked.
-				if (_obstacleList.Contains(go))
+				if (_obstacleList.Contains(item))
 				{
-					_obstacleList.Remove(go);
+					_obstacleList.Remove(item);
 				}
-				if (_propsList.Contains(go))
+				if (_propsList.Contains(item))
 				{
-					_propsList.Remove(go);
+					_propsList.Remove(item);
 				}
-				if (_coin.Contains(go))
+				if (_coinList.Contains(item))
 				{
-					_coin.Remove(go);
+					_coinList.Remove(item);
 				}
-                Destroy(go.gameObject);
+                Destroy(item.gameObject);
 			}
 			_removalList.Clear();
 
 		}
 	}
 
-	public void AddToRemovalList(Transform obstcle)
+	public void AddToRemovalList(Transform obstacle)
 	{
-		_removalList.Add(obstcle);
+		_removalList.Add(obstacle);
 	}
 
 	public void StopGeneration()
@@ -245,9 +245,9 @@ public class ObjectsController : MonoBehaviour
 		// the minute sound.
 		CancelInvoke();
 
-		foreach (Transform o in _obstacleList)
+		foreach (Transform obstacle in _obstacleList)
 		{
-			_removalList.Add(o);
+			_removalList.Add(obstacle);
 		}
 
 		foreach (Transform props in _propsList)
