@@ -226,8 +226,8 @@ public class RoentgenTool : BaseTool
 			// Example: folder "Cat" and i = 1 give "BrokeBonePrefabs/Cat/BrokeBone 1".
 			var resourcesPath = "BrokeBonePrefabs/" + PrefabsFolderName[HealingProcess.Instance.AnimalId] + "/BrokeBone " + i;
 
-			var p = Resources.Load(resourcesPath, typeof(GameObject)) as GameObject;
-			var broke = NGUITools.AddChild(_currentData.Bones.gameObject, p);
+			var prefab = Resources.Load(resourcesPath, typeof(GameObject)) as GameObject;
+			var broke = NGUITools.AddChild(_currentData.Bones.gameObject, prefab);
 			broke.transform.localPosition = spot.transform.localPosition;
 			
 			// _brokes has three slots, so at most three tagged spots fit.
