@@ -40,16 +40,16 @@ public class ScissorsTool : BaseTool
         Paw.atlas = animalData.Atlas;
         // The prefab name is chosen by AnimalId, so NailsPrefabNames must have an entry for every
         // animal id.
-        var nails = Resources.Load("Nails/"+NailsPrefabNames[HealingProcess.Instance.AnimalId], typeof(GameObject)) as GameObject;
-        var newNail = NGUITools.AddChild(ToolsPositions.Instance.NailParent, nails);
+        var nailsPrefab = Resources.Load("Nails/"+NailsPrefabNames[HealingProcess.Instance.AnimalId], typeof(GameObject)) as GameObject;
+        var nails = NGUITools.AddChild(ToolsPositions.Instance.NailParent, nailsPrefab);
         // Each child of the nail prefab fills one wound slot and one NailsTransform slot. Both
         // arrays must be at least as long as the prefab's child count.
-        for (int i = 0; i < newNail.transform.childCount; i++)
+        for (int i = 0; i < nails.transform.childCount; i++)
         {
-            HealingProcess.Instance.Wounds[WoundHealIndex].Wounds[i] = newNail.transform.GetChild(i);
-            NailsTransform[i] = newNail.transform.GetChild(i);
+            HealingProcess.Instance.Wounds[WoundHealIndex].Wounds[i] = nails.transform.GetChild(i);
+            NailsTransform[i] = nails.transform.GetChild(i);
         }
-        NailCount = newNail.transform.childCount;
+        NailCount = nails.transform.childCount;
     }
 
     public bool CheckNails()
