@@ -104,8 +104,8 @@ public class NoseDrops : BaseTool
 			Indicator.fillAmount = Mathf.Lerp( 0, 1, (Time.time - _hitTime)/(HoldTime) );
 			// Tilt goes linearly to SpillRotation over RotationTime, e.g. half of RotationTime
 			// gives half the angle; afterwards it stays put.
-			float time = (Time.time - _hitTime) / (RotationTime);
-			if (time < 1)
+			float tiltProgress = (Time.time - _hitTime) / (RotationTime);
+			if (tiltProgress < 1)
 			{
 				SpriteGameObject.transform.rotation = Quaternion.Euler(new Vector3(_rot.eulerAngles.x, _rot.eulerAngles.y, SpillRotation * (Time.time - _hitTime) / (RotationTime)));
 			}
