@@ -61,11 +61,11 @@ public class ScreenTransitionAnimation : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(Idle());
+        StartCoroutine(SwapPanels());
     }
 
 
-    private System.Collections.IEnumerator Idle()
+    private System.Collections.IEnumerator SwapPanels()
     {
         yield return new WaitForSeconds(0.2f);
         if (_isAnimationPlay)
