@@ -22,8 +22,7 @@ public class IllIconsContoller : MonoBehaviour {
     /// </summary>
     public void Awake() {
         Instance = this;
-        var isKeyExist = PlayerPrefs.HasKey("ill_icons_array");
-        if (!isKeyExist || PlayerPrefsX.GetStringArray("ill_icons_array").Length != _illIconsArray.Length) {
+        if (!PlayerPrefs.HasKey("ill_icons_array") || PlayerPrefsX.GetStringArray("ill_icons_array").Length != _illIconsArray.Length) {
             PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
         }
 
