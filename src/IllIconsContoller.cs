@@ -137,17 +137,17 @@ public class IllIconsContoller : MonoBehaviour {
     /// </summary>
     public void SetSpritesArray(int animalId) {
         var ills = HealingData.Instance.GetAnimalIlls(animalId);
-        var iconsArray = string.Empty;
+        var joinedIcons = string.Empty;
         for (var i = 0; i < ills.Count; i++) {
             var spriteName = ills[i].IllSprite.Substring(0, 6);
             var iconName = spriteName.Substring(4, 2);
-            iconsArray += iconName;
+            joinedIcons += iconName;
             if (i != ills.Count - 1) {
-                iconsArray += ",";
+                joinedIcons += ",";
             }
         }
 
-        _illIconsArray[animalId] = iconsArray;
+        _illIconsArray[animalId] = joinedIcons;
         PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
     }
 
