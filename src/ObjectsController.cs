@@ -58,8 +58,7 @@ public class ObjectsController : MonoBehaviour
 		IsTransitionMode = AnimalRotation.IsTransitionMode;
 		TransitionModeUI.SetActive(false);
 		MiniGameUI.SetActive(false);
-		GameObject go = IsTransitionMode ? TransitionModeUI : MiniGameUI;
-		go.SetActive(true);
+		(IsTransitionMode ? TransitionModeUI : MiniGameUI).SetActive(true);
 		// Generation starts only after the fade has finished.
 		yield return new WaitForSeconds(Effect.Alpha.duration);
 		StartGeneration();
