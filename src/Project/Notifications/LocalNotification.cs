@@ -14,9 +14,9 @@ namespace Project.Notifications
         public int badgeNum;
         public LocalNotificationInterval repeatInterval;
 
-        public void Schedule(DateTime sd)
+        public void Schedule(DateTime time)
         {
-            scheduleTime = sd;
+            scheduleTime = time;
         }
 
         public void ScheduleFromDelay(double delayInSeconds)
