@@ -21,7 +21,7 @@ public class SalveTool : BaseTool
 	private GameObject _hit;
 	private int _times;
 	
-	private BoxCollider2D spot;
+	private BoxCollider2D _spot;
 	
 	protected override void OnEnable()
 	{
@@ -47,8 +47,8 @@ public class SalveTool : BaseTool
 		if (_times < 2) {
 			// The spot's collider stays off while the sprite and hand are set up. It is turned
 			// back on at the end of this step.
-			spot = _hit.GetComponent<BoxCollider2D>();
-			spot.enabled = false;
+			_spot = _hit.GetComponent<BoxCollider2D>();
+			_spot.enabled = false;
 		}
 		
 		var sprite = _hit.GetComponent<UISprite>();
@@ -76,7 +76,7 @@ public class SalveTool : BaseTool
 		Sprite.alpha = 0.01f;
 		PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());				
 		
-		spot.enabled = true;
+		_spot.enabled = true;
 	}
 	
 	protected override void OnPress(bool isPressed)
