@@ -152,10 +152,10 @@ public class ScissorsTool : BaseTool
         {
             Destroy(nail);
         }
-        GameObject[] paw = GameObject.FindGameObjectsWithTag("Paw");
-        foreach (var p in paw)
+        GameObject[] paws = GameObject.FindGameObjectsWithTag("Paw");
+        foreach (var paw in paws)
         {
-            Destroy(p);
+            Destroy(paw);
         }
         
         Paw.atlas = null;
