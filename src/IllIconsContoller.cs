@@ -22,8 +22,7 @@ public class IllIconsContoller : MonoBehaviour {
     /// </summary>
     public void Awake() {
         Instance = this;
-        var isKeyExist = PlayerPrefs.HasKey("ill_icons_array");
-        if (!isKeyExist || PlayerPrefsX.GetStringArray("ill_icons_array").Length != _illIconsArray.Length) {
+        if (!PlayerPrefs.HasKey("ill_icons_array") || PlayerPrefsX.GetStringArray("ill_icons_array").Length != _illIconsArray.Length) {
             PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
         }
 
@@ -91,7 +90,7 @@ public class IllIconsContoller : MonoBehaviour {
         var ills = HealingData.Instance.GetAnimalIlls(HealingProcess.Instance.AnimalId);
         for (var i = 0; i < ills.Count; i++) {
             // Names and fills are set for every ill, but only undiagnosed ones are made visible.
-            if (ills[i].HasDiagnostic == false) {
+            if (!ills[i].HasDiagnostic) {
                 HealingPanelSprites[i].gameObject.SetActive(true);
             }
 
@@ -138,17 +137,17 @@ public class IllIconsContoller : MonoBehaviour {
     /// </summary>
     public void SetSpritesArray(int animalId) {
         var ills = HealingData.Instance.GetAnimalIlls(animalId);
-        var iconsArray = string.Empty;
+        var joinedIcons = string.Empty;
         for (var i = 0; i < ills.Count; i++) {
             var spriteName = ills[i].IllSprite.Substring(0, 6);
             var iconName = spriteName.Substring(4, 2);
-            iconsArray += iconName;
+            joinedIcons += iconName;
             if (i != ills.Count - 1) {
-                iconsArray += ",";
+                joinedIcons += ",";
             }
         }
 
-        _illIconsArray[animalId] = iconsArray;
+        _illIconsArray[animalId] = joinedIcons;
         PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
     }
 
