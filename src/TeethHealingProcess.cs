@@ -111,13 +111,13 @@ public class TeethHealingProcess : MonoBehaviour {
 
         // Becomes true if any wound remains in the first four lists. Only the list that matches
         // `type` and has just emptied gets logged and deactivated.
-        var notGenerated = false;
+        var anyWoundLeft = false;
         for (var i = 0; i < TeethTools.Length; i++) {
             var hasWounds = false;
-            foreach (var woundsList in Wounds[i].Wounds) {
-                if (woundsList != null) {
+            foreach (var woundLeft in Wounds[i].Wounds) {
+                if (woundLeft != null) {
                     hasWounds = true;
-                    notGenerated = true;
+                    anyWoundLeft = true;
                 }
             }
 
@@ -131,7 +131,7 @@ public class TeethHealingProcess : MonoBehaviour {
         }
 
         // The shiny tool appears only after every ordinary wound list is empty.
-        if (!notGenerated) {
+        if (!anyWoundLeft) {
             ShinyTool.gameObject.SetActive(true);
         }
     }
@@ -150,15 +150,15 @@ public class TeethHealingProcess : MonoBehaviour {
             }
         }
 
-        var notGenerated = false;
-        foreach (var _t in ShinyWounds) {
-            if (_t == null) continue;
-            notGenerated = true;
+        var anyShinyLeft = false;
+        foreach (var shinyWound in ShinyWounds) {
+            if (shinyWound == null) continue;
+            anyShinyLeft = true;
             break;
         }
 
         // Finishing the last shiny wound ends the whole mini-game: HideTool runs 0.5 s later.
-        if (!notGenerated) {
+        if (!anyShinyLeft) {
             AppmetricaLogEvent.Log3StepsEvent(
                 "Mechanics",
                 "TeethShineTool",
@@ -215,8 +215,8 @@ public class TeethHealingProcess : MonoBehaviour {
     /// skipped.
     /// </summary>
     public void Highlight(string tag, bool on) {
-        var toOff = GameObject.FindGameObjectsWithTag(tag);
-        foreach (var obj in toOff) {
+        var tagged = GameObject.FindGameObjectsWithTag(tag);
+        foreach (var obj in tagged) {
             if (obj.transform.childCount > 0) {
                 obj.transform.GetChild(0).gameObject.SetActive(on);
             }
@@ -261,10 +261,10 @@ public class TeethHealingProcess : MonoBehaviour {
 
         for (var i = 0; i < chosenSpots.Length; i++) {
             if (chosenSpots[i]) {
-                var obj = NGUITools.AddChild(_crackSpots[i].gameObject, CrackPrefab);
+                var crack = NGUITools.AddChild(_crackSpots[i].gameObject, CrackPrefab);
                 // Exactly woundsAmount spots are true, so counting down fills indexes
                 // woundsAmount-1 down to 0 with no gaps.
-                Wounds[0].Wounds[--woundsAmount] = obj.transform;
+                Wounds[0].Wounds[--woundsAmount] = crack.transform;
             }
         }
     }
@@ -278,8 +278,8 @@ public class TeethHealingProcess : MonoBehaviour {
 
         for (var i = 0; i < chosenSpots.Length; i++) {
             if (chosenSpots[i]) {
-                var obj = NGUITools.AddChild(_foodSpots[i].gameObject, FoodPrefab);
-                Wounds[2].Wounds[--woundsAmount] = obj.transform;
+                var food = NGUITools.AddChild(_foodSpots[i].gameObject, FoodPrefab);
+                Wounds[2].Wounds[--woundsAmount] = food.transform;
             }
         }
     }
@@ -293,8 +293,8 @@ public class TeethHealingProcess : MonoBehaviour {
 
         for (var i = 0; i < chosenSpots.Length; i++) {
             if (chosenSpots[i]) {
-                var obj = NGUITools.AddChild(_stoneSpots[i].gameObject, StonePrefab);
-                Wounds[3].Wounds[--woundsAmount] = obj.transform;
+                var stone = NGUITools.AddChild(_stoneSpots[i].gameObject, StonePrefab);
+                Wounds[3].Wounds[--woundsAmount] = stone.transform;
             }
         }
     }
