@@ -85,7 +85,7 @@ public class TeethHealingProcess : MonoBehaviour {
         ShinyTool = toolPanel.Tools[4];
         // The stored level is always 0-2, since HideTool saves only values below 3. Higher values
         // would overrun _mechMethodNames.
-        _currentLevel = PlayerPrefs.GetInt("teeth_level", 0);
+        _currentLevel = PlayerPrefs.GetInt(PlayerPrefsConstants.TEETH_LEVEL, 0);
 
         InitializeWounds();
         GenerateWounds();
@@ -196,7 +196,7 @@ public class TeethHealingProcess : MonoBehaviour {
     public void HideTool() {
         _currentLevel++;
         if (_currentLevel < 3) {
-            PlayerPrefs.SetInt("teeth_level", _currentLevel);
+            PlayerPrefs.SetInt(PlayerPrefsConstants.TEETH_LEVEL, _currentLevel);
         }
         
         Destroy(gameObject);
