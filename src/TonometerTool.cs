@@ -26,9 +26,9 @@ public class TonometerTool : BaseTool
         SpawnTonometer();
         ShowToolPanel(false);
         // The tagged target must exist; with none found, the next line throws.
-        var poo = GameObject.FindGameObjectWithTag(TargetTag);
-        _wound = poo.transform;
-        Destroy(poo);
+        var target = GameObject.FindGameObjectWithTag(TargetTag);
+        _wound = target.transform;
+        Destroy(target);
     }
 
 
