@@ -59,11 +59,11 @@ public class TeethHealerTool : BaseTool
 			if (HealingProcess.Instance.AnimalId != 6) {
                 SoundManager.Instance.PlaySound("healing_teethpanel_opened", true, false, false, 1f);
 				var resourcesPath = "TeethPanels/" + Names[HealingProcess.Instance.AnimalId];
-				var p = Resources.Load(resourcesPath, typeof(GameObject)) as GameObject;
-				var panel = NGUITools.AddChild(ToolsPositions.Instance.ToolParent, p);
+				var prefab = Resources.Load(resourcesPath, typeof(GameObject)) as GameObject;
+				var panel = NGUITools.AddChild(ToolsPositions.Instance.ToolParent, prefab);
 			
-				var hp = panel.GetComponent<TeethHealingProcess>();                
-				hp.HealerTool = this;
+				var teethProcess = panel.GetComponent<TeethHealingProcess>();                
+				teethProcess.HealerTool = this;
 			} else {
 				Heal();
 			}
