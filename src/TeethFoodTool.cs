@@ -33,12 +33,12 @@ public class TeethFoodTool : TeethTool
 		if(!Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit))
 			return;
 		
-		FoodScript FoodScript = hit.transform.GetComponent<FoodScript>();
+		FoodScript food = hit.transform.GetComponent<FoodScript>();
 		// Heals only when the tool moved more than PositionThreshold since the last physics step.
-		if (Vector2.Distance((Vector2) mTrans.position, _lastPosition) > PositionThreshold)
+		if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
 		{
-			FoodScript.SetData(AnimationShift,AnimationScale,WoundHealIndex);
-			FoodScript.HealAnimation(AnimationDuration);
+			food.SetData(AnimationShift,AnimationScale,WoundHealIndex);
+			food.HealAnimation(AnimationDuration);
 			// The collider is turned off so the animation starts only once per target.
 			hit.collider.enabled = false;
 		}
