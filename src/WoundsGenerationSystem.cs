@@ -47,9 +47,9 @@ public class WoundsGenerationSystem : MonoBehaviour {
         var diagnosticCount = ills.Count(ill => ill.HasDiagnostic && ill.CurrentStep == 0);
         var needDiagnostic = diagnosticCount != 0;
         
-        var diganosticIndexes = new int[diagnosticCount];
+        var diagnosticIndexes = new int[diagnosticCount];
         if (needDiagnostic) {
-            diganosticIndexes = GetDiagnosticIndexes(ills);
+            diagnosticIndexes = GetDiagnosticIndexes(ills);
         }
         
         // With nothing left to diagnose, the animal moves from step 0 to step 1 so its ills can be
@@ -59,8 +59,7 @@ public class WoundsGenerationSystem : MonoBehaviour {
             HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep++;
         }
         
-        var undiagnosedAmount = 0;
-        undiagnosedAmount = ills.Count(ill => ill.CurrentStep == HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep);
+        var undiagnosedAmount = ills.Count(ill => ill.CurrentStep == HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep);
 
         var ansCount = needDiagnostic ? diagnosticCount : undiagnosedAmount;
         for (var i = 0; i < ansCount; i++)
@@ -70,7 +69,7 @@ public class WoundsGenerationSystem : MonoBehaviour {
             var index = needDiagnostic ? i : ills.IndexOf(ills.Where(ill => ill.CurrentStep == HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep).ElementAt(i));
             if (needDiagnostic)
             {
-                index = diganosticIndexes[i];
+                index = diagnosticIndexes[i];
             }
 
             var issuesArray = WoundsList;
@@ -84,35 +83,35 @@ public class WoundsGenerationSystem : MonoBehaviour {
             // below 4.
             _currentTools[index] = tool;
             _currentToolsIndexes.Add(indexInProblemList);
-            var component = _currentTools[index].GetComponent<BaseTool>();
-            component.WoundHealIndex = index;
+            var baseTool = _currentTools[index].GetComponent<BaseTool>();
+            baseTool.WoundHealIndex = index;
             tool.transform.localPosition = ToolsPositions.Instance.ToolPosition[index];
             tool.transform.localRotation = problem.Tool.transform.localRotation;
-            component.SetSpawnPos();
+            baseTool.SetSpawnPos();
             
             for(var j = 0; j < animalSpots[indexInProblemList].SpotsArray.Length; j++) {
-                var gameObject1 =  NGUITools.AddChild(problemParent, problem.Prefab);
-                var transform = gameObject1.transform;
-                transform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
+                var wound =  NGUITools.AddChild(problemParent, problem.Prefab);
+                var woundTransform = wound.transform;
+                woundTransform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
                 // The Wounds[index].Wounds array must already be at least as long as the spot set.
-                HealingProcess.Instance.Wounds[index].Wounds[j] = transform;
+                HealingProcess.Instance.Wounds[index].Wounds[j] = woundTransform;
             }
         }
     }
 
     private int[] GetDiagnosticIndexes(List<HealingData.Ill> ills) {
-        var array = new  int[ills.Count(ill => ill.CurrentStep == 0 && ill.HasDiagnostic)];
+        var indexes = new  int[ills.Count(ill => ill.CurrentStep == 0 && ill.HasDiagnostic)];
         var index = 0;
         foreach (var ill in ills)
         {
             if (ill.HasDiagnostic && ill.CurrentStep == 0)
             {
-                array[index] = ills.IndexOf(ill);
+                indexes[index] = ills.IndexOf(ill);
                 index++;
             }
         }
 
-        return array;
+        return indexes;
     }
 
     
@@ -122,28 +121,28 @@ public class WoundsGenerationSystem : MonoBehaviour {
     /// </summary>
     public void GenerateProblemsForNonDiagnosticIlls(List<HealingData.Ill> ills, GameObject problemParent, AnimalData.NewSpots[] animalSpots)
     {
-        var diagnosticiIndexes = new int[ills.Count(ill => !ill.HasDiagnostic && ill.CurrentStep == 1)];
+        var nonDiagnosticIndexes = new int[ills.Count(ill => !ill.HasDiagnostic && ill.CurrentStep == 1)];
 
         var index = 0;
         foreach (var ill in ills.Where(ill => !ill.HasDiagnostic && ill.CurrentStep == 1))
         {
-            diagnosticiIndexes[index] = ills.IndexOf(ill);
+            nonDiagnosticIndexes[index] = ills.IndexOf(ill);
             index++;
         }
 
         _currentToolsIndexes.Clear();
-        for (var i = 0; i < diagnosticiIndexes.Length; i++)
+        for (var i = 0; i < nonDiagnosticIndexes.Length; i++)
         {
-            var _index = diagnosticiIndexes[i];
+            var illIndex = nonDiagnosticIndexes[i];
             var issuesArray = WoundsList;
-            var problem = issuesArray[ills[_index].Steps[ills[_index].CurrentStep].WoundAndToolIndex];
+            var problem = issuesArray[ills[illIndex].Steps[ills[illIndex].CurrentStep].WoundAndToolIndex];
             var indexInProblemList = Array.IndexOf(issuesArray, problem);
             _currentToolsIndexes.Add(indexInProblemList);
            
             for(var j = 0; j < animalSpots[indexInProblemList].SpotsArray.Length; j++) {
-                var gameObject =  NGUITools.AddChild(problemParent, problem.Prefab);
-                var transform = gameObject.transform;
-                transform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
+                var wound =  NGUITools.AddChild(problemParent, problem.Prefab);
+                var woundTransform = wound.transform;
+                woundTransform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
             }
         }
     }
@@ -179,18 +178,18 @@ public class WoundsGenerationSystem : MonoBehaviour {
 
             var tool = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, problem.Tool);
             _currentTools[i] = tool;
-            var component = _currentTools[i].GetComponent<BaseTool>();
-            component.WoundHealIndex = i;
+            var baseTool = _currentTools[i].GetComponent<BaseTool>();
+            baseTool.WoundHealIndex = i;
             tool.transform.localPosition = ToolsPositions.Instance.ToolPosition[i];
             tool.transform.localRotation = problem.Tool.transform.localRotation;
-            component.SetSpawnPos();
+            baseTool.SetSpawnPos();
 
             for (var j = 0; j < animalSpots[indexInProblemList].SpotsArray.Length; j++)
             {
-                var gameObject1 = NGUITools.AddChild(problemParent, problem.Prefab);
-                var transform = gameObject1.transform;
-                transform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
-                HealingProcess.Instance.Wounds[i].Wounds[j] = transform;
+                var wound = NGUITools.AddChild(problemParent, problem.Prefab);
+                var woundTransform = wound.transform;
+                woundTransform.localPosition = animalSpots[indexInProblemList].SpotsArray[j].localPosition;
+                HealingProcess.Instance.Wounds[i].Wounds[j] = woundTransform;
             }
         }
     }
