@@ -111,8 +111,8 @@ public class ThroatSprayTool : BaseTool
                 // step.
                 hit.collider.enabled = false;
                 HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
-                var anim = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
-                StartCoroutine(DestroyStars(anim));
+                var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
+                StartCoroutine(DestroyStars(stars));
             }
            
         }
@@ -158,10 +158,9 @@ public class ThroatSprayTool : BaseTool
         _onTarget = false;
         // A tool already flying home loses its collider so it can't be grabbed again.
         if (_isReturn) Collider.enabled = false;
-        var tween = GetComponent<TweenPosition>();
         // A TweenPosition on the object means the return flight is running, so the reset below is
         // skipped.
-        if (tween) return;
+        if (GetComponent<TweenPosition>()) return;
         Indicator.fillAmount = 0f;
         StopCoroutine("PshikPshik");
         LeanTween.value(Pshik, SetAlpha, 1, 0.01f, 0.01f);
@@ -187,8 +186,7 @@ public class ThroatSprayTool : BaseTool
         // start the flight from there.
         transform.position = position;
         Collider.enabled = false;
-        var tween = TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true);
-        tween.AddOnFinished(OnMovingFinished);
+        TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
         _isReturn = true;
     }
     void OnMovingFinished()
