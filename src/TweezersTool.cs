@@ -77,8 +77,8 @@ public class TweezersTool : BaseTool
 		_splinter.parent = mTrans;
 		_splinter.localPosition = SplinterOffset;
 		_splinter.localRotation = Quaternion.identity;
-		GameObject anim= NGUITools.AddChild(splinter.gameObject, HealingProcess.Instance.StarsAnimation);
-		StartCoroutine(DestroyStars(anim));
+		GameObject stars= NGUITools.AddChild(splinter.gameObject, HealingProcess.Instance.StarsAnimation);
+		StartCoroutine(DestroyStars(stars));
 	}
 	IEnumerator DestroyStars(GameObject stars)
 	{
@@ -105,8 +105,7 @@ public class TweezersTool : BaseTool
 	{
 		base.OnDragDropRelease(gameObject);
 		if(_isReturn) Collider.enabled = false;
-		var tween = GetComponent<TweenPosition>();
-		if (tween) return;
+		if (GetComponent<TweenPosition>()) return;
 		if (_splinter)
 		{
 			// Release away from the tray puts the splinter back where it was and turns its
@@ -118,8 +117,7 @@ public class TweezersTool : BaseTool
 			// NGUI widgets must be told about a new parent to redraw in the right panel.
 			sprite.ParentHasChanged();
 			sprite.depth-=10;
-			var col = _splinter.GetComponent<Collider2D>();
-			col.enabled = true;
+			_splinter.GetComponent<Collider2D>().enabled = true;
 			_splinter = null;
 
 		}
@@ -134,8 +132,7 @@ public class TweezersTool : BaseTool
 		StopDragging(gameObject);
 		transform.position = position;
 		Collider.enabled = false;
-		var tween = TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true);
-		tween.AddOnFinished(OnMovingFinished);
+		TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
 		_isReturn = true;
 	}
 	void OnMovingFinished()
