@@ -45,9 +45,9 @@ public class ToothBrushTool : BaseTool
                 {
 
                     GameObject foam = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, FoamPrefab);
-                    Transform foamTransorm = foam.transform;
-                    foamTransorm.localScale = new Vector3(FoamScale, FoamScale);
-                    foamTransorm.position = new Vector3(wound.transform.position.x + Random.Range(-FoamHorisontalShift, FoamHorisontalShift), wound.transform.position.y + Random.Range(-FoamVerticalShift, FoamVerticalShift));
+                    Transform foamTransform = foam.transform;
+                    foamTransform.localScale = new Vector3(FoamScale, FoamScale);
+                    foamTransform.position = new Vector3(wound.transform.position.x + Random.Range(-FoamHorisontalShift, FoamHorisontalShift), wound.transform.position.y + Random.Range(-FoamVerticalShift, FoamVerticalShift));
                 }
 
                 _blocker = true;
@@ -96,8 +96,7 @@ public class ToothBrushTool : BaseTool
         // Cancelling the grab tween keeps it from pulling the tool after release.
         LeanTween.cancel(gameObject);
         if (_isReturn)	Collider.enabled = false;
-		var tween = GetComponent<TweenPosition>();
-		if (tween) return;
+		if (GetComponent<TweenPosition>()) return;
         gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
     }
     protected void OnDeactivate()
@@ -105,8 +104,7 @@ public class ToothBrushTool : BaseTool
 		HealingProcess.Instance.HomeButtonBlocker = true;
 		OnDragDropRelease(gameObject);
 		Collider.enabled = false;
-		var tween = TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true);
-		tween.AddOnFinished(OnMovingFinished);
+		TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
 		_isReturn = true;
 	}
 	void OnMovingFinished()
