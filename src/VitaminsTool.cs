@@ -75,8 +75,8 @@ public class VitaminsTool : BaseTool
 		    _hit = hit;
             _hit.collider.enabled = false;
 			HealingProcess.Instance.HealWound(WoundHealIndex, _hit.transform);
-			GameObject anim = NGUITools.AddChild(_hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
-            StartCoroutine(DestroyStars(anim));
+			GameObject stars = NGUITools.AddChild(_hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
+            StartCoroutine(DestroyStars(stars));
 			PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 		}
         LeanTween.cancel(gameObject);

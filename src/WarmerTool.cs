@@ -50,8 +50,8 @@ public class WarmerTool : BaseTool
                 warmer.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 20));
             }
             HealingProcess.Instance.HealWound(WoundHealIndex, hit.transform);
-	        var anim = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
-	        StartCoroutine(DestroyStars(anim));
+	        var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
+	        StartCoroutine(DestroyStars(stars));
             PainFacesController.Instance.ChangeFace(HealingProcess.Instance.GetCurrentPainFace());
 	    }
 	}

@@ -111,10 +111,10 @@ public class WaterGlassTool : BaseTool
                 HealingProcess.Instance.HealWound(StomachPillTool.WoundHealIndex, _woundTrannsform);
                 _hitTime = Time.time;
                 _onTarget = false;
-                var er = NGUITools.AddChild(wound.transform.gameObject, HealingProcess.Instance.StarsAnimation);
+                var stars = NGUITools.AddChild(wound.transform.gameObject, HealingProcess.Instance.StarsAnimation);
                 // The coroutine also destroys the tool after the stars animation, so each glass
                 // heals once.
-                StartCoroutine(DestroyStars(er));
+                StartCoroutine(DestroyStars(stars));
             }
 
             return;
