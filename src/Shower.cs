@@ -55,7 +55,7 @@ using UnityEngine;
         protected override void OnPress(bool isPressed)
         {
             base.OnPress(isPressed);
-            if (isPressed == false)
+            if (!isPressed)
             {
                 OnDragDropRelease(gameObject);
             }
@@ -91,14 +91,14 @@ using UnityEngine;
                 if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out raycast) && raycast)
                 {
                     var foam = raycast.transform.GetComponent<WashClothIssue>().Foam;
-                    var activeIssue = foam.Where(x => x.IsActive);
+                    var activeFoam = foam.Where(x => x.IsActive);
 
-                    foreach (var issue in activeIssue)
+                    foreach (var foamPiece in activeFoam)
                     {
                         // Alpha falls by Speed on every physics step. For example, with Speed 0.05
                         // a sprite fades from 1 to 0 in 20 steps.
-                        issue.transform.GetComponent<UISprite>().alpha -= Speed;
-                        if (issue.transform.GetComponent<UISprite>().alpha <= 0f)
+                        foamPiece.transform.GetComponent<UISprite>().alpha -= Speed;
+                        if (foamPiece.transform.GetComponent<UISprite>().alpha <= 0f)
                         {
                             // The disabled collider marks the spot as done, so TakeCare and the
                             // stars run only once per spot.
@@ -109,7 +109,7 @@ using UnityEngine;
                                 var starsObj = NGUITools.AddChild(raycast.transform.gameObject,HealingProcess.Instance.StarsAnimation);
                                 HealingProcess.Instance.StartCoroutine(DestroyStars(starsObj));
                                 _issueCounter--;
-                                issue.IsActive = false;
+                                foamPiece.IsActive = false;
                                 // The sound plays when two spots are finished, since the counter
                                 // goes from 5 down to 3.
                                 if (_issueCounter == 3)
@@ -198,10 +198,9 @@ using UnityEngine;
 
         private void SpawnWater()
         {
-            var newGo = DropPrefab;
-            var go = NGUITools.AddChild(DropsSpawnPoint.gameObject, newGo);
+            var drop = NGUITools.AddChild(DropsSpawnPoint.gameObject, DropPrefab);
             // Each drop gets a random horizontal offset of up to 50 units either side of the spawn
             // point.
-            go.transform.localPosition = new Vector3(UnityEngine.Random.Range(go.transform.localPosition.x - 50,go.transform.localPosition.x + 50),go.transform.localPosition.y);
+            drop.transform.localPosition = new Vector3(UnityEngine.Random.Range(drop.transform.localPosition.x - 50,drop.transform.localPosition.x + 50),drop.transform.localPosition.y);
         }
     }
