@@ -20,13 +20,13 @@ public class SpongeTool : BaseTool
         RaycastHit2D raycast;
         if (Physics2DExt.NGUICollisionByTag(mTrans, Collider, TargetTag, out raycast))
         {
-            var wash = raycast.transform.GetComponent<DirtScript>();
+            var dirt = raycast.transform.GetComponent<DirtScript>();
             
             // Holding the sponge still does no work. Only movement past the threshold since the
             // last physics step counts as a swipe.
             if (Vector2.Distance(mTrans.position, _lastPosition) > PositionThreshold)
             {
-                wash.Swipe(raycast.transform,WoundHealIndex);
+                dirt.Swipe(raycast.transform,WoundHealIndex);
             }
 
             // The last position is updated only while the sponge overlaps a target, so the first
@@ -38,7 +38,7 @@ public class SpongeTool : BaseTool
     protected override void OnPress(bool isPressed)
     {
         base.OnPress(isPressed);
-        if (isPressed == false)
+        if (!isPressed)
         {
             OnDragDropRelease(gameObject);
         }
