@@ -62,7 +62,7 @@ public class TrimmingTool : BaseTool
             
          _blocker = true;
         Invoke("ResetBlocker", HealingProcess.Instance.StarsAnimTime+ 0.5f);
-        var objSpriteName = raycast.transform.GetComponent<TrimmingObject>().GetSpriteName();
+        var hairSpriteName = raycast.transform.GetComponent<TrimmingObject>().GetSpriteName();
         // The hair's collider is turned off so the same piece is not hit again.
         raycast.transform.GetComponent<BoxCollider2D>().enabled = false;
         var starsObj = NGUITools.AddChild(HealingProcess.Instance.OrigCareParent,HealingProcess.Instance.StarsAnimation);
@@ -73,7 +73,7 @@ public class TrimmingTool : BaseTool
         var newHair = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, CutedHairPrefab);
         SoundManager.Instance.PlaySound("care_scissors" );
         newHair.transform.position = raycast.transform.position;
-        newHair.GetComponent<CutedHair>().SetData(raycast.transform, WoundHealIndex, objSpriteName, gameObject);
+        newHair.GetComponent<CutedHair>().SetData(raycast.transform, WoundHealIndex, hairSpriteName, gameObject);
         // The cut piece flies to the world origin over FlyDuration.
         LeanTween.move(newHair, Vector2.zero, FlyDuration);
       raycast.transform.GetComponent<BoxCollider2D>().enabled = false;
@@ -92,7 +92,7 @@ public class TrimmingTool : BaseTool
     protected override void OnPress(bool isPressed)
     {
         base.OnPress(isPressed);
-        if (isPressed == false)
+        if (!isPressed)
         {
             OnDragDropRelease(gameObject);
         }
