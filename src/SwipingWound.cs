@@ -19,7 +19,7 @@ public class SwipingWound : MonoBehaviour
         _sprite.atlas = HealingProcess.Instance.GetCurrentAtlas();
     }
 
-    public bool Swipe(Transform snot, int woundIndex, float swipeAmount)
+    public bool Swipe(Transform wound, int woundIndex, float swipeAmount)
     {
         _widget.alpha -= swipeAmount;
 
@@ -34,11 +34,11 @@ public class SwipingWound : MonoBehaviour
         {
             GameObject stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
 
-            stars.transform.position = snot.position;
+            stars.transform.position = wound.position;
 
             StartCoroutine(DestroyStars(stars));
 
-            HealingProcess.Instance.HealWound(woundIndex, snot);
+            HealingProcess.Instance.HealWound(woundIndex, wound);
 
             _healed = true;
 

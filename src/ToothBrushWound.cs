@@ -9,16 +9,16 @@ public class ToothBrushWound : MonoBehaviour
     private float _woundProgres;
     private bool _swiped;
 
-    public void Swipe(Transform stomach, int woundIndex, float swipeAmount)
+    public void Swipe(Transform tooth, int woundIndex, float swipeAmount)
     {
         _woundProgres += swipeAmount;
         // Progress adds up across swipes. With swipeAmount 0.1 it takes 10 swipes, and 0.98 leaves
         // some room for float error. _swiped stops a second TakeCare while the stars play.
         if (_woundProgres >= 0.98 && !_swiped)
         {
-            HealingProcess.Instance.TakeCare(woundIndex,stomach);  
+            HealingProcess.Instance.TakeCare(woundIndex,tooth);  
             var starsObj = NGUITools.AddChild(HealingProcess.Instance.OrigCareParent ,HealingProcess.Instance.StarsAnimation);
-            starsObj.transform.position = stomach.position;
+            starsObj.transform.position = tooth.position;
             StartCoroutine(DestroyStars(starsObj));
 
             _swiped = true;

@@ -16,7 +16,7 @@ public class YellowToothScript : MonoBehaviour
 	/// <summary>
 	/// Stain that fades with each swipe; the pain face is refreshed at some alpha steps.
 	/// </summary>
-	public void Swipe(Transform snot, int woundIndex, float swipeAmount)
+	public void Swipe(Transform tooth, int woundIndex, float swipeAmount)
 	{
 		_sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b, _sprite.color.a - swipeAmount);
 		// This is true only near multiples of 0.3, so the face changes a few times during a swipe.
@@ -27,9 +27,9 @@ public class YellowToothScript : MonoBehaviour
 		if (_widget.alpha <= 0 && !_healed)
 		{
 			var stars = NGUITools.AddChild(HealingProcess.Instance.OrigParent, HealingProcess.Instance.StarsAnimation);
-			stars.transform.position = snot.position;
+			stars.transform.position = tooth.position;
 			StartCoroutine(DestroyStars(stars));
-			HealingProcess.Instance.HealWound(woundIndex, snot);
+			HealingProcess.Instance.HealWound(woundIndex, tooth);
 			_healed = true;
 		}
 	}
