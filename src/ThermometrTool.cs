@@ -28,12 +28,12 @@ public class ThermometrTool : BaseTool
     float _hitTime;
     Transform _woundTrannsform;
     bool _onTarget;
-    bool _setuped;
+    bool _sideScaleCreated;
 
 	protected override void OnEnable()
 	{
 		// The side scale is created only once, even if the tool is enabled again.
-		if(_setuped)return;
+		if(_sideScaleCreated)return;
 		base.OnEnable();
 
 		// The prefab field is replaced by the spawned instance.
@@ -41,7 +41,7 @@ public class ThermometrTool : BaseTool
 		SideThermo.transform.position = ToolsPositions.Instance.ThermoScalePos;
 		SideThermoTexture = SideThermo.transform.GetChild(0).GetComponent<UITexture>();
 		SideThermo.SetActive(false);
-		_setuped = true;
+		_sideScaleCreated = true;
 	}
 
     protected override void OnPress(bool isPressed)
