@@ -26,7 +26,7 @@ public class ThermometrTool : BaseTool
     bool _isReturn;
 
     float _hitTime;
-    Transform _woundTrannsform;
+    Transform _woundTransform;
     bool _onTarget;
     bool _sideScaleCreated;
 
@@ -84,7 +84,7 @@ public class ThermometrTool : BaseTool
 			if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag,out hit) && hit)
 			{
 					_onTarget = true;
-					_woundTrannsform = hit.transform;
+					_woundTransform = hit.transform;
 					SideThermo.SetActive(true);
 					// With HoldTime 3, after 1.5 seconds on target the scale is half full.
 					SideThermoTexture.fillAmount = Mathf.Lerp(0, 1, (Time.time - _hitTime)/HoldTime);
@@ -101,7 +101,7 @@ public class ThermometrTool : BaseTool
 					}
 					// Turning off the target collider ends contact, so the heal runs once.
 					hit.collider.enabled = false;
-					HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+					HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
 					var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
 					StartCoroutine(DestroyStars(stars));
 						}

@@ -22,7 +22,7 @@ public class ThroatSpoonTool : BaseTool
     bool _isReturn;
 
     float _hitTime;
-    Transform _woundTrannsform;
+    Transform _woundTransform;
     bool _onTarget;
 
     protected override void OnPress(bool isPressed)
@@ -66,14 +66,14 @@ public class ThroatSpoonTool : BaseTool
 			if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag,out hit) && hit)
 			{
                     _onTarget = true;
-					_woundTrannsform = hit.transform;
+					_woundTransform = hit.transform;
                     Indicator.fillAmount = Mathf.Lerp(0, 1, (Time.time - _hitTime)/HoldTime);
                     // Turning off the collider ends contact, so the heal and stars happen once.
                     if (Indicator.fillAmount > 0.99f)
                     { 
 						PainFacesController.Instance.OpenMouth(false);
 						hit.collider.enabled = false;
-                        HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+                        HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
                         var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
 						StartCoroutine(DestroyStars(stars));
                     }

@@ -23,7 +23,7 @@ public class ThroatSprayTool : BaseTool
     bool _pshiking = false;
     bool _isReturn;
     float _hitTime;
-    Transform _woundTrannsform;
+    Transform _woundTransform;
     bool _onTarget;
     Transform _myTransform;
 
@@ -97,7 +97,7 @@ public class ThroatSprayTool : BaseTool
         if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit) && hit)
         {
                 _onTarget = true;
-            _woundTrannsform = hit.transform;
+            _woundTransform = hit.transform;
             // Fill = elapsed hold / HoldTime, clamped by Lerp; with HoldTime 2, one second on
             // target gives 0.5.
             Indicator.fillAmount = Mathf.Lerp(0f, 1f, (Time.time - _hitTime) / HoldTime);
@@ -110,7 +110,7 @@ public class ThroatSprayTool : BaseTool
                 // The wound collider is disabled so the heal fires once instead of every physics
                 // step.
                 hit.collider.enabled = false;
-                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
                 var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
                 StartCoroutine(DestroyStars(stars));
             }

@@ -29,10 +29,10 @@ public class WaterGlassTool : BaseTool
     float _hitTime;
 
     float _rotation;
-    Transform _woundTrannsform;
+    Transform _woundTransform;
     Transform _transform;
 
-    Transform _myWoundTrannsform;
+    Transform _myWoundTransform;
 
     Vector3 _origPos;
 
@@ -98,7 +98,7 @@ public class WaterGlassTool : BaseTool
                 LeanTween.rotate(SpriteGameObject, new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, SpillRotation), RotationTime);
                 _onTarget = true;
             }
-            _woundTrannsform = wound.transform;
+            _woundTransform = wound.transform;
             // Fill grows linearly with time on target; with HoldTime 2, one second of contact
             // gives 0.5.
             Indicator.fillAmount = Mathf.Lerp(0, 1, (Time.time - _hitTime) / HoldTime);
@@ -108,7 +108,7 @@ public class WaterGlassTool : BaseTool
 				// Disabling the wound collider stops this frame's hit from healing the same wound
 				// again.
 				wound.collider.enabled = false;
-                HealingProcess.Instance.HealWound(StomachPillTool.WoundHealIndex, _woundTrannsform);
+                HealingProcess.Instance.HealWound(StomachPillTool.WoundHealIndex, _woundTransform);
                 _hitTime = Time.time;
                 _onTarget = false;
                 var stars = NGUITools.AddChild(wound.transform.gameObject, HealingProcess.Instance.StarsAnimation);
