@@ -29,12 +29,12 @@ public class Snow : MonoBehaviour
         // first removal; an empty list is harmless.
         if (_removalList.Capacity > 0)
         {
-            foreach (Transform tor in _removalList)
+            foreach (Transform flake in _removalList)
             {
                 // Removal is deferred because _snowArray cannot be modified while it is being
                 // enumerated above.
-                _snowArray.Remove(tor);
-                Destroy(tor.gameObject);
+                _snowArray.Remove(flake);
+                Destroy(flake.gameObject);
             }
             _removalList.Clear();
         }
@@ -59,14 +59,14 @@ public class Snow : MonoBehaviour
 
     public void DestroyAll()
     {
-        foreach (Transform tor in _snowArray)
+        foreach (Transform flake in _snowArray)
         {
-            Destroy(tor.gameObject);
+            Destroy(flake.gameObject);
         }
         _snowArray.Clear();
-        foreach (Transform tor in _removalList)
+        foreach (Transform flake in _removalList)
         {
-            Destroy(tor.gameObject);
+            Destroy(flake.gameObject);
         }
         _removalList.Clear();
         CancelInvoke("CreateSnow");
