@@ -5,7 +5,7 @@ public class TipHandScript : MonoBehaviour
     public GameObject   TipHand;
     public float        Timer;
     public float        ReturnTime;
-    private float       _timer;
+    private float       _idleTime;
 
     public void OnEnable()
     {
@@ -18,19 +18,19 @@ public class TipHandScript : MonoBehaviour
     {
         if (gameObject.activeSelf)
         {
-            _timer += Time.deltaTime;
+            _idleTime += Time.deltaTime;
 
             // Any touch or click hides the hand and restarts the idle count.
             if (UICamera.CountInputSources() > 0)
             {
                 TipHand.SetActive(false);
-                _timer = 0;
+                _idleTime = 0;
             }
-            if (_timer >= Timer)
+            if (_idleTime >= Timer)
             {
                 TipHand.SetActive(true);
                 StartCoroutine(TurnOff());
-                _timer = 0;
+                _idleTime = 0;
             }
         }
     }
