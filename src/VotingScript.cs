@@ -24,7 +24,7 @@ public class VotingScript : MonoBehaviour
 
     public TweenAlpha TweenAlpha;
 
-    private int _voting;
+    private int _rating;
 
     public void OnEnable()
     {
@@ -48,7 +48,7 @@ public class VotingScript : MonoBehaviour
         for (int i = 0; i < index; i++)
             Stars[i].spriteName = EnabledStarSprite;
 
-        _voting = index;
+        _rating = index;
         Button.state = UIButtonColor.State.Normal;
         Button.GetComponent<BoxCollider2D>().enabled = true;
         Button.GetComponent<Animation>().Play();
@@ -74,18 +74,16 @@ public class VotingScript : MonoBehaviour
 
     public void OnButtonClick()
     {
-        // One to three stars fades to the feedback form. Resetting _voting makes the next click
+        // One to three stars fades to the feedback form. Resetting _rating makes the next click
         // take the sending branch.
-        if (_voting < 4 && _voting > 0)
+        if (_rating < 4 && _rating > 0)
         {
             StartCoroutine(PlayPanelAnimation());
-            _voting = 0;
+            _rating = 0;
             return;
         }
 
-        var onSendLetter = FeedbackPanel.activeSelf;
-
-        if (onSendLetter)
+        if (FeedbackPanel.activeSelf)
         {
             // Runs on AnimalRotation because this object is deactivated at the end of this method.
             // SendLetter grants another 100 coins when it sends.
