@@ -125,12 +125,12 @@ public class WashClothTool : BaseTool
         GameObject shower = _shower = NGUITools.AddChild(ToolsPositions.Instance.CareToolParent, ShowerPrefab);
         shower.transform.localPosition = ShowerPrefab.transform.localPosition;
 
-        GameObject[] goal = GameObject.FindGameObjectsWithTag(TargetTag);
+        GameObject[] targets = GameObject.FindGameObjectsWithTag(TargetTag);
 
-        foreach (GameObject g in goal)
+        foreach (GameObject target in targets)
         {
             // Each target must have a UISprite on its first child.
-            g.transform.GetChild(0).GetComponent<UISprite>().enabled=true;
+            target.transform.GetChild(0).GetComponent<UISprite>().enabled=true;
         }
     }
 }
