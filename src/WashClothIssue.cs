@@ -14,24 +14,24 @@ public class WashClothIssue : MonoBehaviour
     /// </summary>
     public FoamScript[] Foam = new FoamScript[3];
 
-    private UIWidget _widget;
+    private UIWidget _foamLayer;
     private bool _swiped;
     private int _index;
     private UIWidget _dirt;
 
     public void Awake()
     {
-        _widget = transform.GetChild(1).GetComponent<UIWidget>();
+        _foamLayer = transform.GetChild(1).GetComponent<UIWidget>();
         _dirt = transform.GetChild(2).GetComponent<UIWidget>();
     }
     public void Swipe(Transform issue, int healIndex)
     {
-        _widget.alpha += SwipeAmount;
+        _foamLayer.alpha += SwipeAmount;
         _dirt.alpha -= SwipeAmount;
       
         // A burst happens when the foam alpha is close to a multiple of 0.3 and above 0.1. Whether
         // it hits depends on the SwipeAmount step size.
-        if ((_widget.alpha + 0.005f) % 0.3f < 0.01 && _widget.alpha > 0.1f && !_swiped)
+        if ((_foamLayer.alpha + 0.005f) % 0.3f < 0.01 && _foamLayer.alpha > 0.1f && !_swiped)
         {
             System.Array.Resize(ref Foam, _index + 3);
             for (int i = 0; i < 3; i++)
@@ -42,7 +42,7 @@ public class WashClothIssue : MonoBehaviour
            
         }
 
-        if (_widget.alpha >= 1f && !_swiped)
+        if (_foamLayer.alpha >= 1f && !_swiped)
         {
             
             transform.GetChild(0).GetComponent<UISprite>().enabled = false;
