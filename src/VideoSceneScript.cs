@@ -10,7 +10,7 @@ public class VideoSceneScript : MonoBehaviour
     public UITexture    LabelTexture;
     public Texture      EngTexture;
     public Texture      RuTexture;
-    private string      _loader;
+    private string      _loaderText;
 
     public System.Collections.IEnumerator Start()
     {
@@ -21,7 +21,7 @@ public class VideoSceneScript : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         Tweener.enabled = true;
         // Captured after the tween starts so DotsAnimation cycles from the label's base text.
-        _loader = LoaderLabel.text;
+        _loaderText = LoaderLabel.text;
         InvokeRepeating("DotsAnimation", 0, 0.5f);
         yield return new WaitForSeconds(2f);
         // With the dots repeating every 0.5 s, about four dots show before Main loads.
@@ -83,9 +83,9 @@ public class VideoSceneScript : MonoBehaviour
     public void DotsAnimation()
     {
         // Base text plus five dots wraps back to the base, so it shows 0 to 4 dots.
-        if (LoaderLabel.text.Length == _loader.Length + 5)
+        if (LoaderLabel.text.Length == _loaderText.Length + 5)
         {
-            LoaderLabel.text = _loader;
+            LoaderLabel.text = _loaderText;
             return;
         }
         LoaderLabel.text += ".";
