@@ -61,8 +61,8 @@ public class WoundsGenerationSystem : MonoBehaviour {
         
         var undiagnosedAmount = ills.Count(ill => ill.CurrentStep == HealingData.Instance.AnimalsData[HealingProcess.Instance.AnimalId].CurrentAnimalStep);
 
-        var ansCount = needDiagnostic ? diagnosticCount : undiagnosedAmount;
-        for (var i = 0; i < ansCount; i++)
+        var illsToSpawn = needDiagnostic ? diagnosticCount : undiagnosedAmount;
+        for (var i = 0; i < illsToSpawn; i++)
         {
             // Without a diagnosis, the i-th ill at the animal's step: after a visit left half done, an
             // ill earlier in the list may already be a step ahead.
