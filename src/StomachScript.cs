@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class StomachScript : MonoBehaviour 
 {
-    private float _woundProgres = 0;
+    private float _woundProgress = 0;
 
     private bool _swiped = false;
 
@@ -15,13 +15,13 @@ public class StomachScript : MonoBehaviour
     public void Swipe(Transform stomach, int woundIndex, float swipeAmount)
     {
       
-        // _woundProgres is not clamped, so it heals after 1.0 in total even once alpha stops at
+        // _woundProgress is not clamped, so it heals after 1.0 in total even once alpha stops at
         // zero. With steps of 0.1 that takes 10 swipes.
-        _woundProgres += swipeAmount;
+        _woundProgress += swipeAmount;
 
         Sprite.alpha -= swipeAmount;
 
-        if(_woundProgres >= 1f && !_swiped)
+        if(_woundProgress >= 1f && !_swiped)
         {
             HealingProcess.Instance.HealWound(woundIndex, stomach);
             // Stars go under OrigCareParent, unlike the other wounds.
@@ -48,6 +48,6 @@ public class StomachScript : MonoBehaviour
 
         _swiped = false;
 
-        _woundProgres = 0f;
+        _woundProgress = 0f;
     }
 }

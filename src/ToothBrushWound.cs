@@ -6,15 +6,15 @@ using UnityEngine;
 /// </summary>
 public class ToothBrushWound : MonoBehaviour
 {
-    private float _woundProgres;
+    private float _woundProgress;
     private bool _swiped;
 
     public void Swipe(Transform tooth, int woundIndex, float swipeAmount)
     {
-        _woundProgres += swipeAmount;
+        _woundProgress += swipeAmount;
         // Progress adds up across swipes. With swipeAmount 0.1 it takes 10 swipes, and 0.98 leaves
         // some room for float error. _swiped stops a second TakeCare while the stars play.
-        if (_woundProgres >= 0.98 && !_swiped)
+        if (_woundProgress >= 0.98 && !_swiped)
         {
             HealingProcess.Instance.TakeCare(woundIndex,tooth);  
             var starsObj = NGUITools.AddChild(HealingProcess.Instance.OrigCareParent ,HealingProcess.Instance.StarsAnimation);
@@ -34,7 +34,7 @@ public class ToothBrushWound : MonoBehaviour
         // again later.
         NGUITools.SetActive(gameObject, false);
         _swiped = false;
-        _woundProgres = 0f;
+        _woundProgress = 0f;
     }
     
 }
