@@ -23,7 +23,7 @@ public class ThroatSprayTool : BaseTool
     bool _pshiking = false;
     bool _isReturn;
     float _hitTime;
-    Transform _woundTrannsform;
+    Transform _woundTransform;
     bool _onTarget;
     Transform _myTransform;
 
@@ -97,7 +97,7 @@ public class ThroatSprayTool : BaseTool
         if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit) && hit)
         {
                 _onTarget = true;
-            _woundTrannsform = hit.transform;
+            _woundTransform = hit.transform;
             // Fill = elapsed hold / HoldTime, clamped by Lerp; with HoldTime 2, one second on
             // target gives 0.5.
             Indicator.fillAmount = Mathf.Lerp(0f, 1f, (Time.time - _hitTime) / HoldTime);
@@ -110,9 +110,9 @@ public class ThroatSprayTool : BaseTool
                 // The wound collider is disabled so the heal fires once instead of every physics
                 // step.
                 hit.collider.enabled = false;
-                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
-                var anim = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
-                StartCoroutine(DestroyStars(anim));
+                HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
+                var stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
+                StartCoroutine(DestroyStars(stars));
             }
            
         }
@@ -158,10 +158,9 @@ public class ThroatSprayTool : BaseTool
         _onTarget = false;
         // A tool already flying home loses its collider so it can't be grabbed again.
         if (_isReturn) Collider.enabled = false;
-        var tween = GetComponent<TweenPosition>();
         // A TweenPosition on the object means the return flight is running, so the reset below is
         // skipped.
-        if (tween) return;
+        if (GetComponent<TweenPosition>()) return;
         Indicator.fillAmount = 0f;
         StopCoroutine("PshikPshik");
         LeanTween.value(Pshik, SetAlpha, 1, 0.01f, 0.01f);
@@ -187,8 +186,7 @@ public class ThroatSprayTool : BaseTool
         // start the flight from there.
         transform.position = position;
         Collider.enabled = false;
-        var tween = TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true);
-        tween.AddOnFinished(OnMovingFinished);
+        TweenPosition.Begin(gameObject, ToolsPositions.Instance.ReturnDuration, SpawnPosition, true).AddOnFinished(OnMovingFinished);
         _isReturn = true;
     }
     void OnMovingFinished()
