@@ -19,7 +19,7 @@ public class CareEarStickTool : BaseTool
     private bool _isReturn;
 
     private float _hitTime;
-    private Transform _woundTrannsform;
+    private Transform _woundTransform;
     private bool _onTarget;
 
     protected override void OnPress(bool isPressed)
@@ -51,7 +51,7 @@ public class CareEarStickTool : BaseTool
           (Physics2DExt.NGUICollisionByTag(FakeTransform2, FakeCollider2, TargetTag, out hit) && hit))
         {
             _onTarget = true;
-            _woundTrannsform = hit.transform;
+            _woundTransform = hit.transform;
             // The fill goes from 0 to 1 over HoldTime seconds of holding; for example, with
             // HoldTime 2, one second fills it halfway.
             Indicator.fillAmount = Mathf.Lerp(0, 1, (Time.time - _hitTime) / HoldTime);
@@ -60,7 +60,7 @@ public class CareEarStickTool : BaseTool
                 // The target's collider is turned off, so the completion branch runs once for that
                 // target.
                 hit.collider.enabled = false;
-                HealingProcess.Instance.TakeCare(WoundHealIndex, _woundTrannsform);
+                HealingProcess.Instance.TakeCare(WoundHealIndex, _woundTransform);
                 GameObject stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
                 StartCoroutine(DestroyStars(stars));
             }

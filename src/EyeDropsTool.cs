@@ -25,7 +25,7 @@ public class EyeDropsTool : BaseTool {
 	private float _rotation;
 	private Transform _woundTransform;
 	private Transform _transform;
-	private Transform _myWoundTrannsform;
+	private Transform _myWoundTransform;
 
 	protected override void OnPress(bool isPressed) {
 		base.OnPress(isPressed);

@@ -25,7 +25,7 @@ public class InjectionTool : BaseTool {
 	private bool _onTarget;
 	private float _hitTime;
 	private bool _isReturn;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 
 	protected override void OnPress(bool isPressed) {
 		base.OnPress(isPressed);
@@ -64,7 +64,7 @@ public class InjectionTool : BaseTool {
 		if (Physics2DExt.NGUICollisionByTag(FakeTransform, FakeCollider, TargetTag, out hit) && hit) {
 			_onTarget = true;
 
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			Indicator.fillAmount = Mathf.Lerp(0.0f, 1.0f, (Time.time - _hitTime)/HoldTime);
 
@@ -77,7 +77,7 @@ public class InjectionTool : BaseTool {
 
 			if (Indicator.fillAmount > 0.99f) {
 				hit.collider.enabled = false;
-				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTrannsform);
+				HealingProcess.Instance.HealWound(WoundHealIndex, _woundTransform);
 
 				GameObject stars = NGUITools.AddChild(hit.transform.gameObject, HealingProcess.Instance.StarsAnimation);
 				StartCoroutine (DestroyStars (stars));

@@ -35,9 +35,9 @@ public class MilkTool : BaseTool
 	private float _hitTime;
 	
 	private float _rotation;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 
-	private Transform _myWoundTrannsform;
+	private Transform _myWoundTransform;
 	private Vector3 _origPos;
 	#endregion
 
@@ -99,7 +99,7 @@ public class MilkTool : BaseTool
 				_onTarget = true;
 			}
 			
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			// Fill rises linearly from 0 at _hitTime to 1 after HoldTime, e.g. HoldTime 2 and 1
 			// second held gives 0.5.
@@ -113,7 +113,7 @@ public class MilkTool : BaseTool
 				PainFacesController.Instance.OpenMouth(false);
 				// Heals using the honey pot tool's wound index, not this tool's own
 				// WoundHealIndex.
-				HealingProcess.Instance.HealWound( HoneyPodTool.WoundHealIndex, _woundTrannsform );
+				HealingProcess.Instance.HealWound( HoneyPodTool.WoundHealIndex, _woundTransform );
 				_hitTime = Time.time;
 				_onTarget = false;
 				var stars = NGUITools.AddChild( hit.transform.gameObject, HealingProcess.Instance.StarsAnimation );

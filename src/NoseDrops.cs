@@ -33,7 +33,7 @@ public class NoseDrops : BaseTool
 	private bool _onTarget;
 	private bool _locked;
 	private float _hitTime;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 	private RaycastHit2D _hit;
 	private Quaternion _rot;
 	#endregion
@@ -99,7 +99,7 @@ public class NoseDrops : BaseTool
 				_onTarget = true;
 			}
 			
-			_woundTrannsform = _hit.transform;
+			_woundTransform = _hit.transform;
 
 			Indicator.fillAmount = Mathf.Lerp( 0, 1, (Time.time - _hitTime)/(HoldTime) );
 			// Tilt goes linearly to SpillRotation over RotationTime, e.g. half of RotationTime
@@ -121,7 +121,7 @@ public class NoseDrops : BaseTool
 					
 				var stars = NGUITools.AddChild( _hit.transform.gameObject, HealingProcess.Instance.StarsAnimation );
 
-				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTrannsform );
+				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTransform );
 				_hitTime = Time.time;
 				_onTarget = false;
 				// Clearing _locked ends the hold and lets the next press drag again.

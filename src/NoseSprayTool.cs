@@ -29,7 +29,7 @@ public class NoseSprayTool : BaseTool
 	private bool _isReturn;
 	
 	private float _hitTime;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 	private bool _onTarget;
 	private Coroutine _pshikCoroutine;
 	#endregion
@@ -79,13 +79,13 @@ public class NoseSprayTool : BaseTool
 			}
 
 			_onTarget = true;
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			Indicator.fillAmount = Mathf.Lerp( 0, 1, (Time.time - _hitTime)/(HoldTime) );
 			if ( Indicator.fillAmount > 0.99f )
 			{
 				hit.collider.enabled = false;
-				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTrannsform );
+				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTransform );
 				var stars = NGUITools.AddChild( hit.transform.gameObject, HealingProcess.Instance.StarsAnimation );
 				StartCoroutine(DestroyStars(stars));
 			}

@@ -31,7 +31,7 @@ public class PhonendoscopeTool : BaseTool
 	private bool _isReturn;
 	private float _hitTime;
 	private bool _onTarget;
-	private Transform _woundTrannsform;
+	private Transform _woundTransform;
 	private Vector3 _cordCastPoint;
 	private bool _setuped;
 	#endregion
@@ -99,7 +99,7 @@ public class PhonendoscopeTool : BaseTool
 		if ( Physics2DExt.NGUICollisionByTag( FakeTransform, FakeCollider, TargetTag, out hit ) && hit )
 		{
 			_onTarget = true;
-			_woundTrannsform = hit.transform;
+			_woundTransform = hit.transform;
 
 			Indicator.fillAmount = Mathf.Lerp( 0, 1, (Time.time - _hitTime)/(HoldTime) );
 			if ( Indicator.fillAmount > 0.99f )
@@ -118,7 +118,7 @@ public class PhonendoscopeTool : BaseTool
 				Indicator.fillAmount = 0;
 				_hitTime = Time.time;
 				hit.collider.enabled = false;
-				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTrannsform );
+				HealingProcess.Instance.HealWound( WoundHealIndex, _woundTransform );
 				var stars = NGUITools.AddChild( hit.transform.gameObject, HealingProcess.Instance.StarsAnimation );
 				StartCoroutine(DestroyStars(stars));
 			}
