@@ -26,7 +26,7 @@ public class HealingData : MonoBehaviour
         // Runs once on an install that had run before the flag existed, wiping the saved healing
         // state; the flag, set on the first run too, stops it from running again.
         if (!GameData.Instance.IsAppFirstRun &&
-            PlayerPrefs.GetInt("healing_data_clear_flag", 0) == 0)
+            PlayerPrefs.GetInt(PlayerPrefsConstants.HEALINGDATA_CLEARFLAG, 0) == 0)
         {
             for (var i = 0; i < AnimalsData.Length; i++)
             {
@@ -36,15 +36,15 @@ public class HealingData : MonoBehaviour
             }
         }
 
-        PlayerPrefs.SetInt("healing_data_clear_flag", 1);
+        PlayerPrefs.SetInt(PlayerPrefsConstants.HEALINGDATA_CLEARFLAG, 1);
 
         // Existing installs start at healing round 3, which means random illnesses instead of
         // predefined ones.
         var defaultStep = (GameData.Instance.IsAppFirstRun) ? 0 : 3;
 
-        if (PlayerPrefs.HasKey("animal_ill_step"))
+        if (PlayerPrefs.HasKey(PlayerPrefsConstants.ANIMAL_ILL_STEP))
         {
-            var steps = PlayerPrefsX.GetIntArray("animal_ill_step");
+            var steps = PlayerPrefsX.GetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP);
             // Resizes a saved round array to ANIMAL_AMOUNT, keeping existing entries and padding
             // with 0.
             if (steps.Length != PlayerPrefsConstants.ANIMAL_AMOUNT)
@@ -52,12 +52,12 @@ public class HealingData : MonoBehaviour
                 _eachAnimalNumberOfHealing = new int[PlayerPrefsConstants.ANIMAL_AMOUNT];
                 for (var i = 0; i < steps.Length; i++)
                     _eachAnimalNumberOfHealing[i] = steps[i];
-                PlayerPrefsX.SetIntArray("animal_ill_step", _eachAnimalNumberOfHealing);
+                PlayerPrefsX.SetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP, _eachAnimalNumberOfHealing);
             }
         }
 
         _eachAnimalNumberOfHealing =
-            PlayerPrefsX.GetIntArray("animal_ill_step", defaultStep,
+            PlayerPrefsX.GetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP, defaultStep,
                 PlayerPrefsConstants.ANIMAL_AMOUNT);
         GetCurrentHealingData();
     }
@@ -151,7 +151,7 @@ public class HealingData : MonoBehaviour
         // Moves the round forward and saves it, so the next call uses the next set.
         _eachAnimalNumberOfHealing[animalId]++;
 
-        PlayerPrefsX.SetIntArray("animal_ill_step", _eachAnimalNumberOfHealing);
+        PlayerPrefsX.SetIntArray(PlayerPrefsConstants.ANIMAL_ILL_STEP, _eachAnimalNumberOfHealing);
         IllIconsContoller.Instance.SetSpritesArray(animalId);
     }
 

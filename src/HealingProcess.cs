@@ -62,7 +62,7 @@ public class HealingProcess : MonoBehaviour
     {
         Instance = this;
         // Restores the lifetime round count that ToHomeScreen increments and that gates ads.
-        _fullCyclesCounter = PlayerPrefs.GetInt("FullCycles", 0);
+        _fullCyclesCounter = PlayerPrefs.GetInt(PlayerPrefsConstants.FULL_CYCLES_TOTAL, 0);
     }
 
     /// <summary>
@@ -385,7 +385,7 @@ public class HealingProcess : MonoBehaviour
         
         _fullCyclesCounter += 1;
         SessionCyclesCounter += 1;
-        PlayerPrefs.SetInt("FullCycles", _fullCyclesCounter);
+        PlayerPrefs.SetInt(PlayerPrefsConstants.FULL_CYCLES_TOTAL, _fullCyclesCounter);
         CoinsController.Instance.AddCoins(50);
         MonoSingleton<Flurry>.Instance.LogEvent("FullGameCycle", new Dictionary<string, string> { { "Animal", AnimalNames[AnimalId] } });
         float waitTimer = 0;

@@ -22,11 +22,11 @@ public class IllIconsContoller : MonoBehaviour {
     /// </summary>
     public void Awake() {
         Instance = this;
-        if (!PlayerPrefs.HasKey("ill_icons_array") || PlayerPrefsX.GetStringArray("ill_icons_array").Length != _illIconsArray.Length) {
-            PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
+        if (!PlayerPrefs.HasKey(PlayerPrefsConstants.ILL_ICONS_ARRAY) || PlayerPrefsX.GetStringArray(PlayerPrefsConstants.ILL_ICONS_ARRAY).Length != _illIconsArray.Length) {
+            PlayerPrefsX.SetStringArray(PlayerPrefsConstants.ILL_ICONS_ARRAY, _illIconsArray);
         }
 
-        _illIconsArray = PlayerPrefsX.GetStringArray("ill_icons_array");
+        _illIconsArray = PlayerPrefsX.GetStringArray(PlayerPrefsConstants.ILL_ICONS_ARRAY);
     }
 
     public void UpdateIcons() {
@@ -148,7 +148,7 @@ public class IllIconsContoller : MonoBehaviour {
         }
 
         _illIconsArray[animalId] = joinedIcons;
-        PlayerPrefsX.SetStringArray("ill_icons_array", _illIconsArray);
+        PlayerPrefsX.SetStringArray(PlayerPrefsConstants.ILL_ICONS_ARRAY, _illIconsArray);
     }
 
     public void SetCongratzIcons() {
@@ -157,7 +157,7 @@ public class IllIconsContoller : MonoBehaviour {
         }
 
         // Reread from PlayerPrefs, so the result reflects what SetSpritesArray last saved.
-        _illIconsArray = PlayerPrefsX.GetStringArray("ill_icons_array");
+        _illIconsArray = PlayerPrefsX.GetStringArray(PlayerPrefsConstants.ILL_ICONS_ARRAY);
         var currentAnimalString = _illIconsArray[HealingProcess.Instance.AnimalId];
         var split = currentAnimalString.Split(',');
         for (var index = 0; index < split.Length; index++) {

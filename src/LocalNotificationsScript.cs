@@ -63,7 +63,7 @@ public class LocalNotificationsScript : MonoBehaviour
 
         // _triggerTime runs parallel to Pushes by index. Each entry is a fire time stored as text,
         // or empty if the push was never scheduled.
-        _triggerTime = PlayerPrefsX.GetStringArray("push_trigger_timer", string.Empty, Pushes.Length);
+        _triggerTime = PlayerPrefsX.GetStringArray(PlayerPrefsConstants.PUSHES_TRIGGER_TIMERS, string.Empty, Pushes.Length);
         // If the Pushes array changed size, keep the stored times for indices that still exist and
         // fill new slots with empty strings. This keeps every push index in range.
         if (_triggerTime.Length != Pushes.Length)
@@ -77,7 +77,7 @@ public class LocalNotificationsScript : MonoBehaviour
                     resizedTimes[i] = string.Empty;
             }
             _triggerTime = resizedTimes;
-            PlayerPrefsX.SetStringArray("push_trigger_timer", _triggerTime);
+            PlayerPrefsX.SetStringArray(PlayerPrefsConstants.PUSHES_TRIGGER_TIMERS, _triggerTime);
         }
 
         _serviceImpl = new AndroidLocalNotificationServiceImpl();
@@ -108,7 +108,7 @@ public class LocalNotificationsScript : MonoBehaviour
             _serviceImpl.ScheduleNotification(newNotification);
         }
 
-        PlayerPrefsX.SetStringArray("push_trigger_timer", _triggerTime);
+        PlayerPrefsX.SetStringArray(PlayerPrefsConstants.PUSHES_TRIGGER_TIMERS, _triggerTime);
     }
 
     #endregion //

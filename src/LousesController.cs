@@ -55,7 +55,7 @@ public class LousesController : MonoBehaviour {
 		_lousesLeft = UnityEngine.Random.Range (3, 5);
 		_louses = new Transform[_lousesLeft];
 
-		MaxLevel = PlayerPrefs.GetInt ("louse_minigame_cycles_counter", 0);
+		MaxLevel = PlayerPrefs.GetInt (PlayerPrefsConstants.OVERALL_LOUSES_PLAYED, 0);
 		// A cycle count equal to the prefab count is pulled back to the last prefab index.
 		if (MaxLevel == LousePrefabs.Length)
 			MaxLevel = LousePrefabs.Length - 1;

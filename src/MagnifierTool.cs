@@ -43,7 +43,7 @@ public class MagnifierTool : BaseTool {
 
 	public void OnDeactivate(){
 		LousesController.MaxLevel++;
-		PlayerPrefs.SetInt("louse_minigame_cycles_counter", LousesController.MaxLevel);
+		PlayerPrefs.SetInt(PlayerPrefsConstants.OVERALL_LOUSES_PLAYED, LousesController.MaxLevel);
 		Destroy(gameObject);
 	}
 }

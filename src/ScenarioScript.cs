@@ -20,17 +20,17 @@ public class ScenarioScript : MonoBehaviour
         Instance = this;
         // The walkthrough runs only on the first launch; the flag is written right away, so later
         // launches skip it even if it was not finished.
-        IsScenario = PlayerPrefs.GetInt("scenario_flag", 0) == 0;
+        IsScenario = PlayerPrefs.GetInt(PlayerPrefsConstants.SCENARIO_FLAG, 0) == 0;
         if(IsScenario)
         {
-            PlayerPrefs.SetInt("scenario_flag", 1);
+            PlayerPrefs.SetInt(PlayerPrefsConstants.SCENARIO_FLAG, 1);
         }
         if(IsScenario)
         {
             Step = ScenarioStep.Start;
         }
         // Players with more than one saved full round never get the walkthrough.
-        if(PlayerPrefs.HasKey("FullCycles") && PlayerPrefs.GetInt("FullCycles") > 1)
+        if(PlayerPrefs.HasKey(PlayerPrefsConstants.FULL_CYCLES_TOTAL) && PlayerPrefs.GetInt(PlayerPrefsConstants.FULL_CYCLES_TOTAL) > 1)
         {
             IsScenario = false;
         }
