@@ -515,8 +515,6 @@ public class HealingProcess : MonoBehaviour
         HealingData.Instance.CheckCompletedIlls();
         ResetHealingProsess();
         ReactivateAllTools();
-        // A diagnosis left unfinished is not carried over to the next animal chosen.
-        IsDiagnostic = false;
         AidBag.SetActive(false);
         ScreenTransitionAnimation.Instance.Play(0, from, HomeScreen);
         if (ToolsPositions.Instance.NailParent.transform.childCount > 2)
@@ -528,6 +526,8 @@ public class HealingProcess : MonoBehaviour
 
     public void ResetHealingProsess()
     {
+        // A diagnosis left unfinished is not carried over to the next animal chosen.
+        IsDiagnostic = false;
         for (int i = 0; i < Wounds.Length; i++)
         {
             for(int j = 0; j < Wounds[i].Wounds.Length; j++)
