@@ -31,7 +31,7 @@ public class CrackTool : TeethTool
 
 	Transform _myTransform;
 
-	//For 1st TimeHit
+	// The crack finished in this drag; _firstTime holds until the first press.
 	Transform _healedCrack;
 	bool _firstTime = true;
 
